@@ -1,0 +1,9 @@
+using Sydelio.Common;
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so attaching it changes nothing.
+/// </summary>
+public class CurrentTimeManager : MonoBehaviour
+{
+}

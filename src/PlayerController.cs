@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-using GameEvent;
+using static GameEvent;
 
 public class PlayerController : MonoBehaviour {
     public static PlayerController Instance;

@@ -1,0 +1,81 @@
+using System.Collections;
+using Sydelio.Common;
+using UnityEngine;
+
+/// <summary>
+/// A screen of the menu. Showing a page puts it on top of UIManagerStatic.PageStack and plays its
+/// show animation; back takes it off and shows the page under it again; going on to a new page
+/// hides it but keeps it in the stack, so back on the new page returns here.
+/// </summary>
+public class PageBase : MonoBehaviour
+{
+    /// <summary>
+    /// Seconds the show animation runs before FinishAnim.
+    /// </summary>
+    public const float AnimTime = 0.3f;
+
+    [SerializeField] protected ButtonAnimation _btnBack;
+
+    public virtual void Awake()
+    {
+        _btnBack.onClick.AddListener(HideToBackToPrePage);
+    }
+
+    public virtual void ShowPage()
+    {
+        gameObject.SetActive(true);
+        transform.SetAsLastSibling();
+        UIManagerStatic.PageStack.PushCustome(this);
+        GetComponent<Animator>().Play(GameConfig.PageShowAnim);
+        StartCoroutine(WaitFinishAnim());
+    }
+
+    private IEnumerator WaitFinishAnim()
+    {
+        yield return Yielders.Get(AnimTime);
+        FinishAnim();
+    }
+
+    /// <summary>
+    /// Runs when the show animation has ended.
+    /// </summary>
+    public virtual void FinishAnim()
+    {
+    }
+
+    public virtual void HideToBackToPrePage()
+    {
+        var stack = UIManagerStatic.PageStack;
+        if (stack.Count > 0 && stack.Peek() == this)
+            stack.PopCustome();
+        Hide();
+        if (stack.Count > 0)
+        {
+            var prePage = stack.PeekCustome();
+            if (!prePage.gameObject.activeSelf)
+                prePage.ShowPage();
+        }
+    }
+
+    public virtual void HideToNextToNewPage()
+    {
+        Hide();
+    }
+
+    /// <summary>
+    /// Closes the page and takes it off the stack without showing the page before it.
+    /// </summary>
+    public void HidePageNonAction()
+    {
+        var stack = UIManagerStatic.PageStack;
+        if (stack.Count > 0 && stack.Peek() == this)
+            stack.PopCustome();
+        gameObject.SetActive(false);
+    }
+
+    private void Hide()
+    {
+        GetComponent<Animator>().Play(GameConfig.PageHideAnim);
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The root of the UI scene: it holds the menu's pages and popups, and the statics that the pages
+/// and the game scene share. Pages that are not in the build yet join here when they come in.
+/// </summary>
+public class UIManager : MonoBehaviour
+{
+    public static UIManager Instance;
+
+    /// <summary>
+    /// While true, buttons that check it ignore taps (an animation is running).
+    /// </summary>
+    public static bool IsLockClick;
+
+    /// <summary>
+    /// Run once when the UI scene opens, then cleared: the game scene sets the page to return to.
+    /// </summary>
+    public static Action ActionLoadPage;
+
+    public static ShopClose ShopClose;
+
+    private static bool _isBackFromGameScene;
+
+    public List<PageBase> ListPageBase;
+
+    /// <summary>
+    /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene
+    /// opens again.
+    /// </summary>
+    public static void OpenGameScene()
+    {
+        _isBackFromGameScene = true;
+    }
+
+    private void Awake()
+    {
+        Instance = this;
+        IsLockClick = false;
+        ListPageBase.Clear();
+        ListPageBase.AddRange(GetComponentsInChildren<PageBase>(true));
+    }
+
+    private void Start()
+    {
+        if (_isBackFromGameScene)
+        {
+            _isBackFromGameScene = false;
+            UIManagerStatic.UpdateStackWhenBackUiScene();
+        }
+
+        if (ActionLoadPage != null)
+        {
+            var action = ActionLoadPage;
+            ActionLoadPage = null;
+            action();
+        }
+    }
+}

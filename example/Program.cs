@@ -124,6 +124,7 @@ namespace Example
             var buttons = go.GetComponents<Button>();
             var button = buttons.Length > 0 ? buttons[0] : null;
             if (button != null) sb.Append(button.interactable ? " [button]" : " [button, off]");
+            else if (PointerInput.HasHandler(go)) sb.Append(" [button]");
             sb.Append('\n');
             for (int i = 0; i < go.transform.childCount; i++) Print(go.transform.GetChild(i).gameObject, depth + 1, sb);
         }

@@ -26,11 +26,11 @@ namespace UnityEngine
 
         public override int GetHashCode() { return _id; }
 
+        /// The same object, or null when this one is destroyed (as Unity compares with null).
         public override bool Equals(object other)
         {
-            var o = other as Object;
-            if (o == null && other != null) return false;
-            return this == o;
+            if (ReferenceEquals(this, other)) return true;
+            return other == null && _destroyed;
         }
 
         static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o._destroyed; }

@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// The config tables that GameData reads from Resources/Datas, with the fields the game reads.
+
+public class RankData : ScriptableObject
+{
+    public List<RankInfo> Infos = new List<RankInfo>();
+}
+
+public enum AvatarMissionType { None, DefeatBoss, BoughtVip, DefeatHalloweenBoss }
+
+[Serializable]
+public class AvatarInfor
+{
+    public Sprite AvatarIcon;
+    public string Description;
+    public AvatarMissionType Type;
+    public int Number;
+}
+
+public class AvatarData : ScriptableObject
+{
+    public List<AvatarInfor> AvatarInfor = new List<AvatarInfor>();
+}
+
+public class ImageData : ScriptableObject
+{
+    public Sprite GoldIcon;
+    public Sprite GemIcon;
+}
+
+[Serializable]
+public class StartItemInfo
+{
+    public string Name;
+    public string Description;
+    public Sprite Icon;
+    public int Cost;
+}
+
+/// <summary>
+/// The boost items bought before a level, and what a new player starts with.
+/// </summary>
+public class StartItemData : ScriptableObject
+{
+    public int StartGold;
+    public int StartGem;
+    public int StartFuel;
+    public List<StartItemInfo> Items = new List<StartItemInfo>();
+}
+
+[Serializable]
+public class UnlockLevelMode
+{
+    public Sprite Icon;
+    public int LevelUnlock;
+}
+
+public class UnlockLevelModeData : ScriptableObject
+{
+    public UnlockLevelMode UnlockLevelEndlessMode;
+    public UnlockLevelMode UnlockLevelBossBattleMode;
+    public UnlockLevelMode UnlockLevelHalloweenMode;
+    public UnlockLevelMode UnlockLevelTrialMode;
+}
+
+[Serializable]
+public class TreasureInfor
+{
+    public string name;
+    public int price;
+}
+
+[Serializable]
+public class CardRate
+{
+    public List<float> Rates = new List<float>();
+
+    public float[] ToArray()
+    {
+        return Rates.ToArray();
+    }
+}
+
+public class TreasureData : ScriptableObject
+{
+    public List<TreasureInfor> lsTreasureInfor = new List<TreasureInfor>();
+    public List<CardRate> lsCardRate = new List<CardRate>();
+}
+
+[Serializable]
+public class SpinItem
+{
+    public TypeReward TypeReward;
+    public int Number;
+    public Sprite Icon;
+    public float Rate;
+}
+
+public class SpinData : ScriptableObject
+{
+    public List<SpinItem> Items = new List<SpinItem>();
+    public List<SpinItem> ItemSpecial = new List<SpinItem>();
+}
+
+[Serializable]
+public class EndlessSkipItem
+{
+    public int Wave;
+}
+
+public class EndlessData : ScriptableObject
+{
+    public List<EndlessSkipItem> SkipItems = new List<EndlessSkipItem>();
+}
+
+[Serializable]
+public class DailyChallengeInfor
+{
+    public int Lvl;
+    public bool IsDone;
+}
+
+[Serializable]
+public class DailyChallenge
+{
+    public List<int> Lvls = new List<int>();
+    public int Reward;
+}
+
+[Serializable]
+public class DailyChallengeReward
+{
+    public AllRewardType Type;
+    public int ExtendId;
+    public int Number;
+    public int Needed;
+    public Sprite Icon;
+}
+
+public class DailyChallengeData : ScriptableObject
+{
+    public List<DailyChallenge> LsChallenge = new List<DailyChallenge>();
+    public List<DailyChallengeReward> Rewards = new List<DailyChallengeReward>();
+
+    /// <summary>
+    /// A level drawn from challenge i's list.
+    /// </summary>
+    public int RandomLvl(int i)
+    {
+        List<int> lvls = LsChallenge[i].Lvls;
+        return lvls[UnityEngine.Random.Range(0, lvls.Count)];
+    }
+}
+
+[Serializable]
+public class NewYearGift
+{
+    public AllRewardType Type;
+    public int ExtendId;
+    public int Number;
+    public Sprite Icon;
+}
+
+public class NewYearData : ScriptableObject
+{
+    public List<NewYearGift> Gifts = new List<NewYearGift>();
+}
+
+[Serializable]
+public class BlackMarketSlot
+{
+    public int UnlockNum;
+    public int NoAdsUnlockNum;
+    public List<int> InforIds = new List<int>();
+
+    public int GetInforId()
+    {
+        return InforIds.Count == 0 ? 0 : InforIds[UnityEngine.Random.Range(0, InforIds.Count)];
+    }
+}
+
+public class BlackMarketData : ScriptableObject
+{
+    public List<BlackMarketSlot> Slot = new List<BlackMarketSlot>();
+}
+
+public class PacksItemData : ScriptableObject
+{
+}
+
+public class SpecialData : ScriptableObject
+{
+}
+
+public class HalloweenData : ScriptableObject
+{
+}
+
+public class BossInfoData : ScriptableObject
+{
+}
+
+public class EnemiesData : ScriptableObject
+{
+}

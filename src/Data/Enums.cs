@@ -1,0 +1,49 @@
+// The enums and small types that GameData's members take.
+public enum CurrencyType { Coin, Gem }
+
+public enum ChangeCurrencyArea { None, Ads, IAP }
+
+/// <summary>
+/// The first four values line up with AllRewardType, the currency flow casts one to the other.
+/// </summary>
+public enum TypeReward { Gold, Gem, Fuel, Coin }
+
+/// <summary>
+/// Currencies first (cast to TypeReward by value), then Bullet and the item rewards above it.
+/// </summary>
+public enum AllRewardType { Gold, Gem, Fuel, Coin, Bullet, IngameItem, SkipEndless, Card, Ship, Drone, ShipPart, DronePart }
+
+public enum TreasureType { Normal, Good, Bad }
+
+public enum EquipmentType { Ship, Drone, Card }
+
+public enum ItemType { Bomb, DoubleBullet, TripleBullet, QuadBullet }
+
+public enum CardType { Shield, Missiles, POW, Life, CooldownBomb, CoinBonus }
+
+public enum StarType { Common, Rare, Epic, Legend }
+
+public enum HalloweenItemType { SmallPumpkin, BigPumpkin }
+
+/// <summary>
+/// Indexes into PlayerInfo.NumberItem.
+/// </summary>
+public static class PlayerItemIndex
+{
+    public const int BOMB = 0;
+}
+
+/// <summary>
+/// Ship sale packs, in the order of PackData.ShipSalePacks.
+/// </summary>
+public enum PackType { Runner, ChampionPack, DarkPack, JusticePack }
+
+public enum PackBonusType { Gold, Gem, Treasure }
+
+[System.Serializable]
+public class ItemGetIap
+{
+    public AllRewardType TypeReward;
+    public int Number;
+    public UnityEngine.Sprite ItemIcon;
+}

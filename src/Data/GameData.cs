@@ -1,0 +1,302 @@
+using System;
+using System.Collections.Generic;
+using Sydelio.Common;
+using UnityEngine;
+
+/// <summary>
+/// The player's data and the game's config tables, kept across scenes. The save is read from
+/// PlayerPrefs when it wakes; the tables from Resources/Datas.
+/// </summary>
+public class GameData : MonoService<GameData>
+{
+    const string DataPath = "Datas/";
+
+    public PlayerInfo PlayerInfo;
+    public Inventory Inventory;
+    public AircraftData CurrentAircraftData;
+    public BackupData BackupData;
+    public DailyChallengeSaver DailyChallengeSaver;
+    public GiveAwaySaver GiveAwaySaver;
+    public BlackMarketSlotData BlackMarketSlotData;
+    public UserDailyRewardInfor DailyRewardInfor;
+    public VipController VipController;
+    public bool isAddTreasure;
+
+    public ShipsUpgradeData ShipsUpgradeData;
+    public DronesUpgradeData DronesUpgradeData;
+    public CardData CardData;
+    public RankData RankData;
+    public AvatarData AvatarData;
+    public ImageData ImageData;
+    public StartItemData StartItemData;
+    public UnlockLevelModeData UnlockLevelModeData;
+    public TreasureData TreasureData;
+    public SpinData SpinData;
+    public PackData PackData;
+    public PacksItemData PacksItemData;
+    public SpecialData SpecialData;
+    public EndlessData EndlessData;
+    public DailyChallengeData DailyChallengeData;
+    public HalloweenData HalloweenData;
+    public NewYearData NewYearData;
+    public BlackMarketData BlackMarketData;
+    public BossInfoData BossInfoData;
+    public EnemiesData EnemiesData;
+
+    public override void OnAwake()
+    {
+        LoadConfig();
+        LoadSave();
+    }
+
+    private T Load<T>(string name) where T : ScriptableObject
+    {
+        T data = Resources.Load<T>(DataPath + name);
+        if (data == null) Debug.LogError("Missing data file " + DataPath + name);
+        return data;
+    }
+
+    private void LoadConfig()
+    {
+        ShipsUpgradeData = Load<ShipsUpgradeData>("ShipsUpgradeData");
+        DronesUpgradeData = Load<DronesUpgradeData>("DronesUpgradeData");
+        CardData = Load<CardData>("CardData");
+        RankData = Load<RankData>("RankData");
+        AvatarData = Load<AvatarData>("AvatarData");
+        ImageData = Load<ImageData>("ImageData");
+        StartItemData = Load<StartItemData>("StartItemData");
+        UnlockLevelModeData = Load<UnlockLevelModeData>("UnlockLevelModeData");
+        TreasureData = Load<TreasureData>("TreasureData");
+        SpinData = Load<SpinData>("SpinData");
+        EndlessData = Load<EndlessData>("EndlessData");
+        DailyChallengeData = Load<DailyChallengeData>("DailyChallengeData");
+        NewYearData = Load<NewYearData>("NewYearData");
+        BlackMarketData = Load<BlackMarketData>("BlackMarketData");
+        PackData = Resources.Load<PackData>(DataPath + "PackData");
+        PacksItemData = Resources.Load<PacksItemData>(DataPath + "PacksItemData");
+        SpecialData = Resources.Load<SpecialData>(DataPath + "SpecialData");
+        HalloweenData = Resources.Load<HalloweenData>(DataPath + "HalloweenData");
+        BossInfoData = Resources.Load<BossInfoData>(DataPath + "BossInfoData");
+        EnemiesData = Resources.Load<EnemiesData>(DataPath + "EnemiesData");
+    }
+
+    /// <summary>
+    /// Reads the player's save; a new player starts with the data file's values and the first
+    /// ship and drone.
+    /// </summary>
+    private void LoadSave()
+    {
+        PlayerInfo = PlayerInfo.LoadData(StartItemData);
+        Inventory = Inventory.LoadData();
+        BackupData = BackupData.LoadData();
+        CurrentAircraftData = new AircraftData();
+        CurrentAircraftData.LoadShips();
+        CurrentAircraftData.LoadDrone();
+        CurrentAircraftData.SaveShip();
+        CurrentAircraftData.SaveDrone();
+        DailyChallengeSaver = new DailyChallengeSaver();
+        DailyChallengeSaver.LoadData();
+        GiveAwaySaver = GiveAwaySaver.LoadData(NewYearData.Gifts.Count);
+        BlackMarketSlotData = new BlackMarketSlotData();
+        BlackMarketSlotData.LoadData();
+        DailyRewardInfor = new UserDailyRewardInfor();
+        DailyRewardInfor.LoadData();
+        VipController = new VipController();
+        PlayerPrefs.Save();
+    }
+
+    public void SavePlayerInfo()
+    {
+        PlayerInfo.SaveData();
+    }
+
+    public void SaveInventory()
+    {
+        Inventory.SaveData();
+    }
+
+    /// <summary>
+    /// The highest rank whose LP the player has reached.
+    /// </summary>
+    public int GetRankIndex()
+    {
+        int index = 0;
+        for (int i = 0; i < RankData.Infos.Count; i++)
+        {
+            if (PlayerInfo.CurrentLp >= RankData.Infos[i].Lp) index = i;
+        }
+        return index;
+    }
+
+    public RankInfo GetRankInfo()
+    {
+        return RankData.Infos[GetRankIndex()];
+    }
+
+    /// <summary>
+    /// The rank after the current one, or the last rank when it is reached.
+    /// </summary>
+    public RankInfo GetNextRank()
+    {
+        return RankData.Infos[Mathf.Min(GetRankIndex() + 1, RankData.Infos.Count - 1)];
+    }
+
+    /// <summary>
+    /// Combat power of the equipped ship and drone at their levels.
+    /// </summary>
+    public int GetPlayerCp()
+    {
+        int cp = 0;
+        ShipDataInfor ship = CurrentAircraftData.GetAircraftInfor(true, PlayerInfo.IndexShip);
+        if (ship != null && ship.Level >= 0) cp += ShipsUpgradeData.Ships[PlayerInfo.IndexShip].GetBase(ship.Level).CombatPower;
+        ShipDataInfor drone = CurrentAircraftData.GetAircraftInfor(false, PlayerInfo.IndexDrone);
+        if (drone != null && drone.Level >= 0) cp += DronesUpgradeData.Drones[PlayerInfo.IndexDrone].GetBase(drone.Level).CombatPower;
+        return cp;
+    }
+
+    /// <summary>
+    /// The owned ship with the highest combat power at its level.
+    /// </summary>
+    public ShipUpgradeData GetStrongestAircraft()
+    {
+        int best = 0;
+        int bestCp = -1;
+        for (int i = 0; i < CurrentAircraftData.Ships.Count && i < ShipsUpgradeData.Ships.Count; i++)
+        {
+            if (CurrentAircraftData.Ships[i].Level < 0) continue;
+            int cp = ShipsUpgradeData.Ships[i].GetBase(CurrentAircraftData.Ships[i].Level).CombatPower;
+            if (cp > bestCp)
+            {
+                bestCp = cp;
+                best = i;
+            }
+        }
+        return ShipsUpgradeData.Ships[best];
+    }
+
+    /// <summary>
+    /// The equipped card's table entry, or null when no card is equipped.
+    /// </summary>
+    public Card GetInformationCard()
+    {
+        if (PlayerInfo.Card.Index < 0 || PlayerInfo.Card.Index >= CardData.Cards.Count) return null;
+        return CardData.Cards[PlayerInfo.Card.Index];
+    }
+
+    /// <summary>
+    /// The equipped card's value when it is of this type, else defaultValue.
+    /// </summary>
+    public float GetNumeralCard(CardType type, float defaultValue = 0)
+    {
+        Card card = GetInformationCard();
+        if (card == null || card.Name != type) return defaultValue;
+        return PlayerInfo.Card.Numeral;
+    }
+
+    /// <summary>
+    /// A multiplier: 1 plus the equipped card's percent when it is of this type.
+    /// </summary>
+    public float GetPercentCard(CardType type)
+    {
+        return 1f + GetNumeralCard(type, 0) / 100f;
+    }
+
+    /// <summary>
+    /// Enemies' HP scale for a level of this combat power against the player's.
+    /// </summary>
+    public float CalculateHpScale(float levelCp)
+    {
+        float playerCp = GetPlayerCp();
+        if (playerCp <= 0 || levelCp <= 0) return 1f;
+        return Mathf.Clamp(levelCp / playerCp, 0.5f, 2f);
+    }
+
+    /// <summary>
+    /// Buys (level below 0) or upgrades the ship or drone at index with coins or gems, at the
+    /// rank's discount. Refuses at the last level and when the player is short.
+    /// </summary>
+    public bool Upgrade(EquipmentType type, int index, bool isCoin)
+    {
+        bool isShip = type == EquipmentType.Ship;
+        ShipDataInfor infor = CurrentAircraftData.GetAircraftInfor(isShip, index);
+        if (infor == null) return false;
+        ShipUpgradeData data = isShip ? ShipsUpgradeData.Ships[index] : DronesUpgradeData.Drones[index];
+        float discount = 1f - GetRankInfo().Discount;
+        int cost;
+        if (infor.Level < 0)
+        {
+            cost = isCoin ? data.CoinPrice : data.GemPrice;
+        }
+        else
+        {
+            if (infor.Level >= data.Levels.Count) return false;
+            cost = isCoin ? data.Levels[infor.Level].Coin : data.Levels[infor.Level].Gem;
+        }
+        cost = Mathf.CeilToInt(cost * discount);
+        if (!(isCoin ? PlayerInfo.UseGold(cost) : PlayerInfo.UseGem(cost))) return false;
+        if (infor.Level < 0)
+        {
+            if (isShip) CurrentAircraftData.BuyShip(index);
+            else CurrentAircraftData.BuyDrone(index);
+        }
+        else if (isShip)
+        {
+            CurrentAircraftData.UpgradeShip(index, data.Levels.Count - 1);
+        }
+        else
+        {
+            CurrentAircraftData.UpgradeDrone(index, data.Levels.Count - 1);
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Counts a video watched for a locked ship or drone; it is unlocked at its VideoCount.
+    /// </summary>
+    public void WatchVideo(EquipmentType type, int index)
+    {
+        bool isShip = type == EquipmentType.Ship;
+        ShipDataInfor infor = CurrentAircraftData.GetAircraftInfor(isShip, index);
+        if (infor == null || infor.Level >= 0) return;
+        infor.VideoSeen++;
+        ShipUpgradeData data = isShip ? ShipsUpgradeData.Ships[index] : DronesUpgradeData.Drones[index];
+        if (infor.VideoSeen >= data.VideoCount)
+        {
+            if (isShip) CurrentAircraftData.BuyShip(index);
+            else CurrentAircraftData.BuyDrone(index);
+        }
+        if (isShip) CurrentAircraftData.SaveShip();
+        else CurrentAircraftData.SaveDrone();
+    }
+
+    public List<Tuple<string, Sprite>> CheckShipUnlock()
+    {
+        return CurrentAircraftData.CheckShipUnlock(PlayerInfo.CurrentLevel);
+    }
+
+    public List<Tuple<string, Sprite>> CheckDroneUnlock()
+    {
+        return CurrentAircraftData.CheckDroneUnlock(PlayerInfo.CurrentLevel);
+    }
+
+    /// <summary>
+    /// Adds a reward of a pack; isSave false leaves saving to the caller.
+    /// </summary>
+    public void AddnewItem(AllRewardType type, int number, bool isSave)
+    {
+        PlayerInfo.GetAllRewardType(type, 0, number);
+    }
+
+    public bool IsRemoveAds()
+    {
+        return VipController.IsRemoveAds;
+    }
+
+    /// <summary>
+    /// A purchase removes ads from then on.
+    /// </summary>
+    public void DontLoadAds()
+    {
+        VipController.BoughtRemoveAds();
+    }
+}

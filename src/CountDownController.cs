@@ -1,0 +1,46 @@
+using Sydelio.Common;
+
+/// <summary>
+/// The game's shared countdowns, kept across scenes. Each keeps its end time in PlayerPrefs.
+/// </summary>
+public class CountDownController : MonoService<CountDownController>
+{
+    public LocalCountDown CountDownFuel;
+    public LocalCountDown CountDownBox;
+    public LocalCountDown CountDownFree;
+    public LocalCountDown CountDownVideo;
+    public LocalCountDown CountDownBuyShip;
+    public LocalCountDown CountDownHalloween;
+    public LocalCountDown CountDownResetMarket;
+    public LocalCountDown CountDownResetMarketByAds;
+    public LocalCountDownForCurrency CountDownFreeGold;
+
+    public override void OnAwake()
+    {
+        // The scene's times, in seconds, where it set none.
+        SetMaxTime(CountDownFuel, 300);
+        SetMaxTime(CountDownBox, 4 * 3600);
+        SetMaxTime(CountDownFree, 24 * 3600);
+        SetMaxTime(CountDownVideo, 300);
+        SetMaxTime(CountDownBuyShip, 300);
+        SetMaxTime(CountDownHalloween, 24 * 3600);
+        SetMaxTime(CountDownResetMarket, 6 * 3600);
+        SetMaxTime(CountDownResetMarketByAds, 3600);
+        if (CountDownFreeGold.NumberItem == null || CountDownFreeGold.NumberItem.Length == 0)
+        {
+            CountDownFreeGold.NumberItem = new[] { 100, 200, 300, 500 };
+        }
+        SetMaxTime(CountDownFreeGold.transform.Find("_counter").GetComponent<LocalCountDown>(), 24 * 3600);
+        SetMaxTime(CountDownFreeGold.transform.Find("_counterSub").GetComponent<LocalCountDown>(), 300);
+        CountDownFreeGold.LoadData();
+    }
+
+    private static void SetMaxTime(LocalCountDown countDown, int seconds)
+    {
+        if (countDown.MaxTime <= 0)
+        {
+            countDown.MaxTime = seconds;
+        }
+        countDown.LoadData();
+    }
+}

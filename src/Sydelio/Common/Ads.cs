@@ -1,0 +1,116 @@
+using System;
+using AdNetwork;
+using DG.Tweening;
+using UnityEngine;
+
+namespace Sydelio.Common
+{
+    /// <summary>
+    /// Rewarded videos and interstitials through the ad network. A reward callback runs once, and
+    /// only when the video was watched to its end; the failed callback runs otherwise.
+    /// </summary>
+    public static partial class Ads
+    {
+        private static bool _isShowing;
+        private static bool _isListening;
+
+        public static bool HasRewardVideo()
+        {
+            Listen();
+            return Build.IsAdsEnable && !_isShowing && AdNetworkClient.IsRewardedVideoReady;
+        }
+
+        public static void ShowRewardVideo(string placement, Action onCompleted = null, Action onFailed = null)
+        {
+            if (!HasRewardVideo())
+            {
+                Debug.Log("Ads: no reward video for " + placement);
+                if (onFailed != null) onFailed();
+                return;
+            }
+
+            _isShowing = true;
+            bool answered = false;
+            AdNetworkClient.ShowRewardedVideo(placement, watched =>
+            {
+                // The network may report a video more than once; only the first report counts.
+                if (answered) return;
+                answered = true;
+                _isShowing = false;
+                Debug.Log(string.Format("Ads: reward video {0} {1}", placement, watched ? "watched" : "skipped"));
+                if (watched)
+                {
+                    if (onCompleted != null) onCompleted();
+                }
+                else if (onFailed != null)
+                {
+                    onFailed();
+                }
+            });
+        }
+
+        /// <summary>
+        /// delay is in real seconds before the ad shows; timeScale is the game speed while it shows.
+        /// Nothing shows once ads are removed.
+        /// </summary>
+        public static void ShowInterstitial(string placement, Action onClosed = null, float delay = 0f, float timeScale = 1f)
+        {
+            bool removed = false;
+            CheckRemoveAds(ref removed);
+            if (removed || !Build.IsAdsEnable || _isShowing || !AdNetworkClient.IsInterstitialReady)
+            {
+                if (onClosed != null) onClosed();
+                return;
+            }
+
+            _isShowing = true;
+            if (delay > 0f)
+            {
+                DOVirtual.DelayedCall(delay, () => Show(placement, onClosed, timeScale), true);
+            }
+            else
+            {
+                Show(placement, onClosed, timeScale);
+            }
+        }
+
+        private static void Show(string placement, Action onClosed, float timeScale)
+        {
+            float oldScale = Time.timeScale;
+            Time.timeScale = timeScale;
+            Debug.Log("Ads: interstitial " + placement);
+            AdNetworkClient.ShowInterstitial(placement, () =>
+            {
+                _isShowing = false;
+                Time.timeScale = oldScale;
+                if (onClosed != null) onClosed();
+            });
+        }
+
+        public static void RegisterOnRewardVideoChanged(Action<AdsEvent.OnRewardVideoChanged> listener)
+        {
+            Listen();
+            EventDispatcher.AddListener(listener);
+        }
+
+        public static void UnRegisterOnRewardVideoChanged(Action<AdsEvent.OnRewardVideoChanged> listener)
+        {
+            EventDispatcher.RemoveListener(listener);
+        }
+
+        private static void Listen()
+        {
+            if (_isListening) return;
+            _isListening = true;
+            AdNetworkClient.RewardedVideoAvailabilityChanged += available =>
+            {
+                EventDispatcher.Dispatch(new AdsEvent.OnRewardVideoChanged(available && Build.IsAdsEnable));
+            };
+        }
+
+        /// <summary>
+        /// Set by AdsRemoveAds.cs from GameData.IsRemoveAds.
+        /// </summary>
+        static partial void CheckRemoveAds(ref bool removed);
+    }
+}

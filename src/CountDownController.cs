@@ -1,4 +1,5 @@
 using Sydelio.Common;
+using UnityEngine;
 
 /// <summary>
 /// The game's shared countdowns, kept across scenes. Each keeps its end time in PlayerPrefs.
@@ -30,9 +31,18 @@ public class CountDownController : MonoService<CountDownController>
         {
             CountDownFreeGold.NumberItem = new[] { 100, 200, 300, 500 };
         }
-        SetMaxTime(CountDownFreeGold.transform.Find("_counter").GetComponent<LocalCountDown>(), 24 * 3600);
-        SetMaxTime(CountDownFreeGold.transform.Find("_counterSub").GetComponent<LocalCountDown>(), 300);
+        // The free gold counters: a day for the day's videos, five minutes between two videos.
+        SetMaxTime(CountDownFreeGold.transform.Find("_counter"), 24 * 3600);
+        SetMaxTime(CountDownFreeGold.transform.Find("_counterSub"), 300);
         CountDownFreeGold.LoadData();
+    }
+
+    private static void SetMaxTime(Transform counter, int seconds)
+    {
+        if (counter != null)
+        {
+            SetMaxTime(counter.GetComponent<LocalCountDown>(), seconds);
+        }
     }
 
     private static void SetMaxTime(LocalCountDown countDown, int seconds)

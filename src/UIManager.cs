@@ -25,6 +25,8 @@ public class UIManager : MonoBehaviour
     private static bool _isBackFromGameScene;
 
     public List<PageBase> ListPageBase;
+    public HomePage HomePage;
+    public TopBarController TopBarController;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene
@@ -41,6 +43,10 @@ public class UIManager : MonoBehaviour
         IsLockClick = false;
         ListPageBase.Clear();
         ListPageBase.AddRange(GetComponentsInChildren<PageBase>(true));
+        // Only the page on show is open; the others wait for their ShowPage.
+        foreach (var page in ListPageBase)
+            if (page != HomePage && !UIManagerStatic.PageStack.Contains(page))
+                page.gameObject.SetActive(false);
     }
 
     private void Start()
@@ -50,6 +56,9 @@ public class UIManager : MonoBehaviour
             _isBackFromGameScene = false;
             UIManagerStatic.UpdateStackWhenBackUiScene();
         }
+
+        if (UIManagerStatic.PageStack.Count == 0)
+            HomePage.ShowPage();
 
         if (ActionLoadPage != null)
         {

@@ -39,6 +39,11 @@ namespace Sydelio
         public int InGameCoin;
 
         public List<int> AircraftPart;
+
+        /// <summary>
+        /// Rewards waiting for their badge in the storage, shown when the menu opens again.
+        /// </summary>
+        public List<NotifiItemData> notifiItemDatas = new List<NotifiItemData>();
         GamePlayState() { }
         public override void OnAwake()
         {
@@ -50,6 +55,14 @@ namespace Sydelio
         }
         public void Play()
         {
+        }
+        public bool CheckNotifiReward()
+        {
+            return notifiItemDatas.Count > 0;
+        }
+        public void ClearNotifiItemData()
+        {
+            notifiItemDatas.Clear();
         }
         /// <summary>
         /// Replaces the score, and listeners are notified even when the value does not change.

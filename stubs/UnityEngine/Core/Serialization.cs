@@ -161,8 +161,8 @@ namespace UnityEngine
         }
 
         /// As the scene had it wired: each serialized field of a Component or GameObject type that is
-        /// still null gets a child object named after the field (an asset placeholder for a prefab
-        /// field), or the component that the object or a parent already holds; lists and arrays
+        /// still null gets a child object named after the field, or the component that the object
+        /// or a parent already holds; lists and arrays
         /// start empty, strings empty, [Serializable] classes made.
         public static void FillSerializedReferences(Object target)
         {
@@ -206,14 +206,7 @@ namespace UnityEngine
                     foreach (var c in p.gameObject._components)
                         if (c != null && !c._destroyed && t.IsInstanceOfType(c)) return c;
             }
-            bool prefab = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-            GameObject go;
-            if (prefab)
-            {
-                go = new GameObject(fieldName, true);
-                go._isPlaceholder = true;
-            }
-            else go = Host.MakePlaceholder(fieldName, owner.transform);
+            GameObject go = Host.MakePlaceholder(fieldName, owner.transform);
             if (isGo) return go;
             if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
             return go.GetComponent(t);

@@ -1,0 +1,93 @@
+using System;
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// What an item of the coin shop costs: real money through the store, gems or coins.
+/// </summary>
+public enum ShopCoinBuyType
+{
+    Iap,
+    Gem,
+    Coin
+}
+
+/// <summary>
+/// An item of the coin shop: Number of Type (coins, gems or fuel) for Price in BuyType.
+/// </summary>
+[Serializable]
+public class ShopCoinInfor
+{
+    public TypeReward Type;
+    public int Number;
+    public ShopCoinBuyType BuyType;
+    public int Price;
+    public string IapKey;
+    public float IapPrice;
+    public Sprite Icon;
+}
+
+public class ShopCoinData : ScriptableObject
+{
+    public System.Collections.Generic.List<ShopCoinInfor> Coins;
+    public System.Collections.Generic.List<ShopCoinInfor> Gems;
+    public System.Collections.Generic.List<ShopCoinInfor> Fuels;
+}
+
+/// <summary>
+/// One item of the coin shop; its button buys it.
+/// </summary>
+public class ShopCoinItem : MonoBehaviour
+{
+    public int Id;
+    [SerializeField] private Image _icon;
+    [SerializeField] private Text _txtNumber;
+    [SerializeField] private Text _txtPrice;
+    [SerializeField] private ButtonAnimation _btnBuy;
+    private ShopCoinInfor _infor;
+
+    public ShopCoinInfor Infor
+    {
+        get { return _infor; }
+        set
+        {
+            _infor = value;
+            _icon.sprite = value.Icon;
+            _txtNumber.text = PriceShower.ShowPrice(value.Number);
+            _txtPrice.text = value.BuyType == ShopCoinBuyType.Iap
+                ? MonoService<UnityIap>.Instance.GetLocalPrice(value.IapKey, (decimal)value.IapPrice, "$").localizedPriceString
+                : PriceShower.ShowPrice(value.Price) + " " + value.BuyType;
+        }
+    }
+
+    private void Start()
+    {
+        _btnBuy.onClick.AddListener(Buy);
+    }
+
+    public void Buy()
+    {
+        var player = MonoService<GameData>.Instance.PlayerInfo;
+        switch (_infor.BuyType)
+        {
+            case ShopCoinBuyType.Iap:
+                MonoService<UnityIap>.Instance.Buy(_infor.IapKey, Earn);
+                break;
+            case ShopCoinBuyType.Gem:
+                if (player.UseGem(_infor.Price)) Earn();
+                else UIManager.Instance.Announce.StartAnnounce("Not enough " + ShopCoinBuyType.Gem, TypeReward.Gem);
+                break;
+            case ShopCoinBuyType.Coin:
+                if (player.UseGold(_infor.Price)) Earn();
+                else UIManager.Instance.Announce.StartAnnounce("Not enough " + ShopCoinBuyType.Coin, TypeReward.Coin);
+                break;
+        }
+    }
+
+    private void Earn()
+    {
+        MonoService<GameData>.Instance.PlayerInfo.GetReward(_infor.Type, _infor.Number);
+        UIManager.Instance.Announce.StartAnnounce("", "You got", _infor.Icon, _infor.Number);
+    }
+}

@@ -27,6 +27,7 @@ public class UIManager : MonoBehaviour
     public List<PageBase> ListPageBase;
     public HomePage HomePage;
     public TopBarController TopBarController;
+    public PopupPage PopupPage;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene

@@ -108,7 +108,7 @@ namespace Sydelio
                 }
                 // Challenges are keyed one above the level index, e.g. level 4 marks challenge 5.
                 MonoService<GameData>.Instance.DailyChallengeSaver.SetDoneChallenge(currentLevelIndex + 1);
-                MonoService<GameData>.Instance.CurrentAircraftData.FinishGame();
+                MonoService<GameData>.Instance.CurrentAircraftData.FinishGame(true);
                 MonoService<GameData>.Instance.SavePlayerInfo();
                 UIManager.Instance.PopupPage.ShowGameWinPopup();
             }

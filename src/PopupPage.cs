@@ -1,0 +1,81 @@
+using Sydelio;
+using Sydelio.Common;
+using UnityEngine;
+
+/// <summary>
+/// The in-game popups over the game page: the win popup, the game-over popup and the pause
+/// popup. Popups of the other modes join here with their modes.
+/// </summary>
+public class PopupPage : PageBase
+{
+    [SerializeField] private GameWinPopup _winPopup;
+    [SerializeField] private GameOverPopup _overPopup;
+    [SerializeField] private GamePausePopup _pausePopup;
+
+    private bool _isWin;
+
+    public override void Awake()
+    {
+        base.Awake();
+        _winPopup.OnContinueClick = BackToMenu;
+        _overPopup.OnQuitClick = BackToMenu;
+        _pausePopup.OnResumeClick = Resume;
+        _pausePopup.OnQuitClick = BackToMenu;
+    }
+
+    /// <summary>
+    /// The level is won: its rewards are given and saved now, and the popup shows when the ship
+    /// has flown off (CheckShowWin).
+    /// </summary>
+    public void ShowGameWinPopup()
+    {
+        _isWin = true;
+        _winPopup.GiveRewards();
+    }
+
+    public void CheckShowWin()
+    {
+        if (!_isWin) return;
+        ShowOnly(_winPopup.gameObject);
+        _winPopup.Show();
+    }
+
+    /// <summary>
+    /// The ship is lost and no card revived it.
+    /// </summary>
+    public void CheckShowOver()
+    {
+        if (_isWin) return;
+        MonoService<GameData>.Instance.CurrentAircraftData.FinishGame();
+        MonoService<GameData>.Instance.SavePlayerInfo();
+        ShowOnly(_overPopup.gameObject);
+        _overPopup.Show();
+    }
+
+    public void ShowGamePausePopup()
+    {
+        Time.timeScale = 0;
+        ShowOnly(_pausePopup.gameObject);
+    }
+
+    private void Resume()
+    {
+        Time.timeScale = 1;
+        HidePageNonAction();
+    }
+
+    private void ShowOnly(GameObject popup)
+    {
+        _winPopup.gameObject.SetActive(popup == _winPopup.gameObject);
+        _overPopup.gameObject.SetActive(popup == _overPopup.gameObject);
+        _pausePopup.gameObject.SetActive(popup == _pausePopup.gameObject);
+        ShowPage();
+    }
+
+    private void BackToMenu()
+    {
+        Time.timeScale = 1;
+        HidePageNonAction();
+        Service<LoadingController>.Instance.LoadUIScene();
+    }
+}

@@ -31,13 +31,25 @@ public class ImageData : ScriptableObject
     public Sprite GemIcon;
 }
 
+/// <summary>
+/// A pack of a boost item for sale before a level: NumberItem of it for Cost gold.
+/// </summary>
+[Serializable]
+public class ItemPackInfo
+{
+    public int NumberItem;
+    public int Cost;
+    public string Description;
+    public string SubDescription;
+}
+
 [Serializable]
 public class StartItemInfo
 {
     public string Name;
     public string Description;
     public Sprite Icon;
-    public int Cost;
+    public List<ItemPackInfo> Cost = new List<ItemPackInfo>();
 }
 
 /// <summary>

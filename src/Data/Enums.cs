@@ -17,7 +17,11 @@ public enum TreasureType { Normal, Good, Bad }
 
 public enum EquipmentType { Ship, Drone, Card }
 
-public enum ItemType { Bomb, DoubleBullet, TripleBullet, QuadBullet }
+/// <summary>
+/// The boost items, by their index in PlayerInfo.NumberItem and StartItemData.Items; the bomb is
+/// the fourth (the buy popup's bomb slot is index 3).
+/// </summary>
+public enum ItemType { DoubleBullet, TripleBullet, QuadBullet, Bomb }
 
 public enum CardType { Shield, Missiles, POW, Life, CooldownBomb, CoinBonus }
 
@@ -30,7 +34,7 @@ public enum HalloweenItemType { SmallPumpkin, BigPumpkin }
 /// </summary>
 public static class PlayerItemIndex
 {
-    public const int BOMB = 0;
+    public const int BOMB = (int)ItemType.Bomb;
 }
 
 /// <summary>

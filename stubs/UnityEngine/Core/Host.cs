@@ -14,6 +14,11 @@ namespace UnityEngine
         public string Name;
         public string Tag;
         public Type[] Components;
+        /// Objects under the root that hold components of their own, by their path from the root.
+        public List<RootSpec> Children = new List<RootSpec>();
+        /// What the scene held beyond the root's components (objects in lists, wired references),
+        /// made before the scene's objects wake.
+        public Action<GameObject> Setup;
         public RootSpec(string name, params Type[] components) { Name = name; Components = components; }
     }
 
@@ -166,6 +171,13 @@ namespace UnityEngine
                 go._activeSelf = false;
                 if (root.Tag != null) go.tag = root.Tag;
                 foreach (var t in root.Components) go.AddComponent(t);
+                foreach (var child in root.Children)
+                {
+                    var cgo = go.transform.Find(child.Name).gameObject;
+                    if (child.Tag != null) cgo.tag = child.Tag;
+                    foreach (var t in child.Components) cgo.AddComponent(t);
+                }
+                if (root.Setup != null) root.Setup(go);
                 made.Add(go);
             }
             foreach (var go in made) go.SetActive(true);

@@ -118,6 +118,11 @@ public class ObjectPool
         return (T)(Object)go.GetComponent(prefab.GetType());
     }
 
+    public T Spawn<T>(T prefab, Vector3 position) where T : Object
+    {
+        return Spawn(prefab, position, Quaternion.identity);
+    }
+
     public T Spawn<T>(T prefab, Vector3 position, Quaternion rotation) where T : Object
     {
         var item = Spawn(prefab);

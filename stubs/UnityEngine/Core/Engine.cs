@@ -120,6 +120,8 @@ namespace UnityEngine
         public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
     }
 
+    public static class CameraScreenPoint { public static Vector3 ScreenToWorldPoint(this Camera c, Vector3 p) { Vector3 o = c.transform.position; float h = c.orthographicSize; return new Vector3(o.x + (p.x / c.pixelWidth * 2f - 1f) * h * c.aspect, o.y + (p.y / c.pixelHeight * 2f - 1f) * h, p.z + o.z); } }
+
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     // ---- attributes ----

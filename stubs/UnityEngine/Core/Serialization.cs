@@ -183,6 +183,7 @@ namespace UnityEngine
                 if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { if (v == null) f.SetValue(target, Activator.CreateInstance(t)); continue; }
                 if (typeof(Object).IsAssignableFrom(t))
                 {
+                    if (f.IsDefined(typeof(HideInInspector), false)) continue;   // not wired in a scene: code sets it
                     if (owner == null || (v is Object && (Object)v != null)) continue;
                     var made = Wire(owner, f.Name, t);
                     if (made != null) f.SetValue(target, made);

@@ -4,6 +4,178 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Sydelio.Common;
 using UnityEngine;
+/// <summary>
+/// A ship under PlayerController's player container. While attacking it fires a volley every
+/// FireRate seconds: the bullets of its rank and bullet level, from AttackTrans, with the damage of
+/// its upgrade level. During the super (PlayerController.IsSuper) it runs NewSuper each frame and
+/// its bullets hit harder.
+/// </summary>
+public class PlayerAttack : MonoBehaviour
+{
+    public int PlayerIndex;
+    public BulletLevelsPositionData BulletLevelsPositionData;
+    public GameObject BulletPrefab;
+    public Transform AttackTrans;
+    public GameObject EfxMaxPow;
+    [SerializeField]
+    private float _superTime = 5;
+    [SerializeField]
+    private float _superDamRate = 1.5f;
+    [SerializeField]
+    private float _tailPosY = 0.9f;
+
+    [HideInInspector]
+    public float Damage;
+    [HideInInspector]
+    public float FireRate = 0.2f;
+    protected Transform Bullet;
+    protected PoolContainer _container;
+    protected float _attackTime;
+    protected bool IsAttacking;
+    private Transform _tail;
+
+    protected PlayerController Controller
+    {
+        get { return PlayerController.Instance; }
+    }
+
+    /// <summary>
+    /// The player's bullet level, 1 to 10, indexes the rank's volleys straight.
+    /// </summary>
+    protected int BulletLevel
+    {
+        get { return Controller.PlayerBulletLevel; }
+    }
+
+    protected float RatIncrease
+    {
+        get { return Controller.IsSuper ? _superDamRate : 1; }
+    }
+
+    public virtual void Start()
+    {
+        _container = Singleton<BulletPool>.Instance.Pool.GetPoolContainer(BulletPrefab);
+    }
+
+    public virtual void OnEnable()
+    {
+        AddTailEffect(_tailPosY);
+    }
+
+    public virtual void OnDisable()
+    {
+        if (_tail)
+        {
+            Singleton<EffectPool>.Instance.Pool.Despawn(_tail);
+            _tail = null;
+        }
+    }
+
+    protected virtual void Update()
+    {
+        if (!IsAttacking)
+        {
+            return;
+        }
+        SuperAttack();
+        if (Controller.IsSuper ^ EfxMaxPow.activeSelf)
+        {
+            EfxMaxPow.SetActive(Controller.IsSuper);
+        }
+        if (Time.time - _attackTime > FireRate)
+        {
+            _attackTime = Time.time;
+            AttackByButtlet();
+            AddFireEffect(0);
+        }
+    }
+
+    /// <summary>
+    /// Takes the damage of the ship's upgrade level each time it starts, so upgrades count.
+    /// </summary>
+    public void StartAttack()
+    {
+        var ship = MonoService<GameData>.Instance.CurrentAircraftData.Ships[PlayerIndex];
+        Damage = MonoService<GameData>.Instance.ShipsUpgradeData.Ships[PlayerIndex].GetBase(ship.Level).Dam;
+        IsAttacking = true;
+    }
+
+    public void StopAttack()
+    {
+        IsAttacking = false;
+        EfxMaxPow.SetActive(false);
+    }
+
+    public float GetSuperTime()
+    {
+        return _superTime;
+    }
+
+    protected void SuperAttack()
+    {
+        if (Controller.IsSuper)
+        {
+            NewSuper();
+        }
+    }
+
+    protected virtual void NewSuper()
+    {
+    }
+
+    public virtual void StartNewSuper()
+    {
+    }
+
+    public virtual void EndNewSuper()
+    {
+    }
+
+    public virtual void AttackByLaser(ref float time)
+    {
+    }
+
+    public virtual void AttackByButtlet()
+    {
+        AttackByButtlet(1);
+    }
+
+    public virtual void AttackByButtlet(float bulletScale)
+    {
+        var rank = MonoService<GameData>.Instance.CurrentAircraftData.Ships[PlayerIndex].Rank - 1;
+        var levels = BulletLevelsPositionData.BulletLvlByRank[rank].LvlPosInfors[BulletLevel].Infors;
+        FireRate = BulletLevelsPositionData.BulletLvlByRank[rank].LvlPosInfors[BulletLevel].FireRate;
+        for (int i = 0; i < levels.Count; i++)
+        {
+            Bullet = _container.Spawn().transform;
+            Bullet.position = AttackTrans.position + levels[i].Offset;
+            Bullet.rotation = Quaternion.Euler(levels[i].Angle);
+            Bullet.GetComponent<PlayerBullet>().InitBullet(Damage * levels[i].DamScale * RatIncrease, PlayerIndex, levels[i].BulletIcon);
+            Bullet.GetComponent<BulletMoveDirect>().SetDirect(Vector2.up, levels[i].SpeedBullet);
+            Bullet.localScale = Vector3.one * levels[i].SizeScale * bulletScale;
+        }
+    }
+
+    /// <summary>
+    /// The muzzle flash, on the ship, deltaPos above it.
+    /// </summary>
+    protected virtual void AddFireEffect(float deltaPos)
+    {
+        var effect = Singleton<EffectPool>.Instance.Pool.Spawn(GameConfig.Instance.PlayerFireEffects[transform.GetSiblingIndex()]).transform;
+        effect.parent = transform;
+        effect.position = transform.position + Vector3.up * deltaPos;
+    }
+
+    /// <summary>
+    /// The engine flame, on the ship, posY below it.
+    /// </summary>
+    protected virtual void AddTailEffect(float posY)
+    {
+        _tail = Singleton<EffectPool>.Instance.Pool.Spawn(GameConfig.Instance.PlayerTailEffects[transform.GetSiblingIndex()]).transform;
+        _tail.parent = transform;
+        _tail.position = transform.position + Vector3.down * posY;
+    }
+}
 public class Player1Attack : PlayerAttack
 {
     [Header("For laser")]

@@ -256,7 +256,7 @@ public class PlayerController : MonoBehaviour {
         }
         // An unknown item or a failed use falls back to level 1.
         if (isSuccess) {
-            switch (itemUse) {
+            switch ((ItemType)itemUse) {
                 case ItemType.DoubleBullet:
                     PlayerBulletLevel = 3;
                     break;

@@ -66,10 +66,32 @@ namespace UnityEngine
                 var go = new GameObject(shortName, true);
                 go._isPlaceholder = true;
                 go._prefabJson = json;
+                AddNamedComponents(go, json);
                 if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
                 return go;
             }
             return null;
+        }
+
+        /// The components that a prefab's file names by their class are on the prefab from the start,
+        /// as a Unity prefab carries them (a class the code only knows by its base class, a collider);
+        /// a "tag" string is the prefab's tag.
+        static void AddNamedComponents(GameObject go, string json)
+        {
+            JObject obj;
+            try { obj = JObject.Parse(json); } catch (Exception) { return; }
+            foreach (var p in obj.Properties())
+            {
+                if (p.Name == "tag" && p.Value.Type == JTokenType.String) { go.tag = (string)p.Value; continue; }
+                if (!(p.Value is JObject)) continue;
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type t = a.GetType(p.Name) ?? a.GetType("UnityEngine." + p.Name);
+                    if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+                    go.GetComponent(t);
+                    break;
+                }
+            }
         }
 
         /// A prefab's file holds the values of its component; where it holds an object under the

@@ -199,10 +199,46 @@ public class HalloweenData : ScriptableObject
 {
 }
 
-public class BossInfoData : ScriptableObject
+/// <summary>
+/// A boss's values: its HP, the score of the kill, and how it fires and moves.
+/// </summary>
+[Serializable]
+public class BossData
 {
+    public float Hp;
+    public int Score;
+    public float FireRate;
+    public float BulletSpeed;
+    public float MoveSpeed;
 }
 
+public class BossInfoData : ScriptableObject
+{
+    public BossData Boss1Data = new BossData();
+    public BossData Boss2Data = new BossData();
+    public BossData Boss3Data = new BossData();
+    public BossData Boss4Data = new BossData();
+    public BossData Boss5Data = new BossData();
+    public BossData Boss6Data = new BossData();
+    public BossData Boss7Data = new BossData();
+    public BossData Boss8Data = new BossData();
+    public BossData Boss9Data = new BossData();
+    public BossData Boss10Data = new BossData();
+    public BossData Boss11Data = new BossData();
+    public BossData Boss13Data = new BossData();
+}
+
+[Serializable]
+public class EnemyData
+{
+    public float Hp;
+    public int Score;
+}
+
+/// <summary>
+/// The enemy types' values, by EnemyId.
+/// </summary>
 public class EnemiesData : ScriptableObject
 {
+    public List<EnemyData> Datas = new List<EnemyData>();
 }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The player's bullets.
 /// </summary>
@@ -24,6 +26,19 @@ public class EnemyBulletPool : PoolBase<EnemyBulletPool>
 /// </summary>
 public class EffectPool : PoolBase<EffectPool>
 {
+    private const string WarningWavePath = "Prefabs/Effects/WarningWave";
+    private GameObject _warningWave;
+
+    /// <summary>
+    /// The warning sign where a wave is about to come in, shown until the wave starts.
+    /// </summary>
+    public void ShowWarningWave(Vector3 position)
+    {
+        if (_warningWave == null)
+            _warningWave = Sydelio.ResourceLogger.Load<GameObject>(WarningWavePath);
+        var warning = Pool.Spawn(_warningWave, position, Quaternion.identity).transform;
+        DG.Tweening.DOVirtual.DelayedCall(2.3f, () => Pool.Despawn(warning), false);
+    }
 }
 
 /// <summary>

@@ -1,12 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// An enemy of a wave. Index is its EnemyId, the row of EnemiesData and the number of its prefab
-/// (id 0 is "Prefabs/Enemies/Enemy1").
+/// An enemy of a wave.
 /// </summary>
 public class Enemy : EnemyBase
 {
-    public int Index;
     /// <summary>
     /// Set by the wave: bullets pass through it without harm.
     /// </summary>

@@ -10,6 +10,11 @@ using UnityEngine.Events;
 public abstract class EnemyBase : MonoBehaviour
 {
     /// <summary>
+    /// Its EnemyId: the row of EnemiesData and the number of its prefab (id 0 is
+    /// "Prefabs/Enemies/Enemy1").
+    /// </summary>
+    public int Index;
+    /// <summary>
     /// The part that is drawn; effects and drops come out where it is.
     /// </summary>
     public Transform ViewObj;

@@ -43,11 +43,3 @@ public class EffectCurrency : MonoService<EffectCurrency>
         }
     }
 }
-
-public enum TypeReward
-{
-    Coin,
-    Gem,
-    Fuel,
-    Gold
-}

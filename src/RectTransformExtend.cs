@@ -1,19 +1,22 @@
 using UnityEngine;
 
-public static class RectTransformExtend
+namespace Belmevia
 {
-    /// <summary>
-    /// Scales a reward icon, keeping its shape, so its longer side is the given size.
-    /// </summary>
-    public static void ResizeIconReward(RectTransform rect, float size)
+    public static class RectTransformExtend
     {
-        var current = rect.sizeDelta;
-        float longer = Mathf.Max(current.x, current.y);
-        if (longer <= 0f)
+        /// <summary>
+        /// Scales a reward icon, keeping its shape, so its longer side is the given size.
+        /// </summary>
+        public static void ResizeIconReward(this RectTransform rect, float size)
         {
-            rect.sizeDelta = new Vector2(size, size);
-            return;
+            var current = rect.sizeDelta;
+            float longer = Mathf.Max(current.x, current.y);
+            if (longer <= 0f)
+            {
+                rect.sizeDelta = new Vector2(size, size);
+                return;
+            }
+            rect.sizeDelta = current * (size / longer);
         }
-        rect.sizeDelta = current * (size / longer);
     }
 }

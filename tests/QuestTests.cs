@@ -1,0 +1,88 @@
+#if GAME_DATA
+using System;
+using System.IO;
+using Sydelio.Common;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // QuestController reads GameData when it wakes, so these join once GameData is in the build.
+    public class QuestTests
+    {
+        // The quest controller of the menu scene, over an empty PlayerPrefs file or over the save.
+        private static QuestController Open(bool newPlayer)
+        {
+            if (newPlayer) File.Delete("PlayerPrefs.json");
+            else PlayerPrefs.Save();
+            PlayerPrefs.Reload();
+            Host.Reset();
+            return new GameObject("QuestController").AddComponent<QuestController>();
+        }
+
+        private static int MissionId(QuestController quests, QuestType type)
+        {
+            return quests.MissionData.Mission.FindIndex(m => m.Type == type);
+        }
+
+        [Fact]
+        public void DailyMissionCountsClaimsOnceAndResetsNextDay()
+        {
+            QuestController quests = Open(true);
+            GameData data = MonoService<GameData>.Instance;
+            int upgrade = MissionId(quests, QuestType.UpgradeShip);
+            int checkin = MissionId(quests, QuestType.Checkin);
+            Assert.Equal(1, quests.NewMissionProgress[checkin].Num);
+
+            data.PlayerInfo.Gold = 100000;
+            Assert.True(data.Upgrade(EquipmentType.Ship, 0, true));
+            Assert.True(data.Upgrade(EquipmentType.Ship, 0, true));
+            Assert.Equal(2, quests.NewMissionProgress[upgrade].Num);
+
+            quests.MissionClaim(upgrade);
+            Assert.True(quests.NewMissionProgress[upgrade].IsDone);
+            // A done mission counts no further, and stays done on the same day.
+            quests.AddMissionProgress(QuestType.UpgradeShip);
+            Assert.Equal(2, quests.NewMissionProgress[upgrade].Num);
+            quests = Open(false);
+            Assert.True(quests.NewMissionProgress[upgrade].IsDone);
+            Assert.Equal(1, quests.NewMissionProgress[checkin].Num);
+
+            PlayerPrefs.SetString("CurrentDateMission", DateTime.Today.AddDays(-1).ToShortDateString());
+            quests = Open(false);
+            Assert.False(quests.NewMissionProgress[upgrade].IsDone);
+            Assert.Equal(0, quests.NewMissionProgress[upgrade].Num);
+            Assert.Equal(1, quests.NewMissionProgress[checkin].Num);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AchievementTiersAreClaimedInTurn()
+        {
+            QuestController quests = Open(true);
+            GameData data = MonoService<GameData>.Instance;
+            int id = quests.AchievementData.Achievement.FindIndex(a => a.Type == QuestType.CountShip);
+            QuestProgress ships = quests.AchievementProgress[id];
+            // The first aircraft is owned from the start.
+            Assert.Equal(1, ships.Num);
+
+            data.PlayerInfo.Gold = 100000;
+            Assert.True(data.Upgrade(EquipmentType.Ship, 1, true));
+            Assert.Equal(2, ships.Num);
+            quests.AchievementClaim(id);
+            Assert.Equal(1, ships.Lvl);
+            Assert.False(ships.IsDone);
+
+            Assert.True(data.Upgrade(EquipmentType.Ship, 2, true));
+            Assert.Equal(3, ships.Num);
+            quests.AchievementClaim(id);
+            Assert.True(ships.IsDone);
+
+            quests = Open(false);
+            Assert.Equal(2, quests.AchievementProgress[id].Lvl);
+            Assert.True(quests.AchievementProgress[id].IsDone);
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}
+#endif

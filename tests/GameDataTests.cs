@@ -10,17 +10,13 @@ namespace Game.Tests
         // A new player over an empty PlayerPrefs file, as the program makes GameData.
         private static GameData NewPlayer()
         {
-            File.Delete("PlayerPrefs.json");
-            PlayerPrefs.Reload();
-            Host.Reset();
+            Scenes.StartUI(true);
             return MonoService<GameData>.Instance;
         }
 
         private static GameData Restart()
         {
-            PlayerPrefs.Save();
-            PlayerPrefs.Reload();
-            Host.Reset();
+            Scenes.StartUI(false);
             return MonoService<GameData>.Instance;
         }
 

@@ -1,4 +1,3 @@
-#if GAME_DATA
 using System;
 using System.IO;
 using Sydelio.Common;
@@ -7,17 +6,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // QuestController reads GameData when it wakes, so these join once GameData is in the build.
     public class QuestTests
     {
         // The quest controller of the menu scene, over an empty PlayerPrefs file or over the save.
         private static QuestController Open(bool newPlayer)
         {
-            if (newPlayer) File.Delete("PlayerPrefs.json");
-            else PlayerPrefs.Save();
-            PlayerPrefs.Reload();
-            Host.Reset();
-            return new GameObject("QuestController").AddComponent<QuestController>();
+            Scenes.StartUI(newPlayer);
+            return QuestController.Instance;
         }
 
         private static int MissionId(QuestController quests, QuestType type)
@@ -85,4 +80,3 @@ namespace Game.Tests
         }
     }
 }
-#endif

@@ -65,8 +65,6 @@ namespace Game.Tests
             Assert.Equal(1, paid);
         }
 
-#if GAME_DATA
-        // Needs GameData and AircraftData in the build (the data layer): remove the #if then.
         [Fact]
         public void CloudSaveThenLoadRestoresShipLevels()
         {
@@ -78,6 +76,5 @@ namespace Game.Tests
             ServerController.Instance.ButtonLoad();
             Assert.Equal(7, GameData.Instance.CurrentAircraftData.Ships[0].Level);
         }
-#endif
     }
 }

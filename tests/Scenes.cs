@@ -1,0 +1,40 @@
+using System.IO;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the program's scenes through the example's scene table, as the host does.
+    /// </summary>
+    public static class Scenes
+    {
+        public const float Frame = 1f / 60f;
+
+        /// <summary>
+        /// A fresh start of the program on the UI scene: a new player when asked, else over the
+        /// saved PlayerPrefs file.
+        /// </summary>
+        public static void StartUI(bool newPlayer)
+        {
+            if (newPlayer) File.Delete(PlayerPrefs.FilePath);
+            else PlayerPrefs.Save();
+            Example.SceneTable.Register();
+            Host.Reset();
+            ClearStatics();
+            Host.LoadFirstScene();
+            Host.Step(Frame);
+        }
+
+        /// <summary>
+        /// What a new process would not have: the page stack and the game's event listeners.
+        /// </summary>
+        static void ClearStatics()
+        {
+            UIManagerStatic.PageStack.Clear();
+            UIManagerStatic.PagesName.Clear();
+            var listeners = typeof(Sydelio.Common.EventDispatcher).GetField("_listeners",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            ((System.Collections.IDictionary)listeners.GetValue(null)).Clear();
+        }
+    }
+}

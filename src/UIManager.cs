@@ -44,14 +44,16 @@ public class UIManager : MonoBehaviour
         IsLockClick = false;
         ListPageBase.Clear();
         ListPageBase.AddRange(GetComponentsInChildren<PageBase>(true));
-        // Only the page on show is open; the others wait for their ShowPage.
-        foreach (var page in ListPageBase)
-            if (page != HomePage && !UIManagerStatic.PageStack.Contains(page))
-                page.gameObject.SetActive(false);
     }
 
     private void Start()
     {
+        // The pages have woken with the scene; only the one on show stays open, the others wait
+        // for their ShowPage.
+        foreach (var page in ListPageBase)
+            if (page != HomePage)
+                page.gameObject.SetActive(false);
+
         if (_isBackFromGameScene)
         {
             _isBackFromGameScene = false;

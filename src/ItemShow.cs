@@ -147,7 +147,7 @@ public class ItemShow : MonoBehaviour
                     return;
                 // On the card tab a selected card gets a frame; elsewhere it is greyed with a tick
                 // as already used.
-                if(EquipmentPage.TypeShop == EquipmentType.Card)
+                if(EquipmentPage.TypeShop == TypeCardPage.None)
                     _frameSelected.SetActive(true);
                 else
                 {

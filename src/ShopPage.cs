@@ -382,7 +382,7 @@ public class ShopPage : PageBase
                         UpdateDroneInfor();
                         MonoService<GameData>.Instance.CurrentAircraftData.SaveDrone();
                     }
-                }, null, 0f, 0.05f);
+                }, null);
             }
 	    }
 	    else
@@ -587,7 +587,7 @@ public class ShopPage : PageBase
 		_previewName.text = string.Empty;
 		_previewName.DOText(_shipUse[AircraftSelectedIndex].Name, _timeChange, false, ModeText).SetEase(Ease.Linear);
 		_txtInformation.DOKill();
-		_txtInformation.DOText(_shipUse[AircraftSelectedIndex].GetBase(MonoService<GameData>.Instance.CurrentAircraftData.Ships[realIndex].Level)
+		_txtInformation.DOText(_shipUse[AircraftSelectedIndex].GetBase(MonoService<GameData>.Instance.CurrentAircraftData.Ships[realIndex].Level).CombatPower.ToString()
 			, _timeChange/2, false, ScrambleMode.Numerals).SetEase(Ease.Linear);
 		UpdateDroneShipPreviewLevel();
 		_previewDescription.DOKill();
@@ -721,7 +721,7 @@ public class ShopPage : PageBase
 		_previewName.DOText(_droneUse[DroneSelectedIndex].Name, _timeChange, false, ModeText).SetEase(Ease.Linear);
 		_txtInformation.DOKill();
 		_txtInformation.text = string.Empty;
-		_txtInformation.DOText(_droneUse[DroneSelectedIndex].GetBase(MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].Level)
+		_txtInformation.DOText(_droneUse[DroneSelectedIndex].GetBase(MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].Level).CombatPower.ToString()
 			, _timeChange/2, false, ScrambleMode.Numerals).SetEase(Ease.Linear);
 		UpdateDroneShipPreviewLevel();
 		_previewDescription.DOKill();

@@ -4,6 +4,11 @@ using UnityEngine;
 
 public enum SpecialEvent { None, DailyChallenge, Halloween }
 
+/// <summary>
+/// Where a ship or drone is sold: All, or only in the player's region (GameData.Region).
+/// </summary>
+public enum Region { All, USA }
+
 [Serializable]
 public class ShipDataInfor
 {
@@ -36,7 +41,8 @@ public class AircraftEvolveData
 {
     public int MaxLvl;
     public int GemNum;
-    public int PartNum;
+    public int ItemNum;
+    public List<EvolveInfor> EvolveInfor = new List<EvolveInfor>();
 }
 
 [Serializable]
@@ -46,6 +52,9 @@ public class ShipUpgradeData
     public Sprite Icon;
     public List<Sprite> Icons = new List<Sprite>();
     public Sprite EvolveItemIcon;
+    public Sprite ClassIcon;
+    public string Description;
+    public Region Region;
     public int Star;
     public int CoinPrice;
     public int GemPrice;
@@ -63,12 +72,26 @@ public class ShipUpgradeData
     {
         return Levels[Mathf.Clamp(level - 1, 0, Levels.Count - 1)];
     }
+
+    /// <summary>
+    /// The shop's description of the craft at a level.
+    /// </summary>
+    public string ToString(int level)
+    {
+        AircraftLevel data = GetBase(level);
+        return $"Damage: {data.Dam}\nFire rate: {data.FireRate}";
+    }
 }
 
 [Serializable]
 public class DroneUpgradeData : ShipUpgradeData
 {
     public float BulletDame;
+
+    public int NumberStar
+    {
+        get { return Star; }
+    }
 }
 
 [CreateAssetMenu(fileName = "DronesUpgradeData", menuName = "Datas/DronesUpgradeData")]

@@ -84,14 +84,14 @@ public class CardUpgrade
 [Serializable]
 public class CardUpgradeNeeded
 {
-    public int Exp;
-    public int Gold;
+    public int ExpGet;
+    public int GoldCost;
 }
 
 /// <summary>
 /// A card as the hangar shows it. Order is its place in Inventory.Cards, -1 for the equipped one.
 /// </summary>
-public class CardInfo
+public class CardInfo : IItemShowable
 {
     public int Index;
     public int Order = -1;
@@ -101,7 +101,7 @@ public class CardInfo
     public int Level;
     public int CurrentExp;
     public float Numeral;
-    public string Info;
+    public string Info { get; set; }
 
     public string NameShow
     {
@@ -113,9 +113,57 @@ public class CardInfo
         get { return string.Format(Info, Numeral); }
     }
 
-    public int GetBonusLevel()
+    /// <summary>
+    /// The effect at this card's level, as the upgrade panel shows the next level.
+    /// </summary>
+    public string GetBonusLevel
     {
-        return Level;
+        get { return GetShortInfo; }
+    }
+
+    public bool IsSelected { get; set; }
+
+    public CardType CardType
+    {
+        get { return Name; }
+    }
+
+    /// <summary>
+    /// Levels are stored from 0 and shown from 1.
+    /// </summary>
+    public string LevelShow
+    {
+        get { return (Level + 1).ToString(); }
+    }
+
+    public int NumberStarShow
+    {
+        get { return (int)Star + 1; }
+    }
+
+    public int BorderShow
+    {
+        get { return NumberStarShow; }
+    }
+
+    public bool IsEquip
+    {
+        get { return Order == -1; }
+    }
+
+    public int OrderInList
+    {
+        get { return Order; }
+    }
+
+    public Sprite IconShow
+    {
+        get { return Icon; }
+    }
+
+    public string DescriptionShow
+    {
+        get { return GetShortInfo; }
     }
 }
 

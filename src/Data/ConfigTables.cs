@@ -121,6 +121,7 @@ public class SpinData : ScriptableObject
 public class EndlessSkipItem
 {
     public int Wave;
+    public int Score;
 }
 
 public class EndlessData : ScriptableObject

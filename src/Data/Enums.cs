@@ -15,7 +15,10 @@ public enum AllRewardType { Gold, Gem, Fuel, Coin, Bullet, IngameItem, SkipEndle
 
 public enum TreasureType { Normal, Good, Bad }
 
-public enum EquipmentType { Ship, Drone, Card }
+/// <summary>
+/// In the order of the equipment page's tabs: its listeners pass 0, 1 and 2 for drone, ship and card.
+/// </summary>
+public enum EquipmentType { Drone, Ship, Card }
 
 /// <summary>
 /// The boost items, by their index in PlayerInfo.NumberItem and StartItemData.Items; the bomb is

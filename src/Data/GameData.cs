@@ -22,6 +22,11 @@ public class GameData : MonoService<GameData>
     public VipController VipController;
     public bool isAddTreasure;
 
+    /// <summary>
+    /// The player's region; the ship shop lists the craft of every region and of this one.
+    /// </summary>
+    public static string Region = string.Empty;
+
     public ShipsUpgradeData ShipsUpgradeData;
     public DronesUpgradeData DronesUpgradeData;
     public CardData CardData;
@@ -45,6 +50,7 @@ public class GameData : MonoService<GameData>
 
     public override void OnAwake()
     {
+        Region = PlayerPrefs.GetString("Region", string.Empty);
         LoadConfig();
         LoadSave();
     }
@@ -267,6 +273,29 @@ public class GameData : MonoService<GameData>
         }
         if (isShip) CurrentAircraftData.SaveShip();
         else CurrentAircraftData.SaveDrone();
+    }
+
+    /// <summary>
+    /// Every ship as the hangar shows it, in the table's order (OrderInList is the ship's index).
+    /// </summary>
+    public List<IItemShowable> GetDataShip()
+    {
+        List<IItemShowable> ships = new List<IItemShowable>();
+        for (int i = 0; i < ShipsUpgradeData.Ships.Count; i++)
+        {
+            ships.Add(new AircraftDataShow(EquipmentType.Ship, i));
+        }
+        return ships;
+    }
+
+    public List<IItemShowable> GetDataDrone()
+    {
+        List<IItemShowable> drones = new List<IItemShowable>();
+        for (int i = 0; i < DronesUpgradeData.Drones.Count; i++)
+        {
+            drones.Add(new AircraftDataShow(EquipmentType.Drone, i));
+        }
+        return drones;
     }
 
     public List<Tuple<string, Sprite>> CheckShipUnlock()

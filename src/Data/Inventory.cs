@@ -75,13 +75,15 @@ public class Inventory
     }
 
     /// <summary>
-    /// The cards as their shown infos, Order set to their place in Cards.
+    /// The cards as their shown infos, Order set to their place in Cards; the card being upgraded
+    /// (orderMainItem) is not among its own ingredients.
     /// </summary>
-    public List<CardInfo> GetAllCard(int orderMainItem = -1, int orderSubItem = -1)
+    public List<IItemShowable> GetAllCard(int orderMainItem = -1, int orderSubItem = -1)
     {
-        List<CardInfo> cards = new List<CardInfo>();
+        List<IItemShowable> cards = new List<IItemShowable>();
         for (int i = 0; i < Cards.Count; i++)
         {
+            if (i == orderMainItem) continue;
             CardInfo info = GameData.Instance.CardData.GetInfo(Cards[i].Index, Cards[i].Level, true);
             info.Order = i;
             info.CurrentExp = Cards[i].CurrentExp;

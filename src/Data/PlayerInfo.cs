@@ -48,6 +48,12 @@ public class PlayerInfo
 {
     const string Key = "PlayerInfo";
 
+    /// <summary>
+    /// Raised when the equipped ship, drone or card, or their levels, change: what shows them
+    /// refreshes.
+    /// </summary>
+    public static System.Action AfterLoadData;
+
     public int Gold;
     public int Gem;
     public int Fuel;
@@ -324,6 +330,13 @@ public class PlayerInfo
 
     public CardInfo GetCardInfo
     {
-        get { return Card.Index < 0 ? null : GameData.Instance.CardData.GetInfo(Card.Index, Card.Level, true); }
+        get
+        {
+            if (Card.Index < 0) return null;
+            CardInfo info = GameData.Instance.CardData.GetInfo(Card.Index, Card.Level, true);
+            info.CurrentExp = Card.CurrentExp;
+            info.Numeral = Card.Numeral;
+            return info;
+        }
     }
 }

@@ -1,0 +1,166 @@
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The hangar's equipment page, its evolve and card upgrade panels and the ship shop, through the
+    /// UI scene as the table builds it.
+    /// </summary>
+    public class HangarPagesTests
+    {
+        const string Page = "UIManager/EquipmentPage/";
+
+        static GameData Data
+        {
+            get { return MonoService<GameData>.Instance; }
+        }
+
+        static void Tap(string path)
+        {
+            Assert.True(PointerInput.Click(Host.FindPath(path)), path);
+            Host.Run(0.2f);
+        }
+
+        static void TapRow(int index)
+        {
+            var rows = Host.FindPath(Page + "MainContent/ScrollBase/_mainScroll").GetComponentsInChildren<ItemShow>();
+            Assert.True(PointerInput.Click(rows[index].gameObject));
+            Host.Run(0.2f);
+        }
+
+        static EquipmentPage OpenEquipment(string tab)
+        {
+            UIManager.Instance.EquipmentPage.ShowPage();
+            Host.Run(0.5f);
+            Tap(Page + tab);
+            return UIManager.Instance.EquipmentPage;
+        }
+
+        static string TextAt(string path)
+        {
+            return Host.FindPath(path).GetComponent<Text>().text;
+        }
+
+        [Fact]
+        public void EquippedDroneIsSavedAndShownAfterARestart()
+        {
+            Scenes.StartUI(true);
+            Data.CurrentAircraftData.BuyDrone(1);
+            OpenEquipment("_droneTab");
+            TapRow(1);
+            Tap(Page + "_btaEquipItem");
+            Assert.Equal(1, Data.PlayerInfo.IndexDrone);
+
+            Scenes.StartUI(false);
+            Assert.Equal(1, Data.PlayerInfo.IndexDrone);
+            OpenEquipment("_droneTab");
+            var row = Host.FindPath(Page + "MainContent/ScrollBase/_mainScroll").GetComponentsInChildren<ItemShow>()[1];
+            Assert.True(row.transform.Find("_tick").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ShipUpgradeWithCoinsSpendsThemAndRaisesTheLevel()
+        {
+            Scenes.StartUI(true);
+            Data.PlayerInfo.Gold = 5000;
+            OpenEquipment("_shipTab");
+            TapRow(0);
+            int cost = Mathf.CeilToInt(Data.ShipsUpgradeData.Ships[0].Levels[1].Coin * (1f - Data.GetRankInfo().Discount));
+            Tap(Page + "RightPanel/_btaCoinUpgrade");
+            Assert.Equal(2, Data.CurrentAircraftData.Ships[0].Level);
+            Assert.Equal(5000 - cost, Data.PlayerInfo.Gold);
+        }
+
+        [Fact]
+        public void UpgradeIsRefusedWhenShortOfCoinsOrAtTheLastLevel()
+        {
+            Scenes.StartUI(true);
+            Data.PlayerInfo.Gold = 10;
+            OpenEquipment("_shipTab");
+            TapRow(0);
+            Tap(Page + "RightPanel/_btaCoinUpgrade");
+            Assert.Equal(1, Data.CurrentAircraftData.Ships[0].Level);
+            Assert.Equal(10, Data.PlayerInfo.Gold);
+            Assert.True(UIManager.Instance.Announce.gameObject.activeSelf);
+
+            Data.PlayerInfo.Gold = 100000;
+            Data.CurrentAircraftData.Ships[0].Level = Data.ShipsUpgradeData.Ships[0].Levels.Count;
+            UIManager.Instance.EquipmentPage.LoadDataCardFromInventory();
+            Assert.False(Host.FindPath(Page + "RightPanel/_btaCoinUpgrade").activeSelf);
+            Assert.True(Host.FindPath(Page + "RightPanel/TxtMax").activeSelf);
+            Assert.False(Data.Upgrade(EquipmentType.Ship, 0, true));
+            Assert.Equal(100000, Data.PlayerInfo.Gold);
+        }
+
+        [Fact]
+        public void EvolveSpendsGemsAndPartsAndRaisesTheRank()
+        {
+            Scenes.StartUI(true);
+            AircraftEvolveData evolve = Data.ShipsUpgradeData.Ships[0].EvolveDatas[0];
+            Data.CurrentAircraftData.Ships[0].Level = evolve.MaxLvl;
+            Data.CurrentAircraftData.Ships[0].EvolveItemNum = evolve.ItemNum + 1;
+            Data.PlayerInfo.Gem = evolve.GemNum + 7;
+            OpenEquipment("_shipTab");
+            TapRow(0);
+            Tap(Page + "RightPanel/_btaAircraftEvolve");
+            Tap(Page + "AircraftEvolvePopup/EvolveInforPanel/_btnEvolve");
+            Assert.Equal(7, Data.PlayerInfo.Gem);
+            Assert.Equal(1, Data.CurrentAircraftData.Ships[0].EvolveItemNum);
+            Host.Run(5f);
+            Assert.Equal(2, Data.CurrentAircraftData.Ships[0].Rank);
+            Tap(Page + "AircraftEvolvePopup/EvolvingPanel/_btnCompleted");
+            Assert.False(Host.FindPath(Page + "AircraftEvolvePopup").activeSelf);
+        }
+
+        [Fact]
+        public void CardUpgradeFeedsTheIngredientsAndSpendsGold()
+        {
+            Scenes.StartUI(true);
+            Data.Inventory.Cards.Clear();
+            Data.Inventory.AddCard(new PlayerCard(0));
+            Data.Inventory.AddCard(new PlayerCard(1));
+            Data.Inventory.AddCard(new PlayerCard(1));
+            Data.PlayerInfo.Gold = 1000;
+            EquipmentPage page = OpenEquipment("_cardTab");
+            // Sorted by type: the Shield card first.
+            TapRow(0);
+            Assert.Equal(CardType.Shield, ((CardInfo)page.MainItemSelect).Name);
+            Tap(Page + "RightPanel/_btaCardUpgrade");
+            TapRow(0);
+            TapRow(1);
+            CardUpgradeNeeded feed = Data.CardData.GetIngredient(1, 0);
+            Assert.Equal(PriceShower.ShowPrice(2 * feed.GoldCost, true), TextAt(Page + "UpgradePanel/Cost"));
+            Tap(Page + "UpgradePanel/_btaUpgradeCard");
+            Host.Run(3f);
+            Assert.Equal(1000 - 2 * feed.GoldCost, Data.PlayerInfo.Gold);
+
+            Scenes.StartUI(false);
+            Assert.Single(Data.Inventory.Cards);
+            Assert.Equal(1, Data.Inventory.Cards[0].Level);
+            Assert.Equal(Data.CardData.Cards[0].GetEffect(1, true), Data.Inventory.Cards[0].Numeral);
+        }
+
+        [Fact]
+        public void ShipShopBuysATappedShip()
+        {
+            Scenes.StartUI(true);
+            Data.PlayerInfo.Gold = 5000;
+            UIManager.Instance.HomePage.OpenShipPage();
+            Host.Run(0.5f);
+            Transform items = Host.FindPath("UIManager/ShopPage/AircraftContent/Content").transform;
+            // Listed by stars: the third is the Phoenix, sold for coins.
+            Assert.True(PointerInput.Click(items.GetChild(2).gameObject));
+            Assert.Equal(2, UIManager.Instance.ShopPage.AircraftSelectedIndex);
+            int cost = Mathf.CeilToInt(Data.ShipsUpgradeData.Ships[2].CoinPrice * (1f - Data.GetRankInfo().Discount));
+            UIManager.Instance.ShopPage.ButtonCoinUpgradeClick();
+            Assert.Equal(5000 - cost, Data.PlayerInfo.Gold);
+            Assert.True(Data.CurrentAircraftData.Ships[2].Level >= 0);
+            UIManager.Instance.ShopPage.ButtonSelect();
+            Assert.Equal(2, Data.PlayerInfo.IndexShip);
+        }
+    }
+}

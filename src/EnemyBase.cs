@@ -127,6 +127,8 @@ public abstract class EnemyBase : MonoBehaviour
             if (_scoreJump != null && _score > 0)
                 Singleton<ScoreJumpPool>.Instance.Pool.Spawn(_scoreJump).ViewScore(ViewObj.position, _score);
             _onKilled.Invoke();
+            if (EventInGame.OnEnemiesDie != null)
+                EventInGame.OnEnemiesDie();
         }
         _onDie.Invoke();
         _onKilled.RemoveAllListeners();

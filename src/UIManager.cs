@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The root of the UI scene: it holds the menu's pages and popups, and the statics that the pages
@@ -28,6 +29,7 @@ public class UIManager : MonoBehaviour
     public HomePage HomePage;
     public TopBarController TopBarController;
     public PopupPage PopupPage;
+    public GamePage GamePage;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene
@@ -52,6 +54,13 @@ public class UIManager : MonoBehaviour
 
     private void Start()
     {
+        // The game scene's canvas opens on the game page; the menu's stack waits for the UI scene.
+        if (SceneManager.GetActiveScene().name == "InGameScene")
+        {
+            GamePage.gameObject.SetActive(true);
+            return;
+        }
+
         if (_isBackFromGameScene)
         {
             _isBackFromGameScene = false;

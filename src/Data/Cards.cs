@@ -12,7 +12,7 @@ public class PlayerCard
     public int Index = -1;
     public int Level;
     public int CurrentExp;
-    public float Numeral;
+    public List<float> Numeral = new List<float>();
     public List<bool> IsFavorite = new List<bool>() { false, false, false };
 
     public PlayerCard() { }
@@ -28,11 +28,11 @@ public class PlayerCard
         Index = card.Index;
         Level = card.Level;
         CurrentExp = card.CurrentExp;
-        Numeral = card.Numeral;
+        Numeral = new List<float>(card.Numeral);
         IsFavorite = new List<bool>(card.IsFavorite);
     }
 
-    public void SetData(int currentExp, int level, float numeral)
+    public void SetData(int currentExp, int level, List<float> numeral)
     {
         CurrentExp = currentExp;
         Level = level;
@@ -60,14 +60,24 @@ public class Card
     public StarType Star;
     public string Description;
     public Sprite Icon;
-    public List<float> Effects = new List<float>();
+    public Sprite IconInGame;
+    public List<CardEffect> Effects = new List<CardEffect>();
     public int CardUpgradeId;
 
-    public float GetEffect(int level, bool isPercent)
+    /// <summary>
+    /// The card's values at this level (the first is the one its description shows).
+    /// </summary>
+    public List<float> GetEffect(int level, bool isPercent)
     {
-        if (Effects.Count == 0) return 0;
-        return Effects[Mathf.Clamp(level, 0, Effects.Count - 1)];
+        if (Effects.Count == 0) return new List<float>();
+        return new List<float>(Effects[Mathf.Clamp(level, 0, Effects.Count - 1)].Values);
     }
+}
+
+[Serializable]
+public class CardEffect
+{
+    public List<float> Values = new List<float>();
 }
 
 [Serializable]
@@ -100,7 +110,7 @@ public class CardInfo
     public Sprite Icon;
     public int Level;
     public int CurrentExp;
-    public float Numeral;
+    public List<float> Numeral = new List<float>();
     public string Info;
 
     public string NameShow
@@ -110,7 +120,7 @@ public class CardInfo
 
     public string GetShortInfo
     {
-        get { return string.Format(Info, Numeral); }
+        get { return string.Format(Info, Numeral.Count > 0 ? Numeral[0] : 0); }
     }
 
     public int GetBonusLevel()

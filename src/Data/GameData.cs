@@ -184,13 +184,13 @@ public class GameData : MonoService<GameData>
     }
 
     /// <summary>
-    /// The equipped card's value when it is of this type, else defaultValue.
+    /// The equipped card's value at this index (0: the main one) when it is of this type, else 0.
     /// </summary>
-    public float GetNumeralCard(CardType type, float defaultValue = 0)
+    public float GetNumeralCard(CardType type, int index = 0)
     {
         Card card = GetInformationCard();
-        if (card == null || card.Name != type) return defaultValue;
-        return PlayerInfo.Card.Numeral;
+        if (card == null || card.Name != type || index >= PlayerInfo.Card.Numeral.Count) return 0;
+        return PlayerInfo.Card.Numeral[index];
     }
 
     /// <summary>
@@ -287,10 +287,15 @@ public class GameData : MonoService<GameData>
         PlayerInfo.GetAllRewardType(type, 0, number);
     }
 
-    public bool IsRemoveAds()
+    public static bool IsRemoveAds
     {
-        return VipController.IsRemoveAds;
+        get { return Instance != null && Instance.VipController.IsRemoveAds; }
     }
+
+    /// <summary>
+    /// The player's region as the region offers read it ("USA"...); the test menu sets it.
+    /// </summary>
+    public static string Region = "";
 
     /// <summary>
     /// A purchase removes ads from then on.

@@ -1,0 +1,99 @@
+using System.IO;
+using Sydelio;
+using Sydelio.Common;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CampaignTests
+    {
+        // One wave: two enemies fly in along path 0 to the column above the ship, and hold fire.
+        const string ShortLevel = @"{""CombatPower"":100,""CoinReward"":300,""ReFightCoinReward"":100,
+""EvolveShipId"":0,""EvolveShipNum"":2,""EvolveDroneId"":0,""EvolveDroneNum"":1,
+""Waves"":[{""WaveType"":""Enemy"",""IsTeam"":true,""IdleType"":""StayAndJump"",""TimeMove"":1,
+ ""Enemies"":[{""Rows"":[{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":0}]},
+  {""Rows"":[{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":0}]}],
+ ""Paths"":[{""Index"":0,""MoveSpeed"":5,""Distance"":0.2,""Cells"":[{""Row"":0,""Coll"":3},{""Row"":1,""Coll"":3}]}],
+ ""FireRate"":0,""NumEnemyAttack"":0,""Items"":{""NumEnemiesCanHaveItem"":0}}]}";
+
+        // A new player (with the given bombs) on the home page, then Play on a level as the start
+        // page's Play does it; level -1 is the short level above, in place of level 1.
+        static void PlayLevel(int level, int bombs = 0)
+        {
+            File.Delete("PlayerPrefs.json");
+            PlayerPrefs.Reload();
+            Example.SceneTable.Register();
+            Host.Reset();
+            Host.LoadSceneNow("UIScene");
+            Host.Step(1f / 60f);
+            // The loading screen of an earlier test's world is gone with it.
+            Service<LoadingController>.Instance.Reload();
+            GameData.Instance.PlayerInfo.NumberItem[PlayerItemIndex.BOMB] = bombs;
+            var state = Service<GamePlayState>.Instance;
+            state.ModePlay = ModePlay.Normal;
+            state.IsTry = false;
+            state.CurrentLevelSelect = level < 0 ? 0 : level;
+            Service<LevelService>.Instance.LevelData.Remove(0);
+            if (level < 0)
+            {
+                var data = ScriptableObject.CreateInstance<LevelData>();
+                JsonUtility.FromJsonOverwrite(ShortLevel, data);
+                Service<LevelService>.Instance.LevelData[0] = data;
+            }
+            Service<LoadingController>.Instance.LoadGamingScene();
+            Host.Run(1f);
+        }
+
+        static bool Showing(string popup)
+        {
+            var go = Host.FindPath("UIManager/PopupPage/" + popup);
+            return go != null && go.activeInHierarchy;
+        }
+
+        [Fact]
+        public void AShortLevelPlaysToItsWinAndSavesTheFirstClear()
+        {
+            PlayLevel(-1);
+            var gold = GameData.Instance.PlayerInfo.Gold;
+            // Fly-in, the wave, the ship's exit and the popup's 2.5 s.
+            Host.Run(12f);
+            Assert.True(Showing("_winPopup"));
+            Assert.Equal(200, Service<GamePlayState>.Instance.InGameScore);
+            PlayerPrefs.Reload();
+            var saved = PlayerInfo.LoadData(GameData.Instance.StartItemData);
+            Assert.Equal(1, saved.CurrentLevel);
+            Assert.Equal(gold + 300, saved.Gold);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheShipLostToEnemyFireShowsTheGameOverPopup()
+        {
+            PlayLevel(0);
+            Host.Run(20f);
+            Assert.False(PlayerController.Instance.gameObject.activeSelf);
+            Assert.True(Showing("_overPopup"));
+            Assert.False(Showing("_winPopup"));
+            Assert.Equal(0, GameData.Instance.PlayerInfo.CurrentLevel);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ABombClearsTheEnemiesOnScreenAndUsesItsItem()
+        {
+            PlayLevel(0, bombs: 2);
+            Host.Run(3f);
+            Assert.NotEmpty(GameObject.FindGameObjectsWithTag("E"));
+            var bomb = UIManager.Instance.GamePage.AllSkillGroup[0];
+            bomb.UseItem();
+            Host.Run(0.1f);
+            Assert.Empty(GameObject.FindGameObjectsWithTag("E"));
+            Assert.Equal(1, GameData.Instance.PlayerInfo.GetNumberItem(PlayerItemIndex.BOMB));
+            // On cooldown now: a second press does nothing.
+            bomb.UseItem();
+            Assert.Equal(1, GameData.Instance.PlayerInfo.GetNumberItem(PlayerItemIndex.BOMB));
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The root of the UI scene: it holds the menu's pages and popups, and the statics that the pages
@@ -29,6 +30,7 @@ public class UIManager : MonoBehaviour
     public TopBarController TopBarController;
     public PopupPage PopupPage;
     public StoragePage StoragePage;
+    public GamePage GamePage;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene
@@ -50,10 +52,18 @@ public class UIManager : MonoBehaviour
     private void Start()
     {
         // The pages have woken with the scene; only the one on show stays open, the others wait
-        // for their ShowPage.
+        // for their ShowPage. The game scene's canvas opens on the game page; the menu's stack
+        // waits for the UI scene.
+        bool isGameScene = SceneManager.GetActiveScene().name == "InGameScene";
+        var pageOnShow = isGameScene ? (PageBase)GamePage : HomePage;
         foreach (var page in ListPageBase)
-            if (page != HomePage)
+            if (page != pageOnShow)
                 page.gameObject.SetActive(false);
+        if (isGameScene)
+        {
+            GamePage.gameObject.SetActive(true);
+            return;
+        }
 
         if (_isBackFromGameScene)
         {

@@ -26,6 +26,23 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A new player's run of the campaign's first level: the game scene as the start page's
+        /// Play opens it (the mode's own start is left to the caller).
+        /// </summary>
+        public static void StartGameScene()
+        {
+            StartUI(true);
+            var state = Sydelio.Common.Service<Sydelio.GamePlayState>.Instance;
+            state.ModePlay = ModePlay.Normal;
+            state.CurrentLevelSelect = 0;
+            state.ShipIndex = -2;
+            state.DroneIndex = -2;
+            state.ItemUse = -1;
+            Host.LoadSceneNow("InGameScene");
+            Host.Step(Frame);
+        }
+
+        /// <summary>
         /// What a new process would not have: the page stack and the game's event listeners.
         /// </summary>
         static void ClearStatics()

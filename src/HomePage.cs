@@ -12,6 +12,7 @@ public class HomePage : PageBase
     public HomeMainPanel MainPanel;
     public GameObject NotifiSpin;
     public GameObject NotifiTreasure;
+    public VipPopup VipPopup;
     [SerializeField] private Image _avatar;
 
     public override void Awake()

@@ -28,6 +28,11 @@ public class UIManager : MonoBehaviour
     public HomePage HomePage;
     public TopBarController TopBarController;
     public PopupPage PopupPage;
+    public ProfilePage ProfilePage;
+    public MissionPage MissionPage;
+    public AchievementPage AchievementPage;
+    public SettingPopup SettingPopup;
+    public RatingPopup RatingPopup;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene

@@ -47,6 +47,7 @@ public class ShipUpgradeData
     public List<Sprite> Icons = new List<Sprite>();
     public Sprite EvolveItemIcon;
     public int Star;
+    public int CombatPower;
     public int CoinPrice;
     public int GemPrice;
     public int VideoCount;

@@ -17,7 +17,7 @@ public class AvatarInfor
     public Sprite AvatarIcon;
     public string Description;
     public AvatarMissionType Type;
-    public int Number;
+    public int NumberNeeded;
 }
 
 public class AvatarData : ScriptableObject
@@ -123,9 +123,17 @@ public class EndlessSkipItem
     public int Wave;
 }
 
+[Serializable]
+public class EndlessRankInfor
+{
+    public string Title;
+    public Sprite RankIcon;
+}
+
 public class EndlessData : ScriptableObject
 {
     public List<EndlessSkipItem> SkipItems = new List<EndlessSkipItem>();
+    public List<EndlessRankInfor> RankInfor = new List<EndlessRankInfor>();
 }
 
 [Serializable]

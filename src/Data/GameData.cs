@@ -287,9 +287,10 @@ public class GameData : MonoService<GameData>
         PlayerInfo.GetAllRewardType(type, 0, number);
     }
 
-    public bool IsRemoveAds()
+    public static bool IsRemoveAds
     {
-        return VipController.IsRemoveAds;
+        get { return Instance.VipController.IsRemoveAds; }
+        set { if (value) Instance.VipController.BoughtRemoveAds(); }
     }
 
     /// <summary>

@@ -34,6 +34,9 @@ public class PageBase : MonoBehaviour
     {
         yield return Yielders.Get(AnimTime);
         FinishAnim();
+        // A page that lists first-run steps shows the one that is due.
+        foreach (var assign in GetComponents<AssignTutorial>())
+            if (TutorialController.Instance) TutorialController.Instance.CheckTutorial(assign.TutorialsInPage);
     }
 
     /// <summary>

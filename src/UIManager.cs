@@ -31,6 +31,11 @@ public class UIManager : MonoBehaviour
     public PopupPage PopupPage;
     public StoragePage StoragePage;
     public GamePage GamePage;
+    public ProfilePage ProfilePage;
+    public MissionPage MissionPage;
+    public AchievementPage AchievementPage;
+    public SettingPopup SettingPopup;
+    public RatingPopup RatingPopup;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene

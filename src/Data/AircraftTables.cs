@@ -56,6 +56,7 @@ public class ShipUpgradeData
     public string Description;
     public Region Region;
     public int Star;
+    public int CombatPower;
     public int CoinPrice;
     public int GemPrice;
     public int VideoCount;

@@ -319,6 +319,7 @@ public class GameData : MonoService<GameData>
     public static bool IsRemoveAds
     {
         get { return Instance != null && Instance.VipController.IsRemoveAds; }
+        set { if (value) Instance.VipController.BoughtRemoveAds(); }
     }
 
 

@@ -299,7 +299,7 @@ public class BossBattleController : Singleton<BossBattleController>
             // "over_bossBattle_mode_Easy_bossKey3".
             string placement = string.Format("over_bossBattle_mode_{0}_bossKey{1}", BossBattleLoader.CurrentMode.ToString(), BossBattleLoader.CurrentBossKey);
 
-            if(!GameData.IsRemoveAds)
+            if(!MonoService<GameData>.Instance.IsRemoveAds())
                 Ads.ShowInterstitial(placement, null, 0f, 0.05f);
             popupPage.ShowGameOverBossBattle(currentMode, TotalStages, StagesCleared);
         }

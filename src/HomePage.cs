@@ -13,10 +13,15 @@ public class HomePage : PageBase
     public GameObject NotifiSpin;
     public GameObject NotifiTreasure;
     [SerializeField] private Image _avatar;
+    [SerializeField] private PackController _packController;
+    [SerializeField] private ButtonAnimation _btnPackBackground;
 
     public override void Awake()
     {
         // The home page is the bottom of the page stack and has no back button of its own.
+        // A tap beside the open pack list closes it.
+        _btnPackBackground.onClick.AddListener(TurnOffPack);
+        _btnPackBackground.gameObject.SetActive(false);
     }
 
     public override void ShowPage()
@@ -38,5 +43,29 @@ public class HomePage : PageBase
         var avatars = MonoService<GameData>.Instance.AvatarData.AvatarInfor;
         int id = MonoService<GameData>.Instance.PlayerInfo.PlayerProfile.AvatarID;
         _avatar.sprite = avatars[id < avatars.Count ? id : 0].AvatarIcon;
+    }
+
+    /// <summary>
+    /// The sale packs open over the page, with a dark background behind them.
+    /// </summary>
+    public void ShowPack(Transform packs)
+    {
+        _btnPackBackground.gameObject.SetActive(true);
+        _btnPackBackground.transform.SetAsLastSibling();
+        packs.SetAsLastSibling();
+    }
+
+    public void TurnOffPack()
+    {
+        _btnPackBackground.gameObject.SetActive(false);
+        _packController.TurnOffSale();
+    }
+
+    /// <summary>
+    /// After a purchase: a bought pack leaves the list, and the sale button goes when none is left.
+    /// </summary>
+    public void CheckShowSale()
+    {
+        _packController.CheckShowSale(false);
     }
 }

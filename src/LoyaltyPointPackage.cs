@@ -56,9 +56,9 @@ public class LoyaltyPointPackage : MonoBehaviour
 		_buy.onClick.RemoveAllListeners();
 		_buy.onClick.AddListener(() =>
 		{
-			GameData.Instance.DontLoadAds();
 			Sydelio.Common.MonoService<UnityIap>.Instance.Buy(_package.Iap, () =>
 			{
+				GameData.Instance.DontLoadAds();
 				GameData.Instance.PlayerInfo.AddFuel(_package.Fuel);
 				GameData.Instance.PlayerInfo.AddGem(_package.Gem);
 				GameData.Instance.PlayerInfo.AddGold(_package.Coin);

@@ -11,6 +11,7 @@ public class PackData : ScriptableObject
     public PackSale JusticePack;
     public VipPack VipPack;
     public List<ShipSalePack> ShipSalePacks = new List<ShipSalePack>();
+    public List<PackInfor> PackInfor = new List<PackInfor>();
 }
 
 [System.Serializable]

@@ -1,39 +1,6 @@
-using System;
 using Sydelio.Common;
 using UnityEngine;
 using UnityEngine.UI;
-
-/// <summary>
-/// What an item of the coin shop costs: real money through the store, gems or coins.
-/// </summary>
-public enum ShopCoinBuyType
-{
-    Iap,
-    Gem,
-    Coin
-}
-
-/// <summary>
-/// An item of the coin shop: Number of Type (coins, gems or fuel) for Price in BuyType.
-/// </summary>
-[Serializable]
-public class ShopCoinInfor
-{
-    public TypeReward Type;
-    public int Number;
-    public ShopCoinBuyType BuyType;
-    public int Price;
-    public string IapKey;
-    public float IapPrice;
-    public Sprite Icon;
-}
-
-public class ShopCoinData : ScriptableObject
-{
-    public System.Collections.Generic.List<ShopCoinInfor> Coins;
-    public System.Collections.Generic.List<ShopCoinInfor> Gems;
-    public System.Collections.Generic.List<ShopCoinInfor> Fuels;
-}
 
 /// <summary>
 /// One item of the coin shop; its button buys it.

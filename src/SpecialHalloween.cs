@@ -90,9 +90,9 @@ public class SpecialHalloween : PageBase
 		{
 			_buy.onClick.AddListener(() =>
 			{
-				GameData.Instance.DontLoadAds();
 				MonoService<UnityIap>.Instance.Buy(_pack.Iap, () =>
 				{
+					GameData.Instance.DontLoadAds();
 					for (int i = 0; i < _pack.Packs.Count; i++)
 					{
 						GameData.Instance.AddnewItem(_pack.Packs[i].TypeReward, _pack.Packs[i].Number, false);

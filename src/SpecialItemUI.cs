@@ -98,9 +98,9 @@ public class SpecialItemUI : MonoBehaviour
 		{
 			_buy.onClick.AddListener(() =>
 			{
-				GameData.Instance.DontLoadAds();
 				MonoService<UnityIap>.Instance.Buy(_package.Iap, () =>
 				{
+					GameData.Instance.DontLoadAds();
 					GameData.Instance.PlayerInfo.AddFuel(_package.Fuel);
 					GameData.Instance.PlayerInfo.AddGem(_package.Gem);
 					GameData.Instance.PlayerInfo.AddGold(_package.Coin);

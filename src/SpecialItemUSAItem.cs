@@ -53,9 +53,9 @@ public class SpecialItemUSAItem : MonoBehaviour
 			// locked, and the list must hold at least six ships.
 			if (GameData.Instance.CurrentAircraftData.Ships[5].Level < 0)
 			{
-				GameData.Instance.DontLoadAds();
 				MonoService<UnityIap>.Instance.Buy(_package.Iap, () =>
 				{
+					GameData.Instance.DontLoadAds();
 					GameData.Instance.PlayerInfo.AddFuel(_package.Fuel);
 					GameData.Instance.PlayerInfo.AddGem(_package.Gem);
 					GameData.Instance.PlayerInfo.AddGold(_package.Coin);

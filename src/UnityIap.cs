@@ -41,12 +41,72 @@ public class UnityIap : MonoService<UnityIap>, IStoreListener
         {
             return;
         }
+        AddShopProducts();
         var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         for (int i = 0; i < ProductIds.Count; i++)
         {
             builder.AddProduct(ProductIds[i], ProductType.Consumable);
         }
         UnityPurchasing.Initialize(this, builder);
+    }
+
+    /// <summary>
+    /// The products that the shop's data files sell join the catalogue: the coin shop, the sale
+    /// packs (with their sale ids), the special, loyalty and regional packages and the item packs.
+    /// </summary>
+    private void AddShopProducts()
+    {
+        var coins = Resources.Load<ShopCoinData>("Datas/ShopCoinData");
+        if (coins != null)
+        {
+            AddProducts(coins.Coins);
+            AddProducts(coins.Gems);
+            AddProducts(coins.Fuels);
+        }
+        var packs = Resources.Load<PackData>("Datas/PackData");
+        if (packs != null)
+        {
+            AddProduct(packs.DarkPack.PackIAP);
+            AddProduct(packs.JusticePack.PackIAP);
+            AddProduct(packs.VipPack.Key);
+            for (int i = 0; i < packs.ShipSalePacks.Count; i++)
+            {
+                AddProduct(packs.ShipSalePacks[i].IAP);
+                AddProduct(packs.ShipSalePacks[i].IAP + RemoteConfigExtra.SaleChampionRunner);
+                AddProduct(packs.ShipSalePacks[i].IAP + RemoteConfigExtra.SaleDarkJustice);
+            }
+            for (int i = 0; i < packs.PackInfor.Count; i++)
+            {
+                AddProduct(packs.PackInfor[i].Key);
+                AddProduct(packs.PackInfor[i].Key + packs.PackInfor[i].SafeOff);
+            }
+        }
+        var specials = Resources.Load<SpecialData>("Datas/SpecialData");
+        if (specials != null)
+        {
+            specials.SpecialPackages.ForEach(item => AddProduct(item.Iap));
+            specials.LoyaltyPoints.ForEach(item => AddProduct(item.Iap));
+            specials.SpeciallUSA.ForEach(item => AddProduct(item.Iap));
+        }
+        var itemPacks = Resources.Load<PacksItemData>("Datas/PacksItemData");
+        if (itemPacks != null)
+        {
+            itemPacks.Packs.ForEach(item => AddProduct(item.Iap));
+        }
+    }
+
+    private void AddProducts(List<ShopCoinInfor> items)
+    {
+        if (items == null) return;
+        for (int i = 0; i < items.Count; i++)
+        {
+            if (items[i].BuyType == ShopCoinBuyType.Iap) AddProduct(items[i].IapKey);
+        }
+    }
+
+    private void AddProduct(string productId)
+    {
+        if (!string.IsNullOrEmpty(productId) && !ProductIds.Contains(productId)) ProductIds.Add(productId);
     }
 
     public void Buy(string productId, Action onCompleted, Action onFailed = null)

@@ -194,17 +194,40 @@ public class BlackMarketSlot
     }
 }
 
+/// <summary>
+/// An offer of the black market: Number of RewardType (ExtendId picks the item) for Price in
+/// Currency.
+/// </summary>
+[Serializable]
+public class BlackMarketInfor
+{
+    public AllRewardType RewardType;
+    public int ExtendId;
+    public int Number;
+    public Sprite Icon;
+    public CurrencyType Currency;
+    public int Price;
+}
+
+/// <summary>
+/// The market's slots, and the offers (Infors) that a slot's InforIds pick from.
+/// </summary>
 public class BlackMarketData : ScriptableObject
 {
     public List<BlackMarketSlot> Slot = new List<BlackMarketSlot>();
+    public List<BlackMarketInfor> Infors = new List<BlackMarketInfor>();
 }
 
 public class PacksItemData : ScriptableObject
 {
+    public List<PackItemIap> Packs = new List<PackItemIap>();
 }
 
 public class SpecialData : ScriptableObject
 {
+    public List<SpecialPackage> SpecialPackages = new List<SpecialPackage>();
+    public List<LoyaltyPoint> LoyaltyPoints = new List<LoyaltyPoint>();
+    public List<SpecialUSA> SpeciallUSA = new List<SpecialUSA>();
 }
 
 public class HalloweenData : ScriptableObject

@@ -40,7 +40,7 @@ public static class PlayerItemIndex
 /// <summary>
 /// Ship sale packs, in the order of PackData.ShipSalePacks.
 /// </summary>
-public enum PackType { Runner, ChampionPack, DarkPack, JusticePack }
+public enum PackType { DarkPack, JusticePack, ChampionPack, Runner }
 
 public enum PackBonusType { Gold, Gem, Treasure }
 

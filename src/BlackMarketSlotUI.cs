@@ -30,7 +30,7 @@ public class BlackMarketSlotUI : MonoBehaviour
         _btnBuy.onClick.RemoveAllListeners();
         if (!isUnlock)
         {
-            _icon.sprite = GetComponentInParent<BlackMarketPage>().LockSprite;
+            _icon.sprite = UIManager.Instance.BlackMarketPage.LockSprite;
             _txtNumber.text = string.Empty;
             _btnBuy.gameObject.SetActive(false);
             _sold.SetActive(false);

@@ -106,5 +106,149 @@ namespace Game.Tests
             Assert.True(data.IsRemoveAds());
             Assert.Empty(Host.Exceptions);
         }
+    
+#if POPUP_ANNOUNCE
+        // Needs UIManager.Announce (PopupAnnounce) in the build, and with it the coin shop and the
+        // black market: remove the #if then.
+        const string Shop = "UIManager/CoinShopPage/";
+        const string Market = "UIManager/BlackMarketPage/";
+
+        [Fact]
+        public void TheCoinShopSellsCoinsForGemsAndSpendsNothingWhenShort()
+        {
+            GameData data = StartUI(true);
+            UIManager.Instance.CoinShopPage.ShowPage();
+            Host.Run(0.5f);
+            Assert.True(Shown(Shop + "_coinGroup"));
+            Assert.False(Shown(Shop + "_gemGroup"));
+            var coins = Resources.Load<ShopCoinData>("Datas/ShopCoinData").Coins;
+            Assert.Equal(coins.Count, Host.FindPath(Shop + "_coinGroup").transform.childCount);
+
+            int gold = data.PlayerInfo.Gold, gem = data.PlayerInfo.Gem;
+            Click(Shop + "_coinGroup/ItemPrefab/_btnBuy");
+            Assert.Equal(gold + coins[0].Number, data.PlayerInfo.Gold);
+            Assert.Equal(gem - coins[0].Price, data.PlayerInfo.Gem);
+            UIManager.Instance.Announce.HideToBackToPrePage();
+
+            // Too few gems: "not enough", nothing spent; its shop button leads to the gem tab.
+            data.PlayerInfo.Gem = 1;
+            gold = data.PlayerInfo.Gold;
+            Click(Shop + "_coinGroup/ItemPrefab/_btnBuy");
+            Assert.Equal(gold, data.PlayerInfo.Gold);
+            Assert.Equal(1, data.PlayerInfo.Gem);
+            Assert.True(UIManager.Instance.Announce.gameObject.activeInHierarchy);
+            Click("UIManager/Announce/RewardAnnounce/ShopButton");
+            Assert.True(Shown(Shop + "_gemGroup"));
+            Assert.False(Shown(Shop + "_coinGroup"));
+
+            // Gems for money: refused unpaid, granted when the store pays.
+            gem = data.PlayerInfo.Gem;
+            var gems = Resources.Load<ShopCoinData>("Datas/ShopCoinData").Gems;
+            Click(Shop + "_gemGroup/ItemPrefab/_btnBuy");
+            Assert.Equal(gem, data.PlayerInfo.Gem);
+            StoreStandIn.PayNextPurchase = true;
+            Click(Shop + "_gemGroup/ItemPrefab/_btnBuy");
+            Assert.Equal(gem + gems[0].Number, data.PlayerInfo.Gem);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        static BlackMarketInfor Offer(GameData data, int slot)
+        {
+            return data.BlackMarketData.Infors[data.BlackMarketSlotData.GetSlotInforId(slot)];
+        }
+
+        [Fact]
+        public void ABlackMarketOfferIsBoughtOnceWithItsCurrency()
+        {
+            GameData data = StartUI(true);
+            UIManager.Instance.BlackMarketPage.ShowPage();
+            Host.Run(0.5f);
+            var offer = Offer(data, 0);
+            data.PlayerInfo.Gold = 100000;
+            data.PlayerInfo.Gem = 1000;
+            int gold = data.PlayerInfo.Gold, gem = data.PlayerInfo.Gem;
+            Click(Market + "_slot/_btnBuy");
+            Assert.Equal(offer.Currency == CurrencyType.Coin ? gold - offer.Price : gold, data.PlayerInfo.Gold);
+            Assert.Equal(offer.Currency == CurrencyType.Gem ? gem - offer.Price : gem, data.PlayerInfo.Gem);
+            Assert.True(data.BlackMarketSlotData.GetSold(0));
+            Assert.True(Shown(Market + "_slot/_sold"));
+            Assert.False(Shown(Market + "_slot/_btnBuy"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AShortPlayerGetsNotEnoughAndTheOfferStays()
+        {
+            GameData data = StartUI(true);
+            UIManager.Instance.BlackMarketPage.ShowPage();
+            Host.Run(0.5f);
+            data.PlayerInfo.Gold = 0;
+            data.PlayerInfo.Gem = 0;
+            Click(Market + "_slot/_btnBuy");
+            Assert.False(data.BlackMarketSlotData.GetSold(0));
+            Assert.True(UIManager.Instance.Announce.gameObject.activeInHierarchy);
+            Assert.Equal(0, data.PlayerInfo.Gold + data.PlayerInfo.Gem);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ALockedSlotOpensAfterItsVideos()
+        {
+            GameData data = StartUI(true);
+            UIManager.Instance.BlackMarketPage.ShowPage();
+            Host.Run(0.5f);
+            string slot = Market + "_slot(Clone)/";
+            Assert.False(data.BlackMarketSlotData.CheckUnlock(1));
+            Assert.True(Shown(slot + "_lock"));
+            for (int i = 0; i < data.BlackMarketData.Slot[1].UnlockNum; i++)
+            {
+                Click(slot + "_lock/_btnUnlock");
+                Host.Run(0.5f);
+            }
+            Assert.True(data.BlackMarketSlotData.CheckUnlock(1));
+            Assert.False(Shown(slot + "_lock"));
+            Assert.True(Shown(slot + "_btnBuy"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheMarketResetsByVideoAndThenWaits()
+        {
+            GameData data = StartUI(true);
+            UIManager.Instance.BlackMarketPage.ShowPage();
+            Host.Run(0.5f);
+            data.PlayerInfo.Gold = 100000;
+            data.PlayerInfo.Gem = 1000;
+            Click(Market + "_slot/_btnBuy");
+            Assert.True(data.BlackMarketSlotData.GetSold(0));
+
+            Click(Market + "ResetPanel/_btnWatch");
+            Host.Run(0.5f);
+            Assert.False(data.BlackMarketSlotData.GetSold(0));
+            Assert.True(Shown(Market + "_slot/_btnBuy"));
+            // The next video waits for its countdown.
+            Assert.False(Host.FindPath(Market + "ResetPanel/_btnWatch").GetComponent<ButtonAnimation>().interactable);
+            Assert.True(Shown(Market + "ResetPanel/_txtAdsResetTime"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheMarketResetsWhenItsTimerEnds()
+        {
+            GameData data = StartUI(true);
+            MonoService<CountDownController>.Instance.CountDownResetMarket.MaxTime = 1;
+            UIManager.Instance.BlackMarketPage.ShowPage();
+            Host.Run(0.5f);
+            data.PlayerInfo.Gold = 100000;
+            data.PlayerInfo.Gem = 1000;
+            Click(Market + "_slot/_btnBuy");
+            Assert.True(data.BlackMarketSlotData.GetSold(0));
+            // The countdown runs on the clock, as it goes on while the game is closed.
+            System.Threading.Thread.Sleep(1100);
+            Host.Run(0.1f);
+            Assert.False(data.BlackMarketSlotData.GetSold(0));
+            Assert.Empty(Host.Exceptions);
+        }
+#endif
     }
 }

@@ -36,6 +36,7 @@ public class UIManager : MonoBehaviour
     public AchievementPage AchievementPage;
     public SettingPopup SettingPopup;
     public RatingPopup RatingPopup;
+    public PackPopup PackPopup;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene

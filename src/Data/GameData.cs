@@ -324,10 +324,13 @@ public class GameData : MonoService<GameData>
 
 
     /// <summary>
-    /// A purchase removes ads from then on.
+    /// Set before a video or a purchase: the interstitial that would come right after it is not
+    /// shown.
     /// </summary>
+    [NonSerialized] public bool SkipNextInterstitial;
+
     public void DontLoadAds()
     {
-        VipController.BoughtRemoveAds();
+        SkipNextInterstitial = true;
     }
 }

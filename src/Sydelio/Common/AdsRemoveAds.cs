@@ -5,6 +5,12 @@ namespace Sydelio.Common
         static partial void CheckRemoveAds(ref bool removed)
         {
             removed = GameData.IsRemoveAds;
+            var gameData = GameData.Instance;
+            if (gameData != null && gameData.SkipNextInterstitial)
+            {
+                gameData.SkipNextInterstitial = false;
+                removed = true;
+            }
         }
     }
 }

@@ -16,6 +16,13 @@ public class PageBase : MonoBehaviour
 
     [SerializeField] protected ButtonAnimation _btnBack;
 
+    public ButtonAnimation BtnBack { get { return _btnBack; } }
+
+    /// <summary>
+    /// The page's animator (show, hide and the page's own animations).
+    /// </summary>
+    protected Animator Ani { get { return GetComponent<Animator>(); } }
+
     public virtual void Awake()
     {
         _btnBack.onClick.AddListener(HideToBackToPrePage);

@@ -83,6 +83,23 @@ public class TreasureInfor
 {
     public string name;
     public int price;
+    /// <summary>
+    /// Weights of a slot's roll by the openings since the target card (PlayerTreasure.time): five
+    /// card tiers, then coin, gem and fuel.
+    /// </summary>
+    public List<CardRate> lsRate = new List<CardRate>();
+    /// <summary>
+    /// The roll's weights in an opening that has already given the target card.
+    /// </summary>
+    public CardRate earnedTargetRate = new CardRate();
+    /// <summary>
+    /// The card tier that the chest promises, at the latest on its timeToGetTarget-th opening.
+    /// </summary>
+    public int target;
+    public int timeToGetTarget;
+    public int CoinEarned;
+    public int GemEarned;
+    public int FuelEarned;
 }
 
 [Serializable]
@@ -108,7 +125,8 @@ public class SpinItem
     public TypeReward TypeReward;
     public int Number;
     public Sprite Icon;
-    public float Rate;
+    public int IconSize;
+    public int Rate;
 }
 
 public class SpinData : ScriptableObject

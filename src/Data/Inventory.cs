@@ -7,6 +7,8 @@ public class PlayerTreasure
 {
     public TreasureType type;
     public int num;
+    // Openings since the chest last gave its target card.
+    public int time;
 }
 
 /// <summary>

@@ -69,6 +69,7 @@ public class DailyRewardPage : PageBase
         MonoService<GameData>.Instance.PlayerInfo.GetAllRewardType(reward.Type, reward.ExtendId, reward.Number);
         infor.SetClaimed();
         infor.SaveData();
+        PlayerPrefs.Save();
         UpdateDay();
         UIManager.Instance.Announce.StartAnnounce("", "Daily reward", reward.Icon, reward.Number);
     }

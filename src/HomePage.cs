@@ -12,6 +12,10 @@ public class HomePage : PageBase
     public HomeMainPanel MainPanel;
     public GameObject NotifiSpin;
     public GameObject NotifiTreasure;
+    /// <summary>
+    /// The button that opens the give-away popup for a reward video.
+    /// </summary>
+    public GameObject BtnWatchAds;
     [SerializeField] private Image _avatar;
 
     public override void Awake()
@@ -31,6 +35,14 @@ public class HomePage : PageBase
     /// </summary>
     public override void HideToBackToPrePage()
     {
+    }
+
+    /// <summary>
+    /// After a give-away is claimed, the watch-ads button shows again only while a video is ready.
+    /// </summary>
+    public void ResetWatchAds()
+    {
+        BtnWatchAds.SetActive(Ads.HasRewardVideo());
     }
 
     public void SetAvatar()

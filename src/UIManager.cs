@@ -28,6 +28,7 @@ public class UIManager : MonoBehaviour
     public HomePage HomePage;
     public TopBarController TopBarController;
     public PopupPage PopupPage;
+    public GiveAwayPopup GiveAwayPopup;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene

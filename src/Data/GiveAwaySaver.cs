@@ -56,7 +56,7 @@ public class GiveAwaySaver
     }
 
     /// <summary>
-    /// Smashes pig pigId: it gets a random gift not given yet, on today's date.
+    /// Smashes pig pigId: it gets a random gift not given yet, on the daily reward's day.
     /// </summary>
     public NewYearGift GetNewYearGift(int pigId)
     {
@@ -71,7 +71,18 @@ public class GiveAwaySaver
         NewYearGiftClaim[pigId] = true;
         NewYearCurDay = GameData.Instance.DailyRewardInfor.CurDay;
         SaveData();
-        return gifts[pos];
+        // Currencies wait in the backup until the claim (GiveAwayNYPopup.EarnReward); a card is
+        // added by the reward panel; the rest goes to the player at once.
+        NewYearGift gift = gifts[pos];
+        if (gift.Type <= AllRewardType.Coin)
+        {
+            GameData.Instance.BackupData.GetCurrency(gift.Type == AllRewardType.Coin ? 0 : (int)gift.Type, gift.Number);
+        }
+        else if (gift.Type != AllRewardType.Card)
+        {
+            GameData.Instance.PlayerInfo.GetAllRewardType(gift.Type, gift.ExtendId, gift.Number);
+        }
+        return gift;
     }
 
     public void SetCurGiftCode(string code)

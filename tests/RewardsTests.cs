@@ -1,0 +1,108 @@
+using System.Threading;
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The rewards that wait on no announce popup: the give-away video, the New Year pigs and the
+    /// free gold counters of the level map.
+    /// </summary>
+    public class RewardsTests
+    {
+        static GameObject At(string path)
+        {
+            return Host.FindPath(path);
+        }
+
+        [Fact]
+        public void AVideoGivesTheShuffledRewardOnClaim()
+        {
+            Scenes.StartUI(true);
+            PlayerInfo info = MonoService<GameData>.Instance.PlayerInfo;
+            int gold = info.Gold, gem = info.Gem;
+            UIManager.Instance.GiveAwayPopup.ShowPage();
+            At("UIManager/GiveAwayPopup/WatchAds/_reward").GetComponent<GetRewardByAds>().WatchAds();
+            Host.Run(1f);
+            // The icons shuffle; the claim button waits for the reward.
+            Assert.False(At("UIManager/GiveAwayPopup/WatchAds/_btnClaim").activeSelf);
+            Host.Run(2.5f);
+            var result = At("UIManager/GiveAwayPopup/WatchAds/_reward").GetComponent<GetRewardByAds>().Result;
+            Assert.Equal(result.Number.ToString(), At("UIManager/GiveAwayPopup/WatchAds/_txtEarnedNum").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(PointerInput.Click(At("UIManager/GiveAwayPopup/WatchAds/_btnClaim")));
+            Host.Run(0.5f);
+            Assert.Equal(gold + (result.Type == AllRewardType.Coin ? result.Number : 0), info.Gold);
+            Assert.Equal(gem + (result.Type == AllRewardType.Gem ? result.Number : 0), info.Gem);
+            Assert.False(UIManager.Instance.GiveAwayPopup.gameObject.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void OnePigIsSmashedADayAndItsGiftClaimed()
+        {
+            Scenes.StartUI(true);
+            GameData data = MonoService<GameData>.Instance;
+            // The pigs count days by the daily reward's: today's reward is claimed first.
+            data.DailyRewardInfor.SetClaimed();
+            int gold = data.PlayerInfo.Gold, gem = data.PlayerInfo.Gem, cards = data.Inventory.Cards.Count;
+            UIManager.Instance.GiveAwayPopup.ShowNewYearPopup();
+            Host.Step(Scenes.Frame);
+            var pigs = At("UIManager/GiveAwayPopup/NewYearPopup/_pigSet").GetComponentsInChildren<GiveAwayNYPig>();
+            Assert.Equal(data.NewYearData.Gifts.Count, pigs.Length);
+            Assert.True(PointerInput.Click(pigs[0].transform.Find("_btnSmash").gameObject));
+            Host.Run(1.2f);
+            Assert.True(At("UIManager/GiveAwayPopup/NewYearPopup/_smashedPig/_openEffect").activeSelf);
+            int pos = data.GiveAwaySaver.NewYearGiftPosId[0];
+            NewYearGift gift = data.NewYearData.Gifts[pos];
+
+            // A second pig the same day stays whole.
+            PointerInput.Click(pigs[1].transform.Find("_btnSmash").gameObject);
+            Assert.Equal(-1, data.GiveAwaySaver.NewYearGiftPosId[1]);
+
+            Assert.True(PointerInput.Click(At("UIManager/GiveAwayPopup/NewYearPopup/_smashedPig/_btnClaim")));
+            Host.Run(0.5f);
+            Assert.Equal(gold + (gift.Type == AllRewardType.Gold ? gift.Number : 0), data.PlayerInfo.Gold);
+            Assert.Equal(gem + (gift.Type == AllRewardType.Gem ? gift.Number : 0), data.PlayerInfo.Gem);
+            Assert.Equal(cards + (gift.Type == AllRewardType.Card ? 1 : 0), data.Inventory.Cards.Count);
+            if (gift.Type == AllRewardType.SkipEndless)
+                Assert.Equal(gift.Number, data.PlayerInfo.PLayerEndlessInfor.SkipItemNumber[gift.ExtendId]);
+            Assert.False(UIManager.Instance.GiveAwayPopup.gameObject.activeSelf);
+
+            // The next start shows the smashed pig smashed.
+            Scenes.StartUI(false);
+            Assert.Equal(pos, MonoService<GameData>.Instance.GiveAwaySaver.NewYearGiftPosId[0]);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void FreeGoldGrowsByVideoUpToTheDaysLimit()
+        {
+            Scenes.StartUI(true);
+            LocalCountDownForCurrency counter = MonoService<CountDownController>.Instance.CountDownFreeGold;
+            counter.transform.Find("_counterSub").GetComponent<LocalCountDown>().MaxTime = 1;
+            Host.Step(Scenes.Frame);
+            bool canWatch = false;
+            int offered = 0;
+            // As the level map sets it: the button shows while a video may be watched, with the
+            // gold it gives.
+            counter.SetAction((b, i) => canWatch = b && i > 0, i => offered = i);
+            Assert.Equal(counter.NumberItem[0], offered);
+            for (int video = 0; video < counter.NumberItem.Length; video++)
+            {
+                Assert.True(counter.CanWatch);
+                Assert.Equal(counter.NumberItem[video], counter.GetCurrent);
+                counter.StartCount();
+                Assert.False(counter.CanWatch);
+                Thread.Sleep(1100);
+                Host.Step(Scenes.Frame);
+                Assert.Equal(video + 1 < counter.NumberItem.Length, canWatch);
+            }
+            // The day's videos are used up.
+            Assert.False(counter.CanWatch);
+            Assert.Equal(0, counter.GetCurrent);
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}

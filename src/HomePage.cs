@@ -13,6 +13,10 @@ public class HomePage : PageBase
     public GameObject NotifiSpin;
     public GameObject NotifiTreasure;
     public VipPopup VipPopup;
+    /// <summary>
+    /// The button that opens the give-away popup for a reward video.
+    /// </summary>
+    public GameObject BtnWatchAds;
     [SerializeField] private Image _avatar;
     [SerializeField] private PackController _packController;
     [SerializeField] private ButtonAnimation _btnPackBackground;
@@ -37,6 +41,14 @@ public class HomePage : PageBase
     /// </summary>
     public override void HideToBackToPrePage()
     {
+    }
+
+    /// <summary>
+    /// After a give-away is claimed, the watch-ads button shows again only while a video is ready.
+    /// </summary>
+    public void ResetWatchAds()
+    {
+        BtnWatchAds.SetActive(Ads.HasRewardVideo());
     }
 
     public void SetAvatar()

@@ -37,6 +37,7 @@ public class UIManager : MonoBehaviour
     public SettingPopup SettingPopup;
     public RatingPopup RatingPopup;
     public PackPopup PackPopup;
+    public GiveAwayPopup GiveAwayPopup;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene

@@ -121,11 +121,47 @@ public class SpinData : ScriptableObject
 public class EndlessSkipItem
 {
     public int Wave;
+    public int Score;
+}
+
+[Serializable]
+public class EndlessRewardInfor
+{
+    public EndlessRewardType Type;
+    public int Number;
+    public Sprite Icon;
+}
+
+/// <summary>
+/// An endless rank: reached when the total score passes NeededScore, paying its Rewards once.
+/// </summary>
+[Serializable]
+public class EndlessRankInfor
+{
+    public string Title;
+    public Sprite RankIcon;
+    public int NeededScore;
+    public List<EndlessRewardInfor> Rewards = new List<EndlessRewardInfor>();
+}
+
+/// <summary>
+/// Rewards kept aside when a run clears round InRound.
+/// </summary>
+[Serializable]
+public class EndlessRoundReward
+{
+    public int InRound;
+    public List<EndlessRewardInfor> Infor = new List<EndlessRewardInfor>();
 }
 
 public class EndlessData : ScriptableObject
 {
     public List<EndlessSkipItem> SkipItems = new List<EndlessSkipItem>();
+    public List<EndlessRankInfor> RankInfor = new List<EndlessRankInfor>();
+    // By EndlessRewardType.
+    public List<Sprite> RewardIcons = new List<Sprite>();
+    // Sorted by InRound; the last entry repeats every 15 rounds.
+    public List<EndlessRoundReward> RoundRewards = new List<EndlessRoundReward>();
 }
 
 [Serializable]

@@ -63,12 +63,21 @@ public class BackupData
     }
 
     /// <summary>
-    /// The run is over: the best round and score are kept, the rewards stay until claimed.
+    /// The run's rewards go to the player (coins, gems and bombs to the save, chests to the
+    /// inventory); the best round and score are kept. The backup stays until ClearEndless.
     /// </summary>
     public void EarnEndlessReward()
     {
         EndlessIsQuitApp = false;
-        GameData.Instance.PlayerInfo.FinishEndless();
+        PlayerInfo info = GameData.Instance.PlayerInfo;
+        info.Gold += EndlessReward[(int)EndlessRewardType.Coin];
+        info.Gem += EndlessReward[(int)EndlessRewardType.Gem];
+        info.AddItem((int)ItemType.Bomb, EndlessReward[(int)EndlessRewardType.Bomb]);
+        Inventory inventory = GameData.Instance.Inventory;
+        inventory.AddTreasure(TreasureType.Normal, EndlessReward[(int)EndlessRewardType.NormalBox]);
+        inventory.AddTreasure(TreasureType.Good, EndlessReward[(int)EndlessRewardType.GoodBox]);
+        inventory.AddTreasure(TreasureType.Bad, EndlessReward[(int)EndlessRewardType.BadBox]);
+        info.FinishEndless();
         SaveData();
     }
 

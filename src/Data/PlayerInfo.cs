@@ -306,7 +306,7 @@ public class PlayerInfo
         BackupData backup = GameData.Instance.BackupData;
         if (backup.EndlessRound > EndlessHighestWave) EndlessHighestWave = backup.EndlessRound;
         if (backup.EndlessScore > EndlessHighestScore) EndlessHighestScore = backup.EndlessScore;
-        SaveData();
+        EndlessCheckBestRound();
     }
 
     public void EndlessCheckBestRound()

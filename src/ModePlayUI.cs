@@ -48,7 +48,22 @@ public class ModePlayUI : MonoBehaviour
         // Runs on every enable so icons and unlock levels follow progress made since the page was
         // last shown.
         int currentPlayerLevel = MonoService<GameData>.Instance.PlayerInfo.CurrentLevel;
+        OpenModesByLevel(currentPlayerLevel);
         UnlockModes(currentPlayerLevel);
+    }
+
+    /// <summary>
+    /// A mode opens for good once the player has passed its unlock level; the flags are saved.
+    /// </summary>
+    private void OpenModesByLevel(int currentPlayerLevel)
+    {
+        var levels = MonoService<GameData>.Instance.UnlockLevelModeData;
+        var modes = MonoService<GameData>.Instance.PlayerInfo.UnlockModeData;
+        modes.isUnlockEndlessMode |= currentPlayerLevel >= levels.UnlockLevelEndlessMode.LevelUnlock;
+        modes.isUnlockHalloweenMode |= currentPlayerLevel >= levels.UnlockLevelHalloweenMode.LevelUnlock;
+        modes.isUnlockBossBattleMode |= currentPlayerLevel >= levels.UnlockLevelBossBattleMode.LevelUnlock;
+        modes.isUnlocDailyMode |= currentPlayerLevel >= levels.UnlockLevelTrialMode.LevelUnlock;
+        MonoService<GameData>.Instance.PlayerInfo.SaveData();
     }
 
     public void UnlockModes(int currentPlayerLevel)

@@ -6,7 +6,7 @@ using UnityEngine;
 /// The in-game popups over the game page: the win popup, the game-over popup and the pause
 /// popup. Popups of the other modes join here with their modes.
 /// </summary>
-public class PopupPage : PageBase
+public partial class PopupPage : PageBase
 {
     [SerializeField] private GameWinPopup _winPopup;
     [SerializeField] private GameOverPopup _overPopup;
@@ -21,7 +21,13 @@ public class PopupPage : PageBase
         _overPopup.OnQuitClick = BackToMenu;
         _pausePopup.OnResumeClick = Resume;
         _pausePopup.OnQuitClick = BackToMenu;
+        AwakeEndless();
     }
+
+    /// <summary>
+    /// The endless popup's wiring (PopupPage.Endless.cs), when endless mode is in the build.
+    /// </summary>
+    partial void AwakeEndless();
 
     /// <summary>
     /// The level is won: its rewards are given and saved now, and the popup shows when the ship

@@ -6,7 +6,7 @@ using UnityEngine;
 /// The root of the UI scene: it holds the menu's pages and popups, and the statics that the pages
 /// and the game scene share. Pages that are not in the build yet join here when they come in.
 /// </summary>
-public class UIManager : MonoBehaviour
+public partial class UIManager : MonoBehaviour
 {
     public static UIManager Instance;
 

@@ -1,0 +1,148 @@
+using Sydelio;
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EndlessTests
+    {
+        static string Text(string path)
+        {
+            return Host.FindPath(path).GetComponent<Text>().text;
+        }
+
+        static bool Shown(string path)
+        {
+            return Host.FindPath(path).activeInHierarchy;
+        }
+
+        static PlayerInfo Player => MonoService<GameData>.Instance.PlayerInfo;
+
+        [Fact]
+        public void AModeIsLockedBelowItsLevelAndOpensAbove()
+        {
+            const string endless = "UIManager/SelectLevelPage/ModePlayUI/_btnEndless";
+            Scenes.StartUI(true);
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Step(Scenes.Frame);
+            Assert.Equal("Unlock At Level 3", Text(endless + "/txtDescription"));
+            PointerInput.Click(Host.FindPath(endless));
+            Host.Run(1f);
+            Assert.True(Shown(endless + "/_body"));
+            Assert.False(UIManager.Instance.EndlessPage.gameObject.activeSelf);
+
+            Player.CurrentLevel = 3;
+            Player.SaveData();
+            Scenes.StartUI(false);
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Step(Scenes.Frame);
+            Assert.True(Player.UnlockModeData.isUnlockEndlessMode);
+            Assert.False(Player.UnlockModeData.isUnlockBossBattleMode);
+            PointerInput.Click(Host.FindPath(endless));
+            Host.Step(Scenes.Frame);
+            Assert.True(UIManager.Instance.EndlessPage.gameObject.activeInHierarchy);
+            Assert.Same(UIManager.Instance.EndlessPage, UIManagerStatic.PageStack.Peek());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheLobbyShowsTheSavedRankAndScore()
+        {
+            Scenes.StartUI(true);
+            Player.PLayerEndlessInfor.CurRank = 1;
+            Player.PLayerEndlessInfor.TotalScore = 2500;
+            Player.PLayerEndlessInfor.BestWave = 7;
+            Player.SaveData();
+            Scenes.StartUI(false);
+            UIManager.Instance.EndlessPage.ShowPage();
+            Host.Step(Scenes.Frame);
+
+            Assert.Equal("BRONZE", Text("UIManager/EndlessPage/_top/_txtRankName"));
+            Assert.Equal("2,500", Text("UIManager/EndlessPage/_top/_txtScore"));
+            Assert.Equal("7", Text("UIManager/EndlessPage/_top/_txtWave"));
+            // The next rank, Silver: its score and its two rewards.
+            Assert.Equal("5,000", Text("UIManager/EndlessPage/_bot/_txtNextRankScore"));
+            Assert.Equal("1000", Text("UIManager/EndlessPage/_bot/_reward/_txtNum"));
+            Assert.Equal(2, UIManager.Instance.EndlessPage.Bot.GetComponentsInChildren<EndlessRankReward>().Length);
+            Assert.False(Shown("UIManager/EndlessPage/_rewardPopup"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ARunEndedAfterItsRoundsKeepsTheirRewards()
+        {
+            Scenes.StartUI(true);
+            Player.GetAllRewardType(AllRewardType.SkipEndless, 0, 1);
+            int gold = Player.Gold;
+            int gem = Player.Gem;
+            var state = Service<GamePlayState>.Instance;
+            state.ModePlay = ModePlay.Endless;
+            state.EndlessSkipItemId = 0;
+
+            // The skip item starts the run at round 5 with its score: the rewards of rounds 2, 3
+            // and 5 are kept aside.
+            Host.LoadSceneNow("InGameScene");
+            Host.Step(Scenes.Frame);
+            BackupData backup = MonoService<GameData>.Instance.BackupData;
+            Assert.Equal(0, Player.PLayerEndlessInfor.SkipItemNumber[0]);
+            Assert.Equal(300, backup.EndlessReward[(int)EndlessRewardType.Coin]);
+            Assert.Equal(5, backup.EndlessReward[(int)EndlessRewardType.Gem]);
+            Assert.Equal(1, backup.EndlessReward[(int)EndlessRewardType.BadBox]);
+            Assert.Equal(gold, Player.Gold);
+
+            // The ship is lost: the round and score are full (no best round yet) and paid.
+            Object.FindObjectOfType<PlayerController>().onPlayerHitBullet.Invoke();
+            Host.Step(Scenes.Frame);
+            const string popup = "UIManager/PopupPage/_endlessPopup";
+            Assert.True(Shown(popup + "/_gameOverPopup"));
+            Assert.Equal("5", Text(popup + "/_txtRound"));
+            Assert.Equal("2,000", Text(popup + "/_txtScore"));
+            Assert.Equal(gold + 300, Player.Gold);
+            Assert.Equal(gem + 5, Player.Gem);
+            Assert.Equal(5, Player.PLayerEndlessInfor.BestWave);
+
+            PointerInput.Click(Host.FindPath(popup + "/_btnClaim"));
+            Host.Run(3f);
+            Assert.Equal(2000, Player.PLayerEndlessInfor.TotalScore);
+            Assert.False(backup.IsHasReward());
+            Assert.Same(UIManager.Instance.EndlessPage, UIManagerStatic.PageStack.Peek());
+            Assert.Equal(gold + 300, Player.Gold);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ARankUpClaimAddsItsRewardsOnce()
+        {
+            Scenes.StartUI(true);
+            Player.PLayerEndlessInfor.TotalScore = 6000;
+            Player.SaveData();
+            Scenes.StartUI(false);
+            int gold = Player.Gold;
+            int gem = Player.Gem;
+            var treasures = MonoService<GameData>.Instance.Inventory.Treasures;
+            int normal = treasures[(int)TreasureType.Normal].num;
+
+            // Bronze and Silver are passed at once: their rewards add up in one claim.
+            UIManager.Instance.EndlessPage.ShowPage();
+            Host.Run(9f);
+            Assert.True(Shown("UIManager/EndlessPage/_rewardPopup/_upRank"));
+            Assert.Equal("1500", Text("UIManager/EndlessPage/_rewardPopup/_txtCoinUpRank"));
+            Assert.Equal(2, Player.PLayerEndlessInfor.CurRank);
+            PointerInput.Click(Host.FindPath("UIManager/EndlessPage/_rewardPopup/_btnClaimUpRank"));
+            Assert.Equal(gold + 1500, Player.Gold);
+            Assert.Equal(gem + 10, Player.Gem);
+            Assert.Equal(normal + 1, treasures[(int)TreasureType.Normal].num);
+            Assert.False(Shown("UIManager/EndlessPage/_rewardPopup"));
+
+            Scenes.StartUI(false);
+            UIManager.Instance.EndlessPage.ShowPage();
+            Host.Run(9f);
+            Assert.False(Shown("UIManager/EndlessPage/_rewardPopup"));
+            Assert.Equal(gold + 1500, Player.Gold);
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}

@@ -9,7 +9,7 @@ using UnityEngine.Events;
 /// popup. Popups of the other modes join here with their modes: the boss battle's skip, win and
 /// game-over popups.
 /// </summary>
-public class PopupPage : PageBase
+public partial class PopupPage : PageBase
 {
     [SerializeField] private GameWinPopup _winPopup;
     [SerializeField] private GameOverPopup _overPopup;
@@ -30,7 +30,13 @@ public class PopupPage : PageBase
         _bossBattleWinPopup.OnNextClick = NextBoss;
         _bossBattleWinPopup.OnHomeClick = BackToMenu;
         _bossBattleOverPopup.OnHomeClick = BackToMenu;
+        AwakeEndless();
     }
+
+    /// <summary>
+    /// The endless popup's wiring (PopupPage.Endless.cs), when endless mode is in the build.
+    /// </summary>
+    partial void AwakeEndless();
 
     /// <summary>
     /// The level is won: its rewards are given and saved now, and the popup shows when the ship

@@ -157,7 +157,7 @@ namespace UnityEngine
         {
             for (Transform t = _transform; t != null; t = t.parent)
             {
-                var c = t.gameObject.GetComponent(typeof(T));
+                var c = System.Array.Find(t.gameObject.GetComponents(typeof(T)), x => x != null); // never adds, as in Unity
                 if (c != null) return (T)(object)c;
             }
             return default(T);

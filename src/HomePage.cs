@@ -33,6 +33,20 @@ public class HomePage : PageBase
     {
     }
 
+    /// <summary>
+    /// Goes on from the page on show to the hangar, where ships are upgraded (the start page's
+    /// Upgrade answer). The hangar is the page named EquipmentPage; nothing opens while the build
+    /// has none.
+    /// </summary>
+    public void OpenShipPage()
+    {
+        var shipPage = UIManager.Instance.ListPageBase.Find(page => page.name == "EquipmentPage");
+        if (shipPage == null) return;
+        if (UIManagerStatic.PageStack.Count > 0)
+            UIManagerStatic.PageStack.Peek().HideToNextToNewPage();
+        shipPage.ShowPage();
+    }
+
     public void SetAvatar()
     {
         var avatars = MonoService<GameData>.Instance.AvatarData.AvatarInfor;

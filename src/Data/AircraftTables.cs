@@ -69,6 +69,11 @@ public class ShipUpgradeData
 public class DroneUpgradeData : ShipUpgradeData
 {
     public float BulletDame;
+
+    /// <summary>
+    /// A drone's stars, as the drone pages read them.
+    /// </summary>
+    public int NumberStar { get { return Star; } }
 }
 
 [CreateAssetMenu(fileName = "DronesUpgradeData", menuName = "Datas/DronesUpgradeData")]

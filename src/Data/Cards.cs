@@ -60,6 +60,10 @@ public class Card
     public StarType Star;
     public string Description;
     public Sprite Icon;
+    /// <summary>
+    /// The skill button's icon in a level (and the start page's bomb slot for a Missiles card).
+    /// </summary>
+    public Sprite IconInGame;
     public List<float> Effects = new List<float>();
     public int CardUpgradeId;
 

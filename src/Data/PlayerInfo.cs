@@ -48,6 +48,11 @@ public class PlayerInfo
 {
     const string Key = "PlayerInfo";
 
+    /// <summary>
+    /// Raised by the pages that change what the player owns or uses, so the pages on show refresh.
+    /// </summary>
+    public static Action AfterLoadData;
+
     public int Gold;
     public int Gem;
     public int Fuel;

@@ -35,6 +35,9 @@ namespace Game.Tests
             var listeners = typeof(Sydelio.Common.EventDispatcher).GetField("_listeners",
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             ((System.Collections.IDictionary)listeners.GetValue(null)).Clear();
+            // The loading screen that LoadingController keeps went with the old world.
+            typeof(Sydelio.Common.Service<LoadingController>).GetField("_instance",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
     }
 }

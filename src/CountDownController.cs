@@ -16,6 +16,12 @@ public class CountDownController : MonoService<CountDownController>
     public LocalCountDown CountDownResetMarketByAds;
     public LocalCountDownForCurrency CountDownFreeGold;
 
+    /// <summary>
+    /// Fuel that CountDownFuel gives back each time it ends, up to a full tank (the fuel a new
+    /// player starts with).
+    /// </summary>
+    [SerializeField] private int _fuelStep = 1;
+
     public override void OnAwake()
     {
         // The scene's times, in seconds, where it set none.
@@ -35,6 +41,32 @@ public class CountDownController : MonoService<CountDownController>
         SetMaxTime(CountDownFreeGold.transform.Find("_counter"), 24 * 3600);
         SetMaxTime(CountDownFreeGold.transform.Find("_counterSub"), 300);
         CountDownFreeGold.LoadData();
+        CountDownFuel.OnComplete += RefillFuel;
+    }
+
+    private int MaxFuel
+    {
+        get { return MonoService<GameData>.Instance.StartItemData.StartFuel; }
+    }
+
+    /// <summary>
+    /// While the tank is not full, the fuel countdown runs.
+    /// </summary>
+    private void Update()
+    {
+        if (CountDownFuel.Done && MonoService<GameData>.Instance.PlayerInfo.Fuel < MaxFuel)
+        {
+            CountDownFuel.StartCountDown();
+        }
+    }
+
+    private void RefillFuel()
+    {
+        var player = MonoService<GameData>.Instance.PlayerInfo;
+        if (player.Fuel < MaxFuel)
+        {
+            player.AddFuel(Mathf.Min(_fuelStep, MaxFuel - player.Fuel));
+        }
     }
 
     private static void SetMaxTime(Transform counter, int seconds)

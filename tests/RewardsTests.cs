@@ -104,5 +104,28 @@ namespace Game.Tests
             Assert.Equal(0, counter.GetCurrent);
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void FuelRefillsByItsStepWhenItsCountdownEndsUpToAFullTank()
+        {
+            Scenes.StartUI(true);
+            var player = MonoService<GameData>.Instance.PlayerInfo;
+            var fuel = MonoService<CountDownController>.Instance.CountDownFuel;
+            fuel.MaxTime = 1;
+            Assert.True(player.UseFuel(29));
+            Host.Step(Scenes.Frame);
+            Assert.False(fuel.Done);
+            System.Threading.Thread.Sleep(1100);
+            Host.Step(Scenes.Frame);
+            Assert.Equal(2, player.Fuel);
+
+            player.AddFuel(28);
+            System.Threading.Thread.Sleep(1100);
+            Host.Step(Scenes.Frame);
+            Host.Step(Scenes.Frame);
+            Assert.Equal(30, player.Fuel);
+            Assert.True(fuel.Done);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

@@ -65,5 +65,6 @@ public class AircraftItemShopUi : MonoBehaviour
 
     public void Clicked()
     {
+        UIManager.Instance.ShopPage.UpdateAircraftInfor(this);
     }
 }

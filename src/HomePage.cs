@@ -33,6 +33,15 @@ public class HomePage : PageBase
     {
     }
 
+    /// <summary>
+    /// The ship shop, which returns here when it closes.
+    /// </summary>
+    public void OpenShipPage()
+    {
+        UIManager.ShopClose = ShopClose.ToHome;
+        UIManager.Instance.ShopPage.ShowPage();
+    }
+
     public void SetAvatar()
     {
         var avatars = MonoService<GameData>.Instance.AvatarData.AvatarInfor;

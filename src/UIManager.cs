@@ -29,6 +29,8 @@ public class UIManager : MonoBehaviour
     public TopBarController TopBarController;
     public PopupPage PopupPage;
     public StoragePage StoragePage;
+    public EquipmentPage EquipmentPage;
+    public ShopPage ShopPage;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene
@@ -37,6 +39,14 @@ public class UIManager : MonoBehaviour
     public static void OpenGameScene()
     {
         _isBackFromGameScene = true;
+    }
+
+    /// <summary>
+    /// Back from a trial run: the equipment page opens on the page stack as it was left.
+    /// </summary>
+    public void ShowEquipmentPage()
+    {
+        EquipmentPage.ShowPage();
     }
 
     private void Awake()

@@ -52,17 +52,15 @@ public class HomePage : PageBase
     }
 
     /// <summary>
-    /// Goes on from the page on show to the hangar, where ships are upgraded (the start page's
-    /// Upgrade answer). The hangar is the page named EquipmentPage; nothing opens while the build
-    /// has none.
+    /// The ship shop, where ships are upgraded (the start page's Upgrade answer); it returns here
+    /// when it closes.
     /// </summary>
     public void OpenShipPage()
     {
-        var shipPage = UIManager.Instance.ListPageBase.Find(page => page.name == "EquipmentPage");
-        if (shipPage == null) return;
+        UIManager.ShopClose = ShopClose.ToHome;
         if (UIManagerStatic.PageStack.Count > 0)
             UIManagerStatic.PageStack.Peek().HideToNextToNewPage();
-        shipPage.ShowPage();
+        UIManager.Instance.ShopPage.ShowPage();
     }
 
     public void SetAvatar()

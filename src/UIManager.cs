@@ -38,6 +38,17 @@ public partial class UIManager : MonoBehaviour
     public RatingPopup RatingPopup;
     public PackPopup PackPopup;
     public GiveAwayPopup GiveAwayPopup;
+    public EquipmentPage EquipmentPage;
+    public ShopPage ShopPage;
+    public PopupAnnounce Announce;
+    public CoinShopPage CoinShopPage;
+    public DailyRewardPage DailyRewardPage;
+    public SelectLevelPage SelectLevelPage;
+    public StartPage StartPage;
+    public BossBattlePage BossBattlePage;
+    public SpinPage SpinPage;
+    public TreasurePage TreasurePage;
+    public BlackMarketPage BlackMarketPage;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene
@@ -46,6 +57,14 @@ public partial class UIManager : MonoBehaviour
     public static void OpenGameScene()
     {
         _isBackFromGameScene = true;
+    }
+
+    /// <summary>
+    /// Back from a trial run: the equipment page opens on the page stack as it was left.
+    /// </summary>
+    public void ShowEquipmentPage()
+    {
+        EquipmentPage.ShowPage();
     }
 
     private void Awake()

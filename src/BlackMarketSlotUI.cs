@@ -56,7 +56,7 @@ public class BlackMarketSlotUI : MonoBehaviour
     private int GetUnlockNum()
     {
         var slot = MonoService<GameData>.Instance.BlackMarketData.Slot[_id];
-        return MonoService<GameData>.Instance.IsRemoveAds() ? slot.NoAdsUnlockNum : slot.UnlockNum;
+        return GameData.IsRemoveAds ? slot.NoAdsUnlockNum : slot.UnlockNum;
     }
 
     private void OnUnlockClick()

@@ -65,6 +65,9 @@ public class GameController : MonoBehaviour
             case ModePlay.Boss:
                 Singleton<BossBattleController>.Instance.StartGame();
                 break;
+            case ModePlay.Halloween:
+                Singleton<HalloweenModeController>.Instance.StartGame();
+                break;
         }
         yield return Yielders.Get(_timeAppear);
         EventDispatcher.Dispatch(new GameEvent.OnStartAttack());

@@ -31,12 +31,18 @@ public partial class PopupPage : PageBase
         _bossBattleWinPopup.OnHomeClick = BackToMenu;
         _bossBattleOverPopup.OnHomeClick = BackToMenu;
         AwakeEndless();
+        AwakeHalloween();
     }
 
     /// <summary>
     /// The endless popup's wiring (PopupPage.Endless.cs), when endless mode is in the build.
     /// </summary>
     partial void AwakeEndless();
+
+    /// <summary>
+    /// The Halloween popup's wiring (PopupPage.Halloween.cs).
+    /// </summary>
+    partial void AwakeHalloween();
 
     /// <summary>
     /// The level is won: its rewards are given and saved now, and the popup shows when the ship

@@ -49,6 +49,8 @@ public partial class UIManager : MonoBehaviour
     public SpinPage SpinPage;
     public TreasurePage TreasurePage;
     public BlackMarketPage BlackMarketPage;
+    public DailyChallengePage DailyChallengePage;
+    public HalloweenPage HalloweenPage;
 
     /// <summary>
     /// The game scene is about to load: the page stack is kept to be rebuilt when the UI scene

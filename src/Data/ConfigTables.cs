@@ -284,8 +284,48 @@ public class SpecialData : ScriptableObject
     public List<SpecialUSA> SpeciallUSA = new List<SpecialUSA>();
 }
 
+[Serializable]
+public class HalloweenBuyPack
+{
+    public int number;
+    public int price;
+}
+
+[Serializable]
+public class HalloweenItemInfor
+{
+    public string Name;
+    public Sprite Icon;
+}
+
+[Serializable]
+public class HalloweenNeeded
+{
+    public HalloweenItemType type;
+    public int number;
+}
+
+/// <summary>
+/// An exchange: the pumpkins it takes (needed) and the reward it gives.
+/// </summary>
+[Serializable]
+public class HalloweenRewardInfor
+{
+    public HalloweenNeeded needed = new HalloweenNeeded();
+    public AllRewardType type;
+    public int extendId;
+    public int number;
+    public Sprite icon;
+}
+
 public class HalloweenData : ScriptableObject
 {
+    // Candy packs bought with gems.
+    public List<HalloweenBuyPack> buyPack = new List<HalloweenBuyPack>();
+    // By HalloweenItemType.
+    public List<HalloweenItemInfor> itemInfor = new List<HalloweenItemInfor>();
+    // The exchange page's rows, in order.
+    public List<HalloweenRewardInfor> rewardInfor = new List<HalloweenRewardInfor>();
 }
 
 /// <summary>

@@ -10,6 +10,7 @@ using UnityEngine;
 public class GameData : MonoService<GameData>
 {
     const string DataPath = "Datas/";
+    const string DailyChallengeDayKey = "DailyChallengeDay";
 
     public PlayerInfo PlayerInfo;
     public Inventory Inventory;
@@ -102,6 +103,7 @@ public class GameData : MonoService<GameData>
         CurrentAircraftData.SaveDrone();
         DailyChallengeSaver = new DailyChallengeSaver();
         DailyChallengeSaver.LoadData();
+        CheckDailyChallengeDay();
         GiveAwaySaver = GiveAwaySaver.LoadData(NewYearData.Gifts.Count);
         BlackMarketSlotData = new BlackMarketSlotData();
         BlackMarketSlotData.LoadData();
@@ -109,6 +111,19 @@ public class GameData : MonoService<GameData>
         DailyRewardInfor.LoadData();
         VipController = new VipController();
         PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// The day's challenge levels are picked on the first start of each day.
+    /// </summary>
+    private void CheckDailyChallengeDay()
+    {
+        string today = DateTime.Today.ToShortDateString();
+        if (PlayerPrefs.GetString(DailyChallengeDayKey) != today)
+        {
+            DailyChallengeSaver.SetDailyChallenge();
+            PlayerPrefs.SetString(DailyChallengeDayKey, today);
+        }
     }
 
     public void SavePlayerInfo()

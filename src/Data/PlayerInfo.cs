@@ -68,6 +68,7 @@ public class PlayerInfo
     public int EndlessHighestScore;
     public int EndlessHighestWave;
     public int halloweenBestWave;
+    public int halloweenLastPlay;
     public UnlockModeData UnlockModeData = new UnlockModeData();
     public List<string> BoughtIapPacks = new List<string>();
     public int ExtraLife;
@@ -324,6 +325,7 @@ public class PlayerInfo
 
     public void FinishHalloween(int waves)
     {
+        halloweenLastPlay = waves;
         if (waves > halloweenBestWave) halloweenBestWave = waves;
         SaveData();
     }

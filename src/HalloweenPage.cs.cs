@@ -160,6 +160,8 @@ public class HalloweenPage : PageBase
     public override void ShowPage()
     {
         base.ShowPage();
+        CheckFirstTimeGetCandy();
+        CheckGetFreeCandy();
         CheckCanExchange();
         Service<GamePlayState>.Instance.ModePlay = ModePlay.Halloween;
     }

@@ -12,6 +12,9 @@ namespace Game.Tests
         public void TheShipFiresItsLevelsVolleyAtItsFireRate()
         {
             Scenes.StartGameScene();
+            // The test starts the attack itself, not the game controller's run.
+            GameController.Instance.StopAllCoroutines();
+            Service<Sydelio.GamePlayState>.Instance.IsStarting = false;
             var controller = PlayerController.Instance;
             EventDispatcher.Dispatch(new GameEvent.OnStartGame(0, -1, -1));
             Host.Run(1.5f);

@@ -105,9 +105,6 @@ namespace Game.Tests
             Assert.Empty(Host.Exceptions);
         }
     
-#if POPUP_ANNOUNCE
-        // Needs UIManager.Announce (PopupAnnounce) in the build, and with it the coin shop and the
-        // black market: remove the #if then.
         const string Shop = "UIManager/CoinShopPage/";
         const string Market = "UIManager/BlackMarketPage/";
 
@@ -247,6 +244,5 @@ namespace Game.Tests
             Assert.False(data.BlackMarketSlotData.GetSold(0));
             Assert.Empty(Host.Exceptions);
         }
-#endif
     }
 }

@@ -11,6 +11,7 @@ public class PoolContainer
     private readonly Transform _root;
     private readonly List<Transform> _spawned = new List<Transform>();
     private readonly List<Transform> _despawned = new List<Transform>();
+    private readonly Dictionary<Transform, int> _spawnCount = new Dictionary<Transform, int>();
 
     public PoolContainer(Object prefab, Transform root)
     {
@@ -42,7 +43,24 @@ public class PoolContainer
         if (item == null) item = Make();
         _spawned.Add(item);
         item.gameObject.SetActive(true);
+        DespawnWhenPlayed(item);
         return item.gameObject;
+    }
+
+    /// <summary>
+    /// A copy that is a one-shot particle effect goes back to the pool when it has played.
+    /// </summary>
+    private void DespawnWhenPlayed(Transform item)
+    {
+        var particles = item.GetComponents<ParticleSystem>();
+        if (particles.Length == 0 || particles[0].main.loop) return;
+        int count;
+        _spawnCount.TryGetValue(item, out count);
+        _spawnCount[item] = ++count;
+        DG.Tweening.DOVirtual.DelayedCall(particles[0].main.duration, () =>
+        {
+            if (item != null && _spawnCount[item] == count) Despawn(item);
+        }, false);
     }
 
     public bool Contains(Transform item)

@@ -6,6 +6,7 @@ namespace UnityEngine
     {
         [SerializeField] private float _duration = 5f;
         [SerializeField] private float _startLifetime = 5f;
+        [SerializeField] private bool _loop = true;
         private bool _isPlaying;
 
         public bool isPlaying { get { return _isPlaying; } }
@@ -38,6 +39,7 @@ namespace UnityEngine
 
             public float duration { get { return _system._duration; } set { _system._duration = value; } }
             public float startLifetimeMultiplier { get { return _system._startLifetime; } set { _system._startLifetime = value; } }
+            public bool loop { get { return _system._loop; } set { _system._loop = value; } }
         }
     }
 }

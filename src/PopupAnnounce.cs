@@ -108,9 +108,9 @@ public class PopupAnnounce : PageBase
 
     private void StartAnnounce(AnnounceData announceData)
     {
-        // Entries with a sprite, a number or an empty title replay as rewards; only a titled entry
-        // with neither replays as a currency warning.
-        if (announceData.Sprite != null || announceData.Number != 0 || string.IsNullOrEmpty(announceData.Main))
+        // Entries with a sprite, a number or a title replay as rewards; a "not enough" entry (queued
+        // with no title) replays as a currency warning.
+        if (announceData.Sprite != null || announceData.Number != 0 || !string.IsNullOrEmpty(announceData.Main))
             StartAnnounce(announceData.Main, announceData.Description, announceData.Sprite, announceData.Number,
                 false);
         else

@@ -1,5 +1,6 @@
 using Sydelio.Common;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -25,6 +26,56 @@ namespace Game.Tests
             Scenes.StartUI(false);
             Assert.Equal("1234", Text("UIManager/TopBarController/_txtGold"));
             Assert.Equal("25", Text("UIManager/TopBarController/_txtFuel"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void BackPopsThePageStack()
+        {
+            Scenes.StartUI(true);
+            Host.Run(0.5f);
+            Host.FindPath("TutorialController/_uiTutorial").GetComponent<TutorialUI>().Skip();
+            var ui = UIManager.Instance;
+            ui.HomePage.HideToNextToNewPage();
+            ui.SelectLevelPage.ShowPage();
+            Host.Run(0.5f);
+            ui.SelectLevelPage.HideToNextToNewPage();
+            ui.EquipmentPage.ShowPage();
+            Host.Run(0.5f);
+            Assert.Equal(3, UIManagerStatic.PageStack.Count);
+
+            Assert.True(PointerInput.Click(Host.FindPath("UIManager/EquipmentPage/_btnBack")));
+            Host.Run(0.5f);
+            Assert.False(ui.EquipmentPage.gameObject.activeSelf);
+            Assert.True(ui.SelectLevelPage.gameObject.activeSelf);
+            Assert.Same(ui.SelectLevelPage, UIManagerStatic.PageStack.Peek());
+
+            Input.PressKey("Escape");
+            Host.Run(0.5f);
+            Assert.False(ui.SelectLevelPage.gameObject.activeSelf);
+            Assert.True(ui.HomePage.gameObject.activeSelf);
+            Assert.Single(UIManagerStatic.PageStack);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ASecondAnnouncementWaitsForTheFirst()
+        {
+            Scenes.StartUI(true);
+            var announce = UIManager.Instance.Announce;
+            announce.StartAnnounce("", "You got", null, 100);
+            announce.StartAnnounce("Not enough Gem", TypeReward.Gem);
+            Host.Run(0.5f);
+            Assert.Equal("You got", Text("UIManager/Announce/RewardAnnounce/TextInformation"));
+            Assert.False(Host.FindPath("UIManager/Announce/RewardAnnounce/ShopButton").activeSelf);
+
+            Assert.True(PointerInput.Click(Host.FindPath("UIManager/Announce/RewardAnnounce/BackButton")));
+            Host.Run(0.5f);
+            Assert.Equal("Not enough Gem", Text("UIManager/Announce/RewardAnnounce/TextInformation"));
+            Assert.True(PointerInput.Click(Host.FindPath("UIManager/Announce/RewardAnnounce/ShopButton")));
+            Host.Run(0.5f);
+            Assert.False(announce.gameObject.activeSelf);
+            Assert.True(Host.FindPath("UIManager/CoinShopPage/_gemGroup").activeInHierarchy);
             Assert.Empty(Host.Exceptions);
         }
 

@@ -71,8 +71,72 @@ namespace Game.Tests
             Assert.Empty(Host.Exceptions);
         }
 
+        // One wave: two enemies fly in along path 0 to the column above the ship, and hold fire.
+        const string ShortLevel = @"{""CombatPower"":100,
+""Waves"":[{""WaveType"":""Enemy"",""IsTeam"":true,""IdleType"":""StayAndJump"",""TimeMove"":1,
+ ""Enemies"":[{""Rows"":[{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":0}]},
+  {""Rows"":[{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":0}]}],
+ ""Paths"":[{""Index"":0,""MoveSpeed"":5,""Distance"":0.2,""Cells"":[{""Row"":0,""Coll"":3},{""Row"":1,""Coll"":3}]}],
+ ""FireRate"":0,""NumEnemyAttack"":0,""Items"":{""NumEnemiesCanHaveItem"":0}}]}";
+
         [Fact]
-        public void ARunEndedAfterItsRoundsKeepsTheirRewards()
+        public void ARunPlaysRoundsAndTheShipLostKeepsTheirRewards()
+        {
+            Scenes.StartUI(true);
+            int gold = Player.Gold;
+            var state = Service<GamePlayState>.Instance;
+            state.ModePlay = ModePlay.Endless;
+            state.EndlessSkipItemId = -1;
+            state.ShipIndex = -2;
+            state.DroneIndex = -2;
+            state.ItemUse = -1;
+            // The first block's waves come from levels 1 to 6: here the short level above.
+            var levels = Service<LevelService>.Instance.LevelData;
+            var level = ScriptableObject.CreateInstance<LevelData>();
+            JsonUtility.FromJsonOverwrite(ShortLevel, level);
+            for (int i = 0; i < 6; i++) levels[i] = level;
+            Host.LoadSceneNow("InGameScene");
+            Host.Step(Scenes.Frame);
+            BackupData backup = MonoService<GameData>.Instance.BackupData;
+            try
+            {
+                // Rounds 1 and 2 are cleared: the rewards of rounds 2 and 3 are kept aside.
+                for (int i = 0; i < 60 && backup.EndlessRound < 3; i++) Host.Run(1f);
+            }
+            finally
+            {
+                for (int i = 0; i < 6; i++) levels.Remove(i);
+            }
+            Assert.Equal(3, backup.EndlessRound);
+            Assert.Equal(300, backup.EndlessReward[(int)EndlessRewardType.Coin]);
+            Assert.Equal(1, backup.EndlessReward[(int)EndlessRewardType.BadBox]);
+            Assert.Equal(gold, Player.Gold);
+            int score = state.InGameScore;
+            Assert.True(score > 0);
+            // The last kills' effects end before the ship is lost.
+            Host.Run(2f);
+
+            // The ship is lost in round 3: the popup shows the run and pays its rewards.
+            Object.FindObjectOfType<PlayerController>().onPlayerHitBullet.Invoke();
+            Host.Step(Scenes.Frame);
+            const string popup = "UIManager/PopupPage/_endlessPopup";
+            Assert.True(Shown(popup + "/_gameOverPopup"));
+            Assert.Equal("3", Text(popup + "/_txtRound"));
+            Assert.Equal("300", Text(popup + "/_txtCoin"));
+            Assert.Equal(gold + 300, Player.Gold);
+            Assert.Equal(3, Player.PLayerEndlessInfor.BestWave);
+
+            PointerInput.Click(Host.FindPath(popup + "/_btnClaim"));
+            Host.Run(3f);
+            Assert.Equal(score, Player.PLayerEndlessInfor.TotalScore);
+            Assert.False(backup.IsHasReward());
+            Assert.Same(UIManager.Instance.EndlessPage, UIManagerStatic.PageStack.Peek());
+            Assert.Equal(gold + 300, Player.Gold);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ASkipItemStartsTheRunAtItsRoundWithItsRewards()
         {
             Scenes.StartUI(true);
             Player.GetAllRewardType(AllRewardType.SkipEndless, 0, 1);

@@ -40,6 +40,8 @@ public class GameController : MonoBehaviour
         state.ShipIndex = shipId;
         state.DroneIndex = droneId;
         state.ItemUse = itemId;
+        // A run chosen in the menu is a real one, whatever trial run came before.
+        state.IsTry = false;
         UIManager.Instance.StartPage.ShowPage();
     }
 

@@ -20,14 +20,16 @@ public class LevelManager : Singleton<LevelManager>
 
     public void KillAllEnemies()
     {
+        NormalModeControler.Instance.KillAllEnemies();
     }
     public void ReplayCurentWave()
     {
-
+        NormalModeControler.Instance.ReplayCurentWave();
     }
 
     public void PlayerPreviousWave()
     {
+        NormalModeControler.Instance.PlayerPreviousWave();
     }
     public override void OnAwake()
     {

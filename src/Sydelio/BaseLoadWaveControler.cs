@@ -588,7 +588,7 @@ namespace Sydelio
             StopCoroutines();
             // Releases any LoadWave still waiting on its paths.
             countPathDone = int.MaxValue;
-            foreach (var e in inGameEnemies)
+            foreach (var e in inGameEnemies.ToList())
             {
                 if (e.GetComponent<EnemyBase>() != null)
                 {

@@ -147,6 +147,7 @@ public abstract class EnemyBase : MonoBehaviour
         if (effectPrefab == null)
             return;
         var effect = Singleton<EffectPool>.Instance.Pool.Spawn(effectPrefab, ViewObj.position, Quaternion.identity).transform;
-        DOVirtual.DelayedCall(_timeEffect, () => Singleton<EffectPool>.Instance.Pool.Despawn(effect), false);
+        // The run may have been left meanwhile, taking the pool and the effect with it.
+        DOVirtual.DelayedCall(_timeEffect, () => { if (effect != null) Singleton<EffectPool>.Instance.Pool.Despawn(effect); }, false);
     }
 }

@@ -39,7 +39,7 @@ public class GiftBox : MonoBehaviour
         if (_openEffect != null)
         {
             var effect = Singleton<EffectPool>.Instance.Pool.Spawn(_openEffect, transform.position, Quaternion.identity).transform;
-            DG.Tweening.DOVirtual.DelayedCall(1f, () => Singleton<EffectPool>.Instance.Pool.Despawn(effect), false);
+            DG.Tweening.DOVirtual.DelayedCall(1f, () => { if (effect != null) Singleton<EffectPool>.Instance.Pool.Despawn(effect); }, false);
         }
         // Any of the items: a bomb or a bullet level.
         ItemBase item = Singleton<ItemPool>.Instance.SpawnItem();

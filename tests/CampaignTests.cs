@@ -19,7 +19,7 @@ namespace Game.Tests
 
         // A new player (with the given bombs) on the home page, then Play on a level as the start
         // page's Play does it; level -1 is the short level above, in place of level 1.
-        static void PlayLevel(int level, int bombs = 0)
+        static void PlayLevel(int level, int bombs = 0, int currentLevel = 0)
         {
             File.Delete("PlayerPrefs.json");
             PlayerPrefs.Reload();
@@ -30,6 +30,7 @@ namespace Game.Tests
             // The loading screen of an earlier test's world is gone with it.
             Service<LoadingController>.Instance.Reload();
             GameData.Instance.PlayerInfo.NumberItem[PlayerItemIndex.BOMB] = bombs;
+            GameData.Instance.PlayerInfo.CurrentLevel = currentLevel;
             var state = Service<GamePlayState>.Instance;
             state.ModePlay = ModePlay.Normal;
             state.IsTry = false;
@@ -93,6 +94,35 @@ namespace Game.Tests
             // On cooldown now: a second press does nothing.
             bomb.UseItem();
             Assert.Equal(1, GameData.Instance.PlayerInfo.GetNumberItem(PlayerItemIndex.BOMB));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AReplayPaysTheRefightRewardAndKeepsTheLevel()
+        {
+            PlayLevel(-1, currentLevel: 1);
+            var gold = GameData.Instance.PlayerInfo.Gold;
+            Host.Run(12f);
+            Assert.True(Showing("_winPopup"));
+            PlayerPrefs.Reload();
+            var saved = PlayerInfo.LoadData(GameData.Instance.StartItemData);
+            Assert.Equal(1, saved.CurrentLevel);
+            Assert.Equal(gold + 100, saved.Gold);
+            Assert.Equal(0, GameData.Instance.CurrentAircraftData.Ships[0].EvolveItemNum);
+        }
+
+        [Fact]
+        public void AWaveEndsWhenItsEnemiesAreGoneAndTheNextOneComes()
+        {
+            PlayLevel(0);
+            Host.Run(3f);
+            Assert.Equal("ROUND 1/2", UIManager.Instance.GamePage.TxtWave.text);
+            // The test menu's next-wave key takes the wave's enemies away.
+            Input.PressKey("]");
+            Host.Step(1f / 60f);
+            Assert.Empty(GameObject.FindGameObjectsWithTag("E"));
+            Host.Run(3f);
+            Assert.Equal("BONUS ROUND", UIManager.Instance.GamePage.TxtWave.text);
             Assert.Empty(Host.Exceptions);
         }
     }

@@ -30,6 +30,9 @@ public class HomeMainPanel : MonoBehaviour
         var player = MonoService<GameData>.Instance.PlayerInfo;
         _ship.skeletonDataAsset = ShipAniData[player.IndexShip];
         _ship.Initialize(true);
+        // A negative IndexDrone: no drone is equipped, none on show.
+        _drone.gameObject.SetActive(player.IndexDrone >= 0);
+        if (player.IndexDrone < 0) return;
         _drone.skeletonDataAsset = DroneAniData[player.IndexDrone];
         _drone.Initialize(true);
     }

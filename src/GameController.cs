@@ -40,6 +40,8 @@ public class GameController : MonoBehaviour
         state.ShipIndex = shipId;
         state.DroneIndex = droneId;
         state.ItemUse = itemId;
+        // A run from the start page is not a trial (EquipmentPage/ShopPage.TryShip set it).
+        state.IsTry = false;
         UIManager.Instance.StartPage.ShowPage();
     }
 

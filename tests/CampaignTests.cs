@@ -9,7 +9,7 @@ namespace Game.Tests
     public class CampaignTests
     {
         // One wave: two enemies fly in along path 0 to the column above the ship, and hold fire.
-        const string ShortLevel = @"{""CombatPower"":100,""CoinReward"":300,""ReFightCoinReward"":100,
+        internal const string ShortLevel = @"{""CombatPower"":100,""CoinReward"":300,""ReFightCoinReward"":100,
 ""EvolveShipId"":0,""EvolveShipNum"":2,""EvolveDroneId"":0,""EvolveDroneNum"":1,
 ""Waves"":[{""WaveType"":""Enemy"",""IsTeam"":true,""IdleType"":""StayAndJump"",""TimeMove"":1,
  ""Enemies"":[{""Rows"":[{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":-1},{""EnemyId"":0}]},

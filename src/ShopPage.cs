@@ -353,7 +353,7 @@ public class ShopPage : PageBase
             {
                 MonoService<GameData>.Instance.DontLoadAds();
                 // The reward callback counts one video toward unlocking. The item unlocks (Level
-                // 0) only once VideoSeen reaches VideoCount. For example, with VideoCount 3 the
+                // 1) only once VideoSeen reaches VideoCount. For example, with VideoCount 3 the
                 // third completed video unlocks it. The cooldown restarts on every reward, not
                 // only on the one that unlocks.
                 Ads.ShowRewardVideo("buy", () =>
@@ -366,7 +366,7 @@ public class ShopPage : PageBase
                         dataSave.Ships[realIndex].VideoSeen++;
                         if (dataSave.Ships[realIndex].VideoSeen >= shipUpgradeData.VideoCount)
                         {
-                            dataSave.Ships[realIndex].Level = 0;
+                            dataSave.Ships[realIndex].Level = 1;
                         }
                         UpdateAircraftInfor();
                         MonoService<GameData>.Instance.CurrentAircraftData.SaveShip();
@@ -377,7 +377,7 @@ public class ShopPage : PageBase
                         dataSave.Drones[realIndex].VideoSeen++;
                         if (dataSave.Drones[realIndex].VideoSeen >= droneUpgradeData.VideoCount)
                         {
-                            dataSave.Drones[realIndex].Level = 0;
+                            dataSave.Drones[realIndex].Level = 1;
                         }
                         UpdateDroneInfor();
                         MonoService<GameData>.Instance.CurrentAircraftData.SaveDrone();
@@ -401,11 +401,11 @@ public class ShopPage : PageBase
 			    // nothing changes and the top-up prompt is shown.
 			    if (isCoin ? playInfor.UseGold(cost) : playInfor.UseGem(cost))
 			    {
-				    MonoService<GameData>.Instance.CurrentAircraftData.Ships[realIndex].Level = 0;
+				    MonoService<GameData>.Instance.CurrentAircraftData.Ships[realIndex].Level = 1;
 				    UpdateAircraftInfor();
 				    MonoService<GameData>.Instance.CurrentAircraftData.SaveShip();
-				    // A purchase is logged with level 0, the level the item starts at once owned.
-				    LogEvent.BuyAircraft(realIndex, EquipmentType, 0);
+				    // A purchase is logged with level 1, the level the item starts at once owned.
+				    LogEvent.BuyAircraft(realIndex, EquipmentType, 1);
 			    }
 			    else
 			    {
@@ -419,10 +419,10 @@ public class ShopPage : PageBase
 			    var cost = Mathf.CeilToInt((isCoin ? droneData.CoinPrice : droneData.GemPrice) * discount);
 			    if (isCoin ? playInfor.UseGold(cost) : playInfor.UseGem(cost))
 			    {
-				    MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].Level = 0;
+				    MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].Level = 1;
 				    UpdateDroneInfor();
 				    MonoService<GameData>.Instance.CurrentAircraftData.SaveDrone();
-				    LogEvent.BuyAircraft(realIndex, EquipmentType, 0);
+				    LogEvent.BuyAircraft(realIndex, EquipmentType, 1);
 			    }
 			    else
 			    {

@@ -1,3 +1,4 @@
+using Sydelio;
 using Sydelio.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -60,6 +61,15 @@ namespace Game.Tests
             OpenEquipment("_droneTab");
             var row = Host.FindPath(Page + "MainContent/ScrollBase/_mainScroll").GetComponentsInChildren<ItemShow>()[1];
             Assert.True(row.transform.Find("_tick").gameObject.activeSelf);
+
+            // Tapped again it is unequipped: the home page shows no drone, after a restart too.
+            TapRow(1);
+            Tap(Page + "_btaEquipItem");
+            Assert.Equal(-1, Data.PlayerInfo.IndexDrone);
+            Scenes.StartUI(false);
+            Assert.Equal(-1, Data.PlayerInfo.IndexDrone);
+            Assert.False(Host.FindPath("UIManager/HomePage/MainPanel/_drone").activeSelf);
+            Assert.Empty(Host.Exceptions);
         }
 
         [Fact]
@@ -145,6 +155,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATrialOfAShipNotOwnedPlaysLevelOneAndReturnsToTheEquipmentPage()
+        {
+            Scenes.StartUI(true);
+            // Level 1 is the campaign tests' short level, won by waiting.
+            var level = ScriptableObject.CreateInstance<LevelData>();
+            JsonUtility.FromJsonOverwrite(CampaignTests.ShortLevel, level);
+            Service<LevelService>.Instance.LevelData[0] = level;
+            int gold = Data.PlayerInfo.Gold, fuel = Data.PlayerInfo.Fuel;
+            OpenEquipment("_shipTab");
+            TapRow(1);
+            Tap(Page + "_btaTryShip");
+            Host.Run(1f);
+            Assert.Equal("InGameScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.NotNull(Host.FindPath("PlayerController/_playerContainer/Player2"));
+            Host.Run(15f);
+            Assert.Equal("UIScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.True(UIManager.Instance.EquipmentPage.gameObject.activeInHierarchy);
+            Assert.Equal(0, Data.PlayerInfo.CurrentLevel);
+            Assert.Equal(gold, Data.PlayerInfo.Gold);
+            Assert.Equal(fuel, Data.PlayerInfo.Fuel);
+            Assert.Equal(-1, Data.CurrentAircraftData.Ships[1].Level);
+
+            // The next run from the level map is a real one: its win counts.
+            Service<LevelService>.Instance.LevelData[0] = level;
+            UIManager.Instance.EquipmentPage.HideToBackToPrePage();
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Run(1f);
+            Tap("UIManager/SelectLevelPage/_group/Level 1");
+            Host.Run(1.5f);
+            Tap("UIManager/StartPage/ItemPage/_btnPlay");
+            Host.Run(13f);
+            Assert.True(Host.FindPath("UIManager/PopupPage/_winPopup").activeInHierarchy);
+            Assert.Equal(1, Data.PlayerInfo.CurrentLevel);
+            Assert.Empty(Host.Exceptions);
+            Service<LevelService>.Instance.LevelData.Remove(0);
+        }
+
+        [Fact]
         public void ShipShopBuysATappedShip()
         {
             Scenes.StartUI(true);
@@ -158,8 +206,12 @@ namespace Game.Tests
             int cost = Mathf.CeilToInt(Data.ShipsUpgradeData.Ships[2].CoinPrice * (1f - Data.GetRankInfo().Discount));
             UIManager.Instance.ShopPage.ButtonCoinUpgradeClick();
             Assert.Equal(5000 - cost, Data.PlayerInfo.Gold);
-            Assert.True(Data.CurrentAircraftData.Ships[2].Level >= 0);
+            // A bought ship starts at level 1, as the saved data reads it back.
+            Assert.Equal(1, Data.CurrentAircraftData.Ships[2].Level);
             UIManager.Instance.ShopPage.ButtonSelect();
+            Assert.Equal(2, Data.PlayerInfo.IndexShip);
+            Scenes.StartUI(false);
+            Assert.Equal(1, Data.CurrentAircraftData.Ships[2].Level);
             Assert.Equal(2, Data.PlayerInfo.IndexShip);
         }
     }

@@ -118,6 +118,15 @@ namespace Example
         {
             if (!go.activeInHierarchy) return;
             sb.Append(' ', depth * 2).Append(go.name);
+            // The second and later children of one name are told apart as the paths take them.
+            var parent = go.transform.parent;
+            if (parent != null)
+            {
+                int nth = 0;
+                for (int i = 0; i <= go.transform.GetSiblingIndex(); i++)
+                    if (parent.GetChild(i).name == go.name) nth++;
+                if (nth > 1) sb.Append('#').Append(nth);
+            }
             var texts = go.GetComponents<Text>();
             var text = texts.Length > 0 ? texts[0] : null;
             if (text != null && text.enabled) sb.Append(" \"").Append(text.text).Append('"');

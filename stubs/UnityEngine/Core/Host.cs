@@ -246,8 +246,13 @@ namespace UnityEngine
                 Transform t = r.transform;
                 for (int i = 1; i < parts.Length && t != null; i++)
                 {
+                    // "Name#N" is the Nth child of that name, as `tree` shows twins.
+                    string part = parts[i];
+                    int nth = 1, cut = part.LastIndexOf('#');
+                    if (cut > 0 && int.TryParse(part.Substring(cut + 1), out nth)) part = part.Substring(0, cut);
+                    else nth = 1;
                     Transform next = null;
-                    foreach (var c in t._children) if (c.name == parts[i]) { next = c; break; }
+                    foreach (var c in t._children) if (c.name == part && --nth == 0) { next = c; break; }
                     t = next;
                 }
                 if (t != null) return t.gameObject;

@@ -244,5 +244,27 @@ namespace Game.Tests
             Assert.False(data.BlackMarketSlotData.GetSold(0));
             Assert.Empty(Host.Exceptions);
         }
+    
+        [Fact]
+        public void ASpecialPackageIsRefusedUnpaidAndGrantsItsContentsWhenPaid()
+        {
+            Scenes.StartUI(true);
+            var player = MonoService<GameData>.Instance.PlayerInfo;
+            var package = MonoService<GameData>.Instance.SpecialData.SpecialPackages[0];
+            int gold = player.Gold, gem = player.Gem, fuel = player.Fuel;
+            UIManager.Instance.CoinShopPage.ShowPage();
+            Host.Step(Scenes.Frame);
+
+            Click("UIManager/CoinShopPage/Special/_buy");
+            Assert.Equal(gem, player.Gem);
+            Assert.Equal(gold, player.Gold);
+
+            StoreStandIn.PayNextPurchase = true;
+            Click("UIManager/CoinShopPage/Special/_buy");
+            Assert.Equal(gold + package.Coin, player.Gold);
+            Assert.Equal(gem + package.Gem, player.Gem);
+            Assert.Equal(fuel + package.Fuel, player.Fuel);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

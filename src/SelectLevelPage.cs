@@ -47,6 +47,7 @@ public class SelectLevelPage : PageBase
         _scroll.eulerAngles = new Vector3(38, 0, 0);
         _btnBack.onClick.RemoveAllListeners();
         _btnBack.onClick.AddListener(HideToBackToPrePage);
+        SetupButtonVideo();
     }
 
     private void OnEnable()

@@ -106,6 +106,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLevelMapsVideoGivesItsGoldOnceUntilItsNextVideo()
+        {
+            Scenes.StartUI(true);
+            var info = MonoService<GameData>.Instance.PlayerInfo;
+            int gold = info.Gold;
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Run(1f);
+            Assert.Equal("+100", At("UIManager/SelectLevelPage/_numberFree").GetComponent<UnityEngine.UI.Text>().text);
+            UIManager.Instance.SelectLevelPage.BtnAddFree();
+            Host.Run(1f);
+            Assert.Equal(gold + 100, info.Gold);
+            Assert.False(At("UIManager/SelectLevelPage/ButtonVideo").activeSelf);
+            UIManager.Instance.SelectLevelPage.BtnAddFree();
+            Host.Run(1f);
+            Assert.Equal(gold + 100, info.Gold);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void FuelRefillsByItsStepWhenItsCountdownEndsUpToAFullTank()
         {
             Scenes.StartUI(true);

@@ -38,9 +38,8 @@ public class GiveAwayNYReward : MonoBehaviour
     private void GetCard()
     {
         _card.gameObject.SetActive(true);
-        // The int overload of Random.Range excludes the upper bound, so this picks card types 0 to
-        // 6.
-        int index = UnityEngine.Random.Range(0, 7);
+        // The int overload of Random.Range excludes the upper bound, so this picks any card type.
+        int index = UnityEngine.Random.Range(0, Enum.GetValues(typeof(CardType)).Length);
         CardData cardData = MonoService<GameData>.Instance.CardData;
         PlayerCard pc = cardData.NewPlayerCard((CardType)index, StarType.Legend);
         CardInfo card = cardData.GetInfo(pc.Index, 0, true);

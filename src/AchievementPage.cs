@@ -10,6 +10,12 @@ public class AchievementPage : PageBase
     [SerializeField] private GameObject _notice;
     public bool IsHaveAchieve;
 
+    private void Start()
+    {
+        // The home page's badge is set as the page wakes with the scene, before the page opens.
+        CheckNotice();
+    }
+
     public override void ShowPage()
     {
         base.ShowPage();

@@ -12,6 +12,12 @@ public class MissionPage : PageBase
     [SerializeField] private GameObject _notice;
     public bool IsHaveMission;
 
+    private void Start()
+    {
+        // The home page's badge is set as the page wakes with the scene, before the page opens.
+        CheckNotice();
+    }
+
     public override void ShowPage()
     {
         base.ShowPage();

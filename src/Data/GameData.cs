@@ -155,11 +155,12 @@ public class GameData : MonoService<GameData>
     }
 
     /// <summary>
-    /// The rank after the current one, or the last rank when it is reached.
+    /// The rank after the current one, or null at the top rank (as the rank card and perks read it).
     /// </summary>
     public RankInfo GetNextRank()
     {
-        return RankData.Infos[Mathf.Min(GetRankIndex() + 1, RankData.Infos.Count - 1)];
+        int next = GetRankIndex() + 1;
+        return next < RankData.Infos.Count ? RankData.Infos[next] : null;
     }
 
     /// <summary>

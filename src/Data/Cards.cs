@@ -40,12 +40,13 @@ public class PlayerCard
     }
 
     /// <summary>
-    /// Puts this card in favourite slot id, taking it from whichever card held it.
+    /// Puts this card (cards[id]) in favourite slot slot, taking the slot from whichever card held
+    /// it (as the profile's chooser calls it: the list, the slot, the picked card's index).
     /// </summary>
-    public void ChangeFavoriteCard(List<PlayerCard> cards, int oldCard, int id)
+    public void ChangeFavoriteCard(List<PlayerCard> cards, int slot, int id)
     {
-        if (oldCard >= 0 && oldCard < cards.Count) cards[oldCard].IsFavorite[id] = false;
-        IsFavorite[id] = true;
+        foreach (var card in cards) card.IsFavorite[slot] = false;
+        IsFavorite[slot] = true;
         GameData.Instance.SaveInventory();
     }
 }

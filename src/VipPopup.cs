@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class VipPopup : MonoBehaviour
 {
-    public static string VipIap = "com.galaxyattack.vip";
+    public static string VipIap = "vip";
     [SerializeField] private ButtonAnimation _btnBuy;
     [SerializeField] private ButtonAnimation _btnClose;
 

@@ -3,7 +3,7 @@ using Sydelio.Common;
 using UnityEngine;
 
 /// <summary>
-/// Three shots at the player, then a move to the player's side.
+/// Three shots at the player, then a move across to the mirrored side.
 /// </summary>
 public class Boss1 : Boss
 {

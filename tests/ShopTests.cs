@@ -266,5 +266,30 @@ namespace Game.Tests
             Assert.Equal(fuel + package.Fuel, player.Fuel);
             Assert.Empty(Host.Exceptions);
         }
+    
+        [Fact]
+        public void TheRegionalPackageIsRefusedUnpaidAndUnlocksItsShipsWhenPaid()
+        {
+            GameData data = StartUI(true);
+            var package = data.SpecialData.SpeciallUSA[0];
+            var ships = data.CurrentAircraftData.Ships;
+            int gold = data.PlayerInfo.Gold, gem = data.PlayerInfo.Gem;
+            UIManager.Instance.CoinShopPage.ShowPage();
+            Host.Run(0.5f);
+            Assert.Equal("$ " + package.Price, Host.FindPath(Shop + "USAPackage/Item0/_newPrice").GetComponent<UnityEngine.UI.Text>().text);
+
+            Click(Shop + "USAPackage/Item0/_buy");
+            Assert.Equal(gold, data.PlayerInfo.Gold);
+            Assert.Equal(-1, ships[5].Level);
+
+            StoreStandIn.PayNextPurchase = true;
+            Click(Shop + "USAPackage/Item0/_buy");
+            Assert.Equal(gold + package.Coin, data.PlayerInfo.Gold);
+            Assert.Equal(gem + package.Gem, data.PlayerInfo.Gem);
+            foreach (var ship in package.ShipUnlock) Assert.Equal(0, ships[ship - 1].Level);
+            Assert.Equal(0, ships[5].Level);
+            Assert.False(Host.FindPath(Shop + "USAPackage/Item0/_buy").GetComponent<UnityEngine.UI.Button>().interactable);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

@@ -97,6 +97,8 @@ public partial class UIManager : MonoBehaviour
         {
             _isBackFromGameScene = false;
             UIManagerStatic.UpdateStackWhenBackUiScene();
+            // Each level played counts toward asking for a rating.
+            RatingController.Instance.CheckShowByCount();
         }
 
         if (UIManagerStatic.PageStack.Count == 0)

@@ -20,6 +20,8 @@ namespace Game.Tests
             else PlayerPrefs.Save();
             Example.SceneTable.Register();
             Host.Reset();
+            // The same rolls every run, so a test plays the same game each time.
+            Random.InitState(1);
             ClearStatics();
             Host.LoadFirstScene();
             Host.Step(Frame);

@@ -3,57 +3,20 @@ using UnityEngine;
 namespace Sydelio.Common
 {
     /// <summary>
-    /// MonoBehaviour singleton kept across scene loads. Instance is the one that woke first, the
-    /// one found in the scene, or else a new GameObject named after T that carries it. A second
-    /// instance destroys its own GameObject.
+    /// MonoBehaviour singleton kept across scene loads: a MonoServiceDestroyOnLoad whose instance
+    /// is not ended by the next scene. Instance is the one that woke first, the one found in the
+    /// scene, or else a new GameObject named after T that carries it. A second instance destroys
+    /// its own GameObject.
     /// </summary>
-    public class MonoService<T> : MonoBehaviour where T : Component
+    public class MonoService<T> : MonoServiceDestroyOnLoad<T> where T : Component
     {
-        private static T _instance;
-
-        public static T Instance
+        protected override void Awake()
         {
-            get
+            if (Instance == this)
             {
-                if (_instance == null)
-                {
-                    _instance = FindObjectOfType<T>();
-                    if (_instance == null)
-                    {
-                        // Awake runs inside AddComponent and sets _instance itself.
-                        var go = new GameObject(typeof(T).Name);
-                        _instance = go.AddComponent<T>();
-                    }
-                }
-                return _instance;
+                DontDestroyOnLoad(gameObject);
             }
-        }
-
-        protected virtual void Awake()
-        {
-            if (_instance == null)
-            {
-                _instance = this as T;
-            }
-            else if (_instance != this)
-            {
-                Destroy(gameObject);
-                return;
-            }
-            DontDestroyOnLoad(gameObject);
-            OnAwake();
-        }
-
-        public virtual void OnAwake()
-        {
-        }
-
-        protected virtual void OnDestroy()
-        {
-            if (_instance == this)
-            {
-                _instance = null;
-            }
+            base.Awake();
         }
     }
 }

@@ -3,8 +3,9 @@ using UnityEngine;
 namespace Sydelio.Common
 {
     /// <summary>
-    /// Same as MonoService, but the instance belongs to the scene and ends with it; the next
-    /// scene gets a new one.
+    /// MonoBehaviour singleton that belongs to its scene and ends with it; the next scene gets a
+    /// new one. Instance is the one that woke first, the one found in the scene, or else a new
+    /// GameObject named after T that carries it. A second instance destroys its own GameObject.
     /// </summary>
     public class MonoServiceDestroyOnLoad<T> : MonoBehaviour where T : Component
     {
@@ -19,6 +20,7 @@ namespace Sydelio.Common
                     _instance = FindObjectOfType<T>();
                     if (_instance == null)
                     {
+                        // Awake runs inside AddComponent and sets _instance itself.
                         var go = new GameObject(typeof(T).Name);
                         _instance = go.AddComponent<T>();
                     }

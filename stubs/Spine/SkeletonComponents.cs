@@ -1,5 +1,5 @@
 // Stand-in for spine-unity's skeleton components (namespace Spine.Unity): SkeletonAnimation (world
-// space) and SkeletonGraphic (UI), their SkeletonDataAsset and the inspector attributes. Nothing is
+// space) and SkeletonGraphic (UI), their SkeletonDataAsset and the SpineEvent inspector attribute. Nothing is
 // drawn and there is no skeleton data: each component keeps its settings and an AnimationState that
 // advances on the frame loop (UnityEngine.Host.Tick, by Time.deltaTime) while the component is active
 // and enabled. Initialize starts the starting animation on track 0; with no name set (the scene set
@@ -20,19 +20,22 @@ namespace Spine.Unity
         public SkeletonDataAsset() { }
     }
 
-    public class SkeletonAnimation : MonoBehaviour, IAnimationStateComponent
+    // What both skeleton components share: the settings, and an AnimationState that starts on
+    // track 0 with the component's starting animation and advances while the component is on.
+    public abstract class SkeletonComponent : MonoBehaviour, IAnimationStateComponent
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName;
-        [SerializeField] private string _animationName;
-        public bool loop;
         public float timeScale = 1f;
         public bool freeze;
         // The names of the events the skeleton's animations hold (no skeleton data says them here);
         // each fires when an entry completes.
         public string[] eventNames = new string[0];
 
-        private AnimationState _state;
+        protected AnimationState _state;
+
+        protected abstract string StartingAnimation { get; }
+        protected abstract bool StartingLoop { get; }
 
         public AnimationState AnimationState
         {
@@ -42,6 +45,36 @@ namespace Spine.Unity
                 return _state;
             }
         }
+
+        private void Awake()
+        {
+            Initialize(false);
+        }
+
+        public void Initialize(bool overwrite)
+        {
+            if (_state != null && !overwrite) return;
+            _state = new AnimationState();
+            _state.EventNames = eventNames;
+            SkeletonTicker.Add(this);
+            _state.SetAnimation(0, string.IsNullOrEmpty(StartingAnimation) ? "animation" : StartingAnimation, StartingLoop);
+        }
+
+        internal void Advance(float deltaTime)
+        {
+            if (_state == null || freeze || !isActiveAndEnabled) return;
+            _state.EventNames = eventNames;
+            _state.Update(deltaTime * timeScale);
+        }
+    }
+
+    public class SkeletonAnimation : SkeletonComponent
+    {
+        [SerializeField] private string _animationName;
+        public bool loop;
+
+        protected override string StartingAnimation { get { return _animationName; } }
+        protected override bool StartingLoop { get { return loop; } }
 
         public string AnimationName
         {
@@ -54,88 +87,31 @@ namespace Spine.Unity
                 else _state.SetAnimation(0, value, loop);
             }
         }
-
-        private void Awake()
-        {
-            Initialize(false);
-        }
-
-        public void Initialize(bool overwrite)
-        {
-            if (_state != null && !overwrite) return;
-            _state = new AnimationState();
-            _state.EventNames = eventNames;
-            SkeletonTicker.Add(this);
-            _state.SetAnimation(0, string.IsNullOrEmpty(_animationName) ? "animation" : _animationName, loop);
-        }
-
-        internal void Advance(float deltaTime)
-        {
-            if (_state == null || freeze || !isActiveAndEnabled) return;
-            _state.EventNames = eventNames;
-            _state.Update(deltaTime * timeScale);
-        }
     }
 
-    public class SkeletonGraphic : MonoBehaviour, IAnimationStateComponent
+    public class SkeletonGraphic : SkeletonComponent
     {
-        public SkeletonDataAsset skeletonDataAsset;
-        public string initialSkinName;
         public string startingAnimation;
         public bool startingLoop;
-        public float timeScale = 1f;
-        public bool freeze;
         [SerializeField] private Color _color = Color.white;
-        // The names of the events the skeleton's animations hold (no skeleton data says them here);
-        // each fires when an entry completes.
-        public string[] eventNames = new string[0];
 
-        private AnimationState _state;
-
-        public AnimationState AnimationState
-        {
-            get
-            {
-                if (_state == null) Initialize(false);
-                return _state;
-            }
-        }
+        protected override string StartingAnimation { get { return startingAnimation; } }
+        protected override bool StartingLoop { get { return startingLoop; } }
 
         public Color color
         {
             get { return _color; }
             set { _color = value; }
         }
-
-        private void Awake()
-        {
-            Initialize(false);
-        }
-
-        public void Initialize(bool overwrite)
-        {
-            if (_state != null && !overwrite) return;
-            _state = new AnimationState();
-            _state.EventNames = eventNames;
-            SkeletonTicker.Add(this);
-            _state.SetAnimation(0, string.IsNullOrEmpty(startingAnimation) ? "animation" : startingAnimation, startingLoop);
-        }
-
-        internal void Advance(float deltaTime)
-        {
-            if (_state == null || freeze || !isActiveAndEnabled) return;
-            _state.EventNames = eventNames;
-            _state.Update(deltaTime * timeScale);
-        }
     }
 
     // Advances every live skeleton component once a frame.
     internal static class SkeletonTicker
     {
-        private static readonly List<MonoBehaviour> components = new List<MonoBehaviour>();
+        private static readonly List<SkeletonComponent> components = new List<SkeletonComponent>();
         private static bool hooked;
 
-        public static void Add(MonoBehaviour component)
+        public static void Add(SkeletonComponent component)
         {
             if (!hooked)
             {
@@ -148,10 +124,10 @@ namespace Spine.Unity
         private static void Tick()
         {
             float deltaTime = Time.deltaTime;
-            MonoBehaviour[] current = components.ToArray();
+            SkeletonComponent[] current = components.ToArray();
             for (int i = 0; i < current.Length; i++)
             {
-                MonoBehaviour component = current[i];
+                SkeletonComponent component = current[i];
                 if (component == null)
                 {
                     components.Remove(component);
@@ -159,10 +135,7 @@ namespace Spine.Unity
                 }
                 try
                 {
-                    SkeletonAnimation animation = component as SkeletonAnimation;
-                    if (animation != null) animation.Advance(deltaTime);
-                    SkeletonGraphic graphic = component as SkeletonGraphic;
-                    if (graphic != null) graphic.Advance(deltaTime);
+                    component.Advance(deltaTime);
                 }
                 catch (Exception e)
                 {
@@ -174,7 +147,7 @@ namespace Spine.Unity
         }
     }
 
-    // Marks a string field that names one of the skeleton's events, animations or skins (an editor
+    // Marks a string field that names one of the skeleton's events (an editor
     // picker in Unity; nothing here).
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public class SpineEvent : Attribute
@@ -183,32 +156,6 @@ namespace Spine.Unity
         public string dataField;
 
         public SpineEvent(string startsWith = "", string dataField = "")
-        {
-            this.startsWith = startsWith;
-            this.dataField = dataField;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public class SpineAnimation : Attribute
-    {
-        public string startsWith;
-        public string dataField;
-
-        public SpineAnimation(string startsWith = "", string dataField = "")
-        {
-            this.startsWith = startsWith;
-            this.dataField = dataField;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public class SpineSkin : Attribute
-    {
-        public string startsWith;
-        public string dataField;
-
-        public SpineSkin(string startsWith = "", string dataField = "")
         {
             this.startsWith = startsWith;
             this.dataField = dataField;

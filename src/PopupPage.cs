@@ -9,7 +9,7 @@ using UnityEngine.Events;
 /// popup. Popups of the other modes join here with their modes: the boss battle's skip, win and
 /// game-over popups.
 /// </summary>
-public partial class PopupPage : PageBase
+public class PopupPage : PageBase
 {
     [SerializeField] private GameWinPopup _winPopup;
     [SerializeField] private GameOverPopup _overPopup;
@@ -17,6 +17,8 @@ public partial class PopupPage : PageBase
     [SerializeField] private SkipBossBattlePopup _skipBossBattlePopup;
     [SerializeField] private BossBattleResultPopup _bossBattleWinPopup;
     [SerializeField] private BossBattleResultPopup _bossBattleOverPopup;
+    [SerializeField] private EndlessEndgamePopup _endlessPopup;
+    [SerializeField] private HalloweenEndgamePopup _halloweenPopup;
 
     private bool _isWin;
 
@@ -30,19 +32,13 @@ public partial class PopupPage : PageBase
         _bossBattleWinPopup.OnNextClick = NextBoss;
         _bossBattleWinPopup.OnHomeClick = BackToMenu;
         _bossBattleOverPopup.OnHomeClick = BackToMenu;
-        AwakeEndless();
-        AwakeHalloween();
+        _endlessPopup.gameObject.SetActive(false);
+        _endlessPopup.OnClaimClick = ClaimEndless;
+        _endlessPopup.OnNoClick = ShowGamePausePopup;
+        _pausePopup.OnQuitClick = QuitFromPause;
+        _halloweenPopup.gameObject.SetActive(false);
+        _halloweenPopup.OnClaimClick = ClaimHalloween;
     }
-
-    /// <summary>
-    /// The endless popup's wiring (PopupPage.Endless.cs), when endless mode is in the build.
-    /// </summary>
-    partial void AwakeEndless();
-
-    /// <summary>
-    /// The Halloween popup's wiring (PopupPage.Halloween.cs).
-    /// </summary>
-    partial void AwakeHalloween();
 
     /// <summary>
     /// The level is won: its rewards are given and saved now, and the popup shows when the ship
@@ -71,6 +67,60 @@ public partial class PopupPage : PageBase
         MonoService<GameData>.Instance.SavePlayerInfo();
         ShowOnly(_overPopup.gameObject);
         _overPopup.Show();
+    }
+
+    /// <summary>
+    /// isGameOver: the ship is lost and the run ends; otherwise the player asked to leave the run
+    /// and is asked first.
+    /// </summary>
+    public void ShowEndlessPopup(bool isGameOver)
+    {
+        ShowOnly(_endlessPopup.gameObject);
+        _endlessPopup.gameObject.SetActive(true);
+        if (isGameOver) _endlessPopup.GameOver();
+        else _endlessPopup.MakeSure();
+    }
+
+    private void QuitFromPause()
+    {
+        if (Service<GamePlayState>.Instance.ModePlay == ModePlay.Endless) ShowEndlessPopup(false);
+        else BackToMenu();
+    }
+
+    /// <summary>
+    /// The run's rewards were paid with the game over; the claim adds its score to the total,
+    /// clears the backup and returns to the endless lobby.
+    /// </summary>
+    private void ClaimEndless()
+    {
+        BackupData data = MonoService<GameData>.Instance.BackupData;
+        MonoService<GameData>.Instance.PlayerInfo.PLayerEndlessInfor.TotalScore += data.EndlessScore;
+        MonoService<GameData>.Instance.PlayerInfo.SaveData();
+        data.ClearEndless();
+        UIManager.ActionLoadPage = () =>
+        {
+            UIManager.Instance.StartPage.HidePageNonAction();
+            UIManager.Instance.EndlessPage.ShowPage();
+        };
+        BackToMenu();
+    }
+
+    /// <summary>
+    /// The ship is lost: the popup adds the run's pumpkins to the inventory as it opens.
+    /// </summary>
+    public void ShowHalloweenPopup()
+    {
+        ShowOnly(_halloweenPopup.gameObject);
+        _halloweenPopup.gameObject.SetActive(true);
+    }
+
+    private void ClaimHalloween()
+    {
+        UIManager.ActionLoadPage = () =>
+        {
+            UIManager.Instance.HalloweenPage.ShowPage();
+        };
+        BackToMenu();
     }
 
     public void ShowGamePausePopup()

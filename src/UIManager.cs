@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 /// The root of the UI scene: it holds the menu's pages and popups, and the statics that the pages
 /// and the game scene share. Pages that are not in the build yet join here when they come in.
 /// </summary>
-public partial class UIManager : MonoBehaviour
+public class UIManager : MonoBehaviour
 {
     public static UIManager Instance;
 
@@ -32,6 +32,7 @@ public partial class UIManager : MonoBehaviour
     public StoragePage StoragePage;
     public GamePage GamePage;
     public ProfilePage ProfilePage;
+    public EndlessPage EndlessPage;
     public MissionPage MissionPage;
     public AchievementPage AchievementPage;
     public SettingPopup SettingPopup;

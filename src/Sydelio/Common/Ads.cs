@@ -9,7 +9,7 @@ namespace Sydelio.Common
     /// Rewarded videos and interstitials through the ad network. A reward callback runs once, and
     /// only when the video was watched to its end; the failed callback runs otherwise.
     /// </summary>
-    public static partial class Ads
+    public static class Ads
     {
         private static bool _isShowing;
         private static bool _isListening;
@@ -55,9 +55,7 @@ namespace Sydelio.Common
         /// </summary>
         public static void ShowInterstitial(string placement, Action onClosed = null, float delay = 0f, float timeScale = 1f)
         {
-            bool removed = false;
-            CheckRemoveAds(ref removed);
-            if (removed || !Build.IsAdsEnable || _isShowing || !AdNetworkClient.IsInterstitialReady)
+            if (IsRemoveAds() || !Build.IsAdsEnable || _isShowing || !AdNetworkClient.IsInterstitialReady)
             {
                 if (onClosed != null) onClosed();
                 return;
@@ -108,9 +106,16 @@ namespace Sydelio.Common
             };
         }
 
-        /// <summary>
-        /// Set by AdsRemoveAds.cs from GameData.IsRemoveAds.
-        /// </summary>
-        static partial void CheckRemoveAds(ref bool removed);
+        private static bool IsRemoveAds()
+        {
+            if (GameData.IsRemoveAds) return true;
+            var gameData = GameData.Instance;
+            if (gameData != null && gameData.SkipNextInterstitial)
+            {
+                gameData.SkipNextInterstitial = false;
+                return true;
+            }
+            return false;
+        }
     }
 }

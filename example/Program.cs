@@ -1,6 +1,6 @@
 // The host program: loads the first scene, runs frames of 1/60 s and passes on what the player
-// types (see the README): tree, click PATH, call PATH METHOD, key NAME, touch X Y, release,
-// wait SECONDS, quit.
+// types (see the README): tree, click PATH, press PATH, call PATH METHOD, type PATH TEXT, key NAME,
+// touch X Y, release, wait SECONDS, quit.
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -14,6 +14,9 @@ namespace Example
     public static class Program
     {
         public const float Frame = 1f / 60f;
+
+        // The object that `press` holds the pointer down on, until `release`.
+        static GameObject _pressed;
 
         public static int Main(string[] args)
         {
@@ -50,6 +53,29 @@ namespace Example
                     Host.Step(Frame);
                     return handled ? "" : "nothing at " + arg + " takes a click\n";
                 }
+                case "press":
+                {
+                    var go = Host.FindPath(arg);
+                    if (go == null) return "no object at " + arg + "\n";
+                    bool handled = PointerInput.Press(go);
+                    _pressed = go;
+                    Host.Step(Frame);
+                    return handled ? "" : "nothing at " + arg + " takes a press\n";
+                }
+                case "type":
+                {
+                    // A path may hold spaces: it is the shortest start of the line, up to a space,
+                    // that names an object; the text is the rest.
+                    for (int cut = arg.IndexOf(' '); cut > 0; cut = arg.IndexOf(' ', cut + 1))
+                    {
+                        var go = Host.FindPath(arg.Substring(0, cut));
+                        if (go == null) continue;
+                        bool typed = PointerInput.Type(go, arg.Substring(cut + 1));
+                        Host.Step(Frame);
+                        return typed ? "" : "no input field at " + arg.Substring(0, cut) + "\n";
+                    }
+                    return arg.IndexOf(' ') < 0 ? "usage: type PATH TEXT\n" : "no object at " + arg.Substring(0, arg.IndexOf(' ')) + "\n";
+                }
                 case "call":
                 {
                     int cut = arg.LastIndexOf(' ');
@@ -75,6 +101,8 @@ namespace Example
                 }
                 case "release":
                     Input.ReleaseTouch();
+                    PointerInput.Release(_pressed);
+                    _pressed = null;
                     Host.Step(Frame);
                     return "";
                 case "wait":

@@ -178,6 +178,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARunLeftByClosingTheAppLosesItsScoreInTheLobby()
+        {
+            Scenes.StartUI(true);
+            Player.GetAllRewardType(AllRewardType.SkipEndless, 0, 1);
+            var state = Service<GamePlayState>.Instance;
+            state.ModePlay = ModePlay.Endless;
+            state.EndlessSkipItemId = 0;
+            Host.LoadSceneNow("InGameScene");
+            Host.Step(Scenes.Frame);
+            // The program ends mid-run, as the player leaving the app: the pause is saved.
+            Host.End();
+            Scenes.StartUI(false);
+            UIManager.Instance.EndlessPage.ShowPage();
+            Host.Step(Scenes.Frame);
+            Assert.True(Shown("UIManager/EndlessPage/_rewardPopup/_backupReward"));
+            Assert.Equal("(-100%)", Text("UIManager/EndlessPage/_rewardPopup/_txtScoreSub"));
+            Assert.Equal("0", Text("UIManager/EndlessPage/_rewardPopup/_txtScore"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void ARankUpClaimAddsItsRewardsOnce()
         {
             Scenes.StartUI(true);

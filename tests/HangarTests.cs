@@ -34,11 +34,12 @@ namespace Game.Tests
             Assert.Equal("4", items[1].transform.Find("_txtNumber").GetComponent<Text>().text);
             Assert.Equal("3", items[ships + drones + 2].transform.Find("_txtNumber").GetComponent<Text>().text);
 
-            PointerInput.Press(items[1].gameObject);
+            // Held down with the host's press, lifted with its release.
+            Example.Program.Run("press " + Host.PathOf(items[1].gameObject));
             GameObject tooltip = Host.FindPath("UIManager/StoragePage/_inforPanel");
             Assert.True(tooltip.activeSelf);
             Assert.Contains(Data.ShipsUpgradeData.Ships[1].Name, tooltip.GetComponentInChildren<Text>().text);
-            PointerInput.Release(items[1].gameObject);
+            Example.Program.Run("release");
             Assert.False(tooltip.activeSelf);
         }
     }

@@ -59,6 +59,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTutorialsHangarCopyAndEachHomeButtonOpenTheirPage()
+        {
+            Scenes.StartUI(true);
+            Host.Run(1f);
+            var ui = UIManager.Instance;
+            PointerInput.Click(Host.FindPath("TutorialController/_uiTutorial/_skip"));
+            Assert.True(PointerInput.Click(Host.FindPath("UIManager/HomePage/BtnPlay")));
+            Host.Run(0.5f);
+            Assert.Same(ui.SelectLevelPage, UIManagerStatic.PageStack.Peek());
+            Assert.False(ui.HomePage.gameObject.activeSelf);
+            // Back home the next step points at the hangar; its copy opens it.
+            PointerInput.Click(Host.FindPath("UIManager/SelectLevelPage/_btnBack"));
+            Host.Run(1.5f);
+            Assert.Equal("Your aircraft grows stronger in the hangar.", Text("TutorialController/_uiTutorial/_text"));
+            PointerInput.Click(Host.FindPath("TutorialController/_uiTutorial/_text"));
+            Host.Step(Scenes.Frame);
+            Assert.True(PointerInput.Click(Host.FindPath("TutorialController/_uiTutorial/FakeButton")));
+            Host.Run(0.5f);
+            Assert.Same(ui.EquipmentPage, UIManagerStatic.PageStack.Peek());
+            Assert.Equal(2, TutorialController.Instance.CurrentOrder);
+
+            var pages = new PageBase[] { ui.MissionPage, ui.AchievementPage, ui.StoragePage, ui.BlackMarketPage,
+                ui.SpinPage, ui.TreasurePage, ui.ProfilePage, ui.GiveAwayPopup };
+            string[] buttons = { "BtnMission", "BtnAchievement", "BtnStorage", "BtnBlackMarket", "BtnSpin", "BtnTreasure", "_avatar", "BtnWatchAds" };
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                Input.PressKey("Escape");
+                Host.Run(0.5f);
+                Assert.True(PointerInput.Click(Host.FindPath("UIManager/HomePage/" + buttons[i])));
+                Host.Run(0.5f);
+                Assert.Same(pages[i], UIManagerStatic.PageStack.Peek());
+                Assert.True(pages[i].gameObject.activeInHierarchy);
+            }
+            // The give-away popup opens over the home page.
+            Assert.True(ui.HomePage.gameObject.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void ASecondAnnouncementWaitsForTheFirst()
         {
             Scenes.StartUI(true);

@@ -92,9 +92,16 @@ namespace UnityEngine
             for (float t = 0f; t < seconds - 1e-5f && !QuitRequested; t += frame) Step(frame);
         }
 
-        /// Ends the session as the host does when it closes: the objects end (OnDisable, OnDestroy, as
-        /// Unity ends them on quit), then PlayerPrefs are written.
-        public static void End() { foreach (var go in _roots.ToArray()) DestroyNow(go); PlayerPrefs.Save(); }
+        /// Ends the session as the host does when it closes: the active objects get
+        /// OnApplicationPause(true), as a phone sends it when the player leaves the app, then the
+        /// objects end (OnDisable, OnDestroy, as Unity ends them on quit) and PlayerPrefs are written.
+        public static void End()
+        {
+            foreach (var b in _behaviours.ToArray())
+                if (!b._destroyed && b.gameObject.activeInHierarchy) Messages.Send(b, "OnApplicationPause", true);
+            foreach (var go in _roots.ToArray()) DestroyNow(go);
+            PlayerPrefs.Save();
+        }
 
         /// Clears the whole game world and the engine's state (a fresh start of the program).
         public static void Reset()

@@ -29,10 +29,18 @@ namespace Game.Tests
             UIManager.Instance.SelectLevelPage.ShowPage();
             Host.Step(Scenes.Frame);
             Assert.Equal("Unlock At Level 3", Text(endless + "/txtDescription"));
+            // No button on the map opens a mode below its level; the locked one shows its level.
+            foreach (var button in UIManager.Instance.SelectLevelPage.GetComponentsInChildren<ButtonAnimation>())
+            {
+                if (button == UIManager.Instance.SelectLevelPage.BtnBack) continue;
+                PointerInput.Click(button.gameObject);
+                Host.Run(1f);
+            }
+            Assert.Same(UIManager.Instance.SelectLevelPage, UIManagerStatic.PageStack.Peek());
             PointerInput.Click(Host.FindPath(endless));
             Host.Run(1f);
             Assert.True(Shown(endless + "/_body"));
-            Assert.False(UIManager.Instance.EndlessPage.gameObject.activeSelf);
+            Assert.False(Shown(endless + "/NotifiEndlessMode"));
 
             Player.CurrentLevel = 3;
             Player.SaveData();
@@ -41,6 +49,7 @@ namespace Game.Tests
             Host.Step(Scenes.Frame);
             Assert.True(Player.UnlockModeData.isUnlockEndlessMode);
             Assert.False(Player.UnlockModeData.isUnlockBossBattleMode);
+            Assert.True(Shown(endless + "/NotifiEndlessMode"));
             PointerInput.Click(Host.FindPath(endless));
             Host.Step(Scenes.Frame);
             Assert.True(UIManager.Instance.EndlessPage.gameObject.activeInHierarchy);
@@ -144,7 +153,20 @@ namespace Game.Tests
             int gem = Player.Gem;
             var state = Service<GamePlayState>.Instance;
             state.ModePlay = ModePlay.Endless;
-            state.EndlessSkipItemId = 0;
+            UIManager.Instance.EndlessPage.ShowPage();
+            Host.Run(1f);
+            PointerInput.Click(Host.FindPath("UIManager/EndlessPage/_btnPlay"));
+            Host.Step(Scenes.Frame);
+
+            // Held down, the skip item shows its info; let go, it is picked.
+            const string items = "UIManager/StartPage/ItemPage/";
+            Assert.False(Shown(items + "_endlessItemSelect"));
+            PointerInput.Press(Host.FindPath(items + "_endlessItemGroup/SkipItem0"));
+            Assert.Equal("+ 5 waves\n+2000 scores", Text(items + "_itemInfor/Text"));
+            PointerInput.Release(Host.FindPath(items + "_endlessItemGroup/SkipItem0"));
+            Assert.False(Shown(items + "_itemInfor"));
+            Assert.True(Shown(items + "_endlessItemGroup/SkipItem0/_endlessItemSelect"));
+            Assert.Equal(0, state.EndlessSkipItemId);
 
             // The skip item starts the run at round 5 with its score: the rewards of rounds 2, 3
             // and 5 are kept aside.

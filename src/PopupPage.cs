@@ -75,6 +75,13 @@ public class PopupPage : PageBase
     /// </summary>
     public void ShowEndlessPopup(bool isGameOver)
     {
+        // The lost ship ends the run (and the game with it): no later round adds to what the
+        // popup shows and pays.
+        if (isGameOver)
+        {
+            EndlessModeControler.Instance.StopAllCoroutines();
+            EventDispatcher.Dispatch<GameEvent.OnStopGame>();
+        }
         ShowOnly(_endlessPopup.gameObject);
         _endlessPopup.gameObject.SetActive(true);
         if (isGameOver) _endlessPopup.GameOver();

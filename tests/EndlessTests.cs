@@ -107,33 +107,38 @@ namespace Game.Tests
             Host.LoadSceneNow("InGameScene");
             Host.Step(Scenes.Frame);
             BackupData backup = MonoService<GameData>.Instance.BackupData;
+            const string popup = "UIManager/PopupPage/_endlessPopup";
+            int score;
             try
             {
                 // Rounds 1 and 2 are cleared: the rewards of rounds 2 and 3 are kept aside.
                 for (int i = 0; i < 60 && backup.EndlessRound < 3; i++) Host.Run(1f);
+                Assert.Equal(3, backup.EndlessRound);
+                Assert.Equal(300, backup.EndlessReward[(int)EndlessRewardType.Coin]);
+                Assert.Equal(1, backup.EndlessReward[(int)EndlessRewardType.BadBox]);
+                Assert.Equal(gold, Player.Gold);
+                score = state.InGameScore;
+                Assert.True(score > 0);
+                // The last kills' effects end before the ship is lost.
+                Host.Run(2f);
+
+                // The ship is lost in round 3: the popup shows the run and pays its rewards, and
+                // the run ends (the ship's guns are left firing here).
+                Object.FindObjectOfType<PlayerController>().onPlayerHitBullet.Invoke();
+                Host.Step(Scenes.Frame);
+                Assert.True(Shown(popup + "/_gameOverPopup"));
+                Assert.Equal("3", Text(popup + "/_txtRound"));
+                Assert.Equal("300", Text(popup + "/_txtCoin"));
+                Assert.Equal(gold + 300, Player.Gold);
+                Assert.Equal(3, Player.PLayerEndlessInfor.BestWave);
+                Host.Run(20f);
+                Assert.Equal(3, backup.EndlessRound);
+                Assert.False(backup.IsHasReward());
             }
             finally
             {
                 for (int i = 0; i < 6; i++) levels.Remove(i);
             }
-            Assert.Equal(3, backup.EndlessRound);
-            Assert.Equal(300, backup.EndlessReward[(int)EndlessRewardType.Coin]);
-            Assert.Equal(1, backup.EndlessReward[(int)EndlessRewardType.BadBox]);
-            Assert.Equal(gold, Player.Gold);
-            int score = state.InGameScore;
-            Assert.True(score > 0);
-            // The last kills' effects end before the ship is lost.
-            Host.Run(2f);
-
-            // The ship is lost in round 3: the popup shows the run and pays its rewards.
-            Object.FindObjectOfType<PlayerController>().onPlayerHitBullet.Invoke();
-            Host.Step(Scenes.Frame);
-            const string popup = "UIManager/PopupPage/_endlessPopup";
-            Assert.True(Shown(popup + "/_gameOverPopup"));
-            Assert.Equal("3", Text(popup + "/_txtRound"));
-            Assert.Equal("300", Text(popup + "/_txtCoin"));
-            Assert.Equal(gold + 300, Player.Gold);
-            Assert.Equal(3, Player.PLayerEndlessInfor.BestWave);
 
             PointerInput.Click(Host.FindPath(popup + "/_btnClaim"));
             Host.Run(3f);
@@ -190,12 +195,18 @@ namespace Game.Tests
             Assert.Equal(gem + 5, Player.Gem);
             Assert.Equal(5, Player.PLayerEndlessInfor.BestWave);
 
-            PointerInput.Click(Host.FindPath(popup + "/_btnClaim"));
+            // The game ends without the popup's claim: at the next start the lobby offers the
+            // run's score, and no reward is paid twice.
+            Scenes.StartUI(false);
+            UIManager.Instance.EndlessPage.ShowPage();
             Host.Run(3f);
+            const string lobby = "UIManager/EndlessPage/_rewardPopup/";
+            Assert.True(Shown(lobby + "_backupReward"));
+            Assert.Equal("0", Text(lobby + "_txtCoin"));
+            PointerInput.Click(Host.FindPath(lobby + "_btnClaimBackup"));
             Assert.Equal(2000, Player.PLayerEndlessInfor.TotalScore);
-            Assert.False(backup.IsHasReward());
-            Assert.Same(UIManager.Instance.EndlessPage, UIManagerStatic.PageStack.Peek());
             Assert.Equal(gold + 300, Player.Gold);
+            Assert.Equal(gem + 5, Player.Gem);
             Assert.Empty(Host.Exceptions);
         }
 

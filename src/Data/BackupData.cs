@@ -64,7 +64,8 @@ public class BackupData
 
     /// <summary>
     /// The run's rewards go to the player (coins, gems and bombs to the save, chests to the
-    /// inventory); the best round and score are kept. The backup stays until ClearEndless.
+    /// inventory) and leave the backup; the best round and score are kept. The run's round and
+    /// score stay until ClearEndless.
     /// </summary>
     public void EarnEndlessReward()
     {
@@ -78,6 +79,7 @@ public class BackupData
         inventory.AddTreasure(TreasureType.Good, EndlessReward[(int)EndlessRewardType.GoodBox]);
         inventory.AddTreasure(TreasureType.Bad, EndlessReward[(int)EndlessRewardType.BadBox]);
         info.FinishEndless();
+        for (int i = 0; i < EndlessReward.Count; i++) EndlessReward[i] = 0;
         SaveData();
     }
 

@@ -30,7 +30,7 @@ public class PopupPage : PageBase
         _pausePopup.OnResumeClick = Resume;
         _pausePopup.OnQuitClick = BackToMenu;
         _bossBattleWinPopup.OnNextClick = NextBoss;
-        _bossBattleWinPopup.OnHomeClick = BackToMenu;
+        _bossBattleWinPopup.OnHomeClick = BackToBossBattle;
         _bossBattleOverPopup.OnHomeClick = BackToMenu;
         _endlessPopup.gameObject.SetActive(false);
         _endlessPopup.OnClaimClick = ClaimEndless;
@@ -165,6 +165,20 @@ public class PopupPage : PageBase
         Time.timeScale = 1;
         HidePageNonAction();
         Service<LoadingController>.Instance.LoadGamingScene();
+    }
+
+    /// <summary>
+    /// Home after a won stage: back to the boss battle page, where the treasure of a difficulty
+    /// just completed is offered.
+    /// </summary>
+    private void BackToBossBattle()
+    {
+        UIManager.ActionLoadPage = () =>
+        {
+            UIManager.Instance.BossBattlePage.ShowPage();
+            UIManager.Instance.Announce.ShowRewardBossBattlePopUp();
+        };
+        BackToMenu();
     }
 
     private void Resume()

@@ -28,6 +28,48 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTreasureOfADifficultyWonIsOfferedBackOnItsPageAndPaidOnce()
+        {
+            Scenes.StartUI(true);
+            var treasures = MonoService<GameData>.Instance.Inventory.Treasures;
+            MonoService<GameData>.Instance.PlayerInfo.CurrentLevel = 5;
+            // Easy's last stage, the two before it cleared: its treasure is two bad boxes.
+            BossBattleLoader.SetMode(BossBattleLoader.BossBattleMode.Easy);
+            BossBattleLoader.UnlockLevel(2);
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Run(1f);
+            PointerInput.Click(Host.FindPath("UIManager/SelectLevelPage/ModePlayUI/_btnBossBattle"));
+            Host.Run(1f);
+            PointerInput.Click(Host.FindPath("UIManager/BossBattlePage/_slide/_contentEasy/Stage 3"));
+            Host.Run(1f);
+            PointerInput.Click(Host.FindPath("UIManager/StartPage/ItemPage/_btnPlay"));
+            Boss boss = null;
+            for (int i = 0; i < 200 && (boss == null || !boss.CanAttack); i++)
+            {
+                Host.Run(0.05f);
+                boss = Object.FindObjectOfType<Boss>();
+            }
+            boss.GetComponent<EnemyTriggerDam>().TakeDamage(boss.CurHp);
+            Host.Run(4f);
+            int boxes = treasures[(int)TreasureType.Bad].num;
+
+            // Home goes back to the boss battle page, with the treasure offered over it.
+            PointerInput.Click(Host.FindPath("UIManager/PopupPage/_bossBattleWinPopup/_btnHome"));
+            Host.Run(4f);
+            const string gift = "UIManager/Announce/_getRewardBossBattlePopUp";
+            Assert.True(Host.FindPath(gift).activeInHierarchy);
+            Assert.Equal("2", Host.FindPath(gift + "/_txtGitCount").GetComponent<UnityEngine.UI.Text>().text);
+            PointerInput.Click(Host.FindPath(gift + "/_btnClaim"));
+            Assert.Equal(boxes + 2, treasures[(int)TreasureType.Bad].num);
+            Assert.Same(UIManager.Instance.BossBattlePage, UIManagerStatic.PageStack.Peek());
+
+            UIManager.Instance.Announce.ShowRewardBossBattlePopUp();
+            Assert.False(Host.FindPath(gift).activeInHierarchy);
+            Assert.Equal(boxes + 2, treasures[(int)TreasureType.Bad].num);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void ASkipSpendsItsGemsAndEndsTheBoss()
         {
             var player = NewPlayerInMenu();

@@ -1,17 +1,6 @@
-using System.Collections;
-using Sydelio.Common;
-using UnityEngine;
-
 /// <summary>
-/// A cross of four bullets, then the same turned half-way (an X).
+/// No prefab, level or stage loads this boss; the wave loaders only test a boss for its type.
 /// </summary>
-public class Boss10 : Boss
+public abstract class Boss10 : Boss
 {
-    protected override IEnumerator Pattern()
-    {
-        FireRing(ViewObj.position, 4);
-        yield return Yielders.Get(_data.FireRate / 2f);
-        FireRing(ViewObj.position, 4, 45f);
-        yield return Yielders.Get(_data.FireRate / 2f);
-    }
 }

@@ -20,7 +20,7 @@ public class EarnedCard : MonoBehaviour
         txtName.text = card.NameShow;
         txtEffect.text = card.GetShortInfo;
         icon.sprite = card.Icon;
-        frame.sprite = DataConfig.Instance.BoundCards[Mathf.Min((int)star, DataConfig.Instance.BoundCards.Length - 1)];
+        frame.sprite = DataConfig.Instance.BoundCards[(int)star - 1];
         level.gameObject.SetActive(true);
         level.text = "Lv." + (card.Level + 1);
         backSide.SetActive(false);

@@ -47,9 +47,9 @@ public class ProfileCard : MonoBehaviour
         CardInfo cardInfo = MonoService<GameData>.Instance.CardData.GetInfo(favoriteCard.Index, 0, true);
         _txtLvl.text = (favoriteCard.Level + 1).ToString();
         _imgIcon.sprite = cardInfo.Icon;
-        // The star count starts at one while BoundCards starts at zero, so a 1-star card uses the
-        // first frame.
-        _imgFrame.sprite = DataConfig.Instance.BoundCards[cardInfo.NumberStarShow - 1];
+        // Star starts at one while BoundCards starts at zero, so a 1-star card uses the first
+        // frame.
+        _imgFrame.sprite = DataConfig.Instance.BoundCards[(int)cardInfo.Star - 1];
         _txtName.text = cardInfo.Name.ToString();
         // The card's own Numeral is copied in before reading GetShortInfo so the effect text
         // reflects this card.

@@ -149,7 +149,7 @@ public class CardInfo : IItemShowable
 
     public int NumberStarShow
     {
-        get { return (int)Star + 1; }
+        get { return (int)Star; }
     }
 
     public int BorderShow
@@ -226,6 +226,6 @@ public class CardData : ScriptableObject
     /// </summary>
     public CardUpgradeNeeded GetIngredient(int index, int level)
     {
-        return Ingredients[Mathf.Clamp((int)Cards[index].Star, 0, Ingredients.Count - 1)];
+        return Ingredients[Mathf.Clamp((int)Cards[index].Star - 1, 0, Ingredients.Count - 1)];
     }
 }

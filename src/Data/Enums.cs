@@ -28,7 +28,7 @@ public enum ItemType { DoubleBullet, TripleBullet, QuadBullet, Bomb }
 
 public enum CardType { Shield, Missiles, POW, Life, CooldownBomb, CoinBonus }
 
-public enum StarType { Common, Rare, Epic, Legend }
+public enum StarType { Common = 1, Rare, Epic, Legend }
 
 public enum HalloweenItemType { SmallPumpkin, BigPumpkin }
 

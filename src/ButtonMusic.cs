@@ -11,9 +11,9 @@ public class ButtonMusic : MonoBehaviour {
     void Awake () {
         GetComponent<ButtonAnimation> ().onClick.AddListener (() => {
             SoundController.Instance.OnMusic = !SoundController.Instance.OnMusic;
-            if (GameEvent.OnMusicStateChanged != null) {
-                GameEvent.OnMusicStateChanged ();
-            }
+            // Unlike ButtonSound, this invokes the event without a null check, so it needs at
+            // least one subscriber.
+            GameEvent.OnMusicStateChanged ();
             UpdateState ();
         });
     }

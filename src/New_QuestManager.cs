@@ -47,9 +47,6 @@ public class QuestController : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        // The tables are assets the scene wires in; read them from Resources when it has not.
-        if (AchievementData == null) AchievementData = Resources.Load<AchievementData>("Datas/AchievementData");
-        if (MissionData == null) MissionData = Resources.Load<MissionData>("Datas/MissionData");
 
         LoadAvatar(); //load save ver1
         LoadNewQuestProgress(); //load save ver2

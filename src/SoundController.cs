@@ -31,7 +31,6 @@ public class SoundController : MonoService<SoundController>
         {
             PlayerPrefs.SetInt(MusicKey, value ? 1 : 0);
             PlayerPrefs.Save();
-            UpdateMusic();
         }
     }
 
@@ -54,6 +53,13 @@ public class SoundController : MonoService<SoundController>
         _musicSource.loop = true;
         _musicSource.clip = Music;
         UpdateMusic();
+        GameEvent.OnMusicStateChanged += UpdateMusic;
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        GameEvent.OnMusicStateChanged -= UpdateMusic;
     }
 
     private void UpdateMusic()

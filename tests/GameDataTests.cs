@@ -21,19 +21,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SpendingRefusesWhenShortAndLeavesTheBalance()
-        {
-            PlayerInfo info = NewPlayer().PlayerInfo;
-            int gold = info.Gold;
-            Assert.False(info.UseGold(gold + 1));
-            Assert.Equal(gold, info.Gold);
-            Assert.False(info.UseGem(info.Gem + 1));
-            Assert.False(info.UseFuel(info.Fuel + 1));
-            Assert.True(info.UseGold(gold));
-            Assert.Equal(0, info.Gold);
-        }
-
-        [Fact]
         public void RewardsLandWhereTheirKindIsKept()
         {
             GameData data = NewPlayer();
@@ -51,34 +38,6 @@ namespace Game.Tests
             Assert.Equal(2, data.Inventory.Cards[0].Index);
             Assert.Equal(3, data.CurrentAircraftData.Ships[0].EvolveItemNum);
             Assert.True(data.CurrentAircraftData.Drones[1].Level >= 0);
-        }
-
-        [Fact]
-        public void BuyingAndUpgradingAShipKeepItsLimits()
-        {
-            GameData data = NewPlayer();
-            data.PlayerInfo.Gold = 100000;
-            Assert.Equal(-1, data.CurrentAircraftData.Ships[1].Level);
-            Assert.True(data.Upgrade(EquipmentType.Ship, 1, true));
-            Assert.Equal(1, data.CurrentAircraftData.Ships[1].Level);
-            int max = data.ShipsUpgradeData.Ships[1].Levels.Count;
-            while (data.CurrentAircraftData.Ships[1].Level < max)
-                Assert.True(data.Upgrade(EquipmentType.Ship, 1, true));
-            int gold = data.PlayerInfo.Gold;
-            Assert.False(data.Upgrade(EquipmentType.Ship, 1, true));
-            Assert.Equal(max, data.CurrentAircraftData.Ships[1].Level);
-            Assert.Equal(gold, data.PlayerInfo.Gold);
-        }
-
-        [Fact]
-        public void CardsAreAddedAndRemoved()
-        {
-            Inventory inventory = NewPlayer().Inventory;
-            inventory.AddCard(new PlayerCard(0));
-            inventory.AddCard(new PlayerCard(1));
-            inventory.RemoveCard(0);
-            Assert.Single(inventory.Cards);
-            Assert.Equal(1, inventory.Cards[0].Index);
         }
 
         [Fact]

@@ -1,5 +1,8 @@
 using System.IO;
 using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Game.Tests
 {
@@ -29,7 +32,7 @@ namespace Game.Tests
 
         /// <summary>
         /// A new player's run of the campaign's first level: the game scene as the start page's
-        /// Play opens it (the mode's own start is left to the caller).
+        /// Play opens it (LoadGamingScene).
         /// </summary>
         public static void StartGameScene()
         {
@@ -40,7 +43,9 @@ namespace Game.Tests
             state.ShipIndex = -2;
             state.DroneIndex = -2;
             state.ItemUse = -1;
-            Host.LoadSceneNow("InGameScene");
+            Sydelio.Common.Service<LoadingController>.Instance.LoadGamingScene();
+            for (int i = 0; i < 600 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "InGameScene"; i++)
+                Host.Step(Frame);
             Host.Step(Frame);
         }
 

@@ -22,11 +22,6 @@ namespace Game.Tests
             BossBattleLoader.SetMode(BossBattleLoader.BossBattleMode.Easy);
             Service<GamePlayState>.Instance.ModePlay = ModePlay.Boss;
             Host.LoadSceneNow("InGameScene");
-            foreach (var pool in new[] { typeof(GameConfig), typeof(EnemyPool), typeof(EnemyBulletPool), typeof(EffectPool), typeof(ScoreJumpPool) })
-                if (Object.FindObjectOfType(pool) == null)
-                    new GameObject(pool.Name).AddComponent(pool);
-            if (PlayerController.Instance == null)
-                new GameObject("Player").AddComponent<PlayerController>();
 
             // The stage is announced, then the boss flies in and attacks.
             Host.Run(4f);

@@ -8,25 +8,14 @@ namespace Game.Tests
 {
     public class EnemyTests
     {
-        static void MakePools()
-        {
-            Host.Reset();
-            new GameObject("GameConfig").AddComponent<GameConfig>();
-            new GameObject("EnemyPool").AddComponent<EnemyPool>();
-            new GameObject("EffectPool").AddComponent<EffectPool>();
-            new GameObject("ScoreJumpPool").AddComponent<ScoreJumpPool>();
-        }
-
         [Fact]
         public void AnEnemyLosesHpToHitsAndDiesAtZeroRaisingItsListeners()
         {
-            MakePools();
-            // Level 02 brings in enemy 1 ("Prefabs/Enemies/Enemy2").
-            Service<GamePlayState>.Instance.CurrentLevelSelect = 1;
-            Service<EnemiesPreloader>.Instance.GetAllEnemies();
-            var prefab = Service<EnemiesPreloader>.Instance.GetEnemyById(1);
+            Scenes.StartGameScene();
+            // Level 01 brings in enemy 0 ("Prefabs/Enemies/Enemy1").
+            var prefab = Service<EnemiesPreloader>.Instance.GetEnemyById(0);
             var enemy = Singleton<EnemyPool>.Instance.Pool.Spawn(prefab).GetComponent<EnemyBase>();
-            var data = Resources.Load<EnemiesData>("Datas/EnemiesData").Datas[1];
+            var data = Resources.Load<EnemiesData>("Datas/EnemiesData").Datas[0];
             enemy.InitHp(data, 2f);
             var calls = new List<string>();
             enemy.AddOnKilledListener(() => calls.Add("killed"));
@@ -49,10 +38,11 @@ namespace Game.Tests
         [Fact]
         public void ARockCrossesTheScreenAndLeavesUnkilled()
         {
-            MakePools();
+            Scenes.StartGameScene();
             var rock = Singleton<EnemyPool>.Instance.SpawnRandomRock(EnemyPool.RockType.Small).GetComponent<Rock>();
             rock.MoveSpeed = 5f;
-            rock.transform.position = new Vector3(0f, 6f);
+            // Beside the ship and its line of fire.
+            rock.transform.position = new Vector3(2.5f, 6f);
             rock.InitRockHp(1f);
             bool killed = false, gone = false;
             rock.AddOnKilledListener(() => killed = true);

@@ -5,23 +5,14 @@ namespace Game.Tests
 {
     public class PlayerTests
     {
-        // The in-game camera (10 units tall, 1080 x 1920 pixels) and the scene's config.
-        internal static void InGameWorld()
-        {
-            Host.Reset();
-            new GameObject("Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
-            var config = new GameObject("GameConfig").AddComponent<GameConfig>();
-            config.PlayerFireEffects.Add(new GameObject("Fire"));
-            config.PlayerTailEffects.Add(new GameObject("Tail"));
-            config.PlayerBulletHitEffects.Add(new GameObject("Hit"));
-        }
-
         [Fact]
         public void TheShipFollowsTheFingerByTheMoveMode()
         {
-            InGameWorld();
-            var ship = new GameObject("Player").AddComponent<PlayerMovement>();
-            ship.transform.position = new Vector3(0, -4);
+            Scenes.StartGameScene();
+            var ship = PlayerController.Instance.GetComponent<PlayerMovement>();
+            // The ship has flown in to its start.
+            Host.Run(2f);
+            Assert.Equal(-4, ship.transform.position.y, 3);
 
             // Center: the ship flies to just above the finger (the screen's middle is world 0, 0).
             GameConfig.MoveMode = (int)MoveModeState.Rotate;

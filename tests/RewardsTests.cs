@@ -80,47 +80,33 @@ namespace Game.Tests
         public void FreeGoldGrowsByVideoUpToTheDaysLimit()
         {
             Scenes.StartUI(true);
+            var info = MonoService<GameData>.Instance.PlayerInfo;
             LocalCountDownForCurrency counter = MonoService<CountDownController>.Instance.CountDownFreeGold;
             counter.transform.Find("_counterSub").GetComponent<LocalCountDown>().MaxTime = 1;
-            Host.Step(Scenes.Frame);
-            bool canWatch = false;
-            int offered = 0;
-            // As the level map sets it: the button shows while a video may be watched, with the
-            // gold it gives.
-            counter.SetAction((b, i) => canWatch = b && i > 0, i => offered = i);
-            Assert.Equal(counter.NumberItem[0], offered);
-            for (int video = 0; video < counter.NumberItem.Length; video++)
-            {
-                Assert.True(counter.CanWatch);
-                Assert.Equal(counter.NumberItem[video], counter.GetCurrent);
-                counter.StartCount();
-                Assert.False(counter.CanWatch);
-                Thread.Sleep(1100);
-                Host.Step(Scenes.Frame);
-                Assert.Equal(video + 1 < counter.NumberItem.Length, canWatch);
-            }
-            // The day's videos are used up.
-            Assert.False(counter.CanWatch);
-            Assert.Equal(0, counter.GetCurrent);
-            Assert.Empty(Host.Exceptions);
-        }
-
-        [Fact]
-        public void TheLevelMapsVideoGivesItsGoldOnceUntilItsNextVideo()
-        {
-            Scenes.StartUI(true);
-            var info = MonoService<GameData>.Instance.PlayerInfo;
-            int gold = info.Gold;
             UIManager.Instance.SelectLevelPage.ShowPage();
             Host.Run(1f);
-            Assert.Equal("+100", At("UIManager/SelectLevelPage/_numberFree").GetComponent<UnityEngine.UI.Text>().text);
-            UIManager.Instance.SelectLevelPage.BtnAddFree();
-            Host.Run(1f);
-            Assert.Equal(gold + 100, info.Gold);
-            Assert.False(At("UIManager/SelectLevelPage/ButtonVideo").activeSelf);
-            UIManager.Instance.SelectLevelPage.BtnAddFree();
-            Host.Run(1f);
-            Assert.Equal(gold + 100, info.Gold);
+            var button = At("UIManager/SelectLevelPage/ButtonVideo");
+            var shown = At("UIManager/SelectLevelPage/_numberFree").GetComponent<UnityEngine.UI.Text>();
+            Assert.Equal("+" + counter.NumberItem[0], shown.text);
+            for (int video = 0; video < counter.NumberItem.Length; video++)
+            {
+                // The button shows while a video may be watched, with the gold it gives.
+                Assert.True(button.activeSelf);
+                int gold = info.Gold + int.Parse(shown.text);
+                UIManager.Instance.SelectLevelPage.BtnAddFree();
+                Host.Run(0.5f);
+                Assert.Equal(gold, info.Gold);
+                Assert.False(button.activeSelf);
+                // Once until the next video.
+                UIManager.Instance.SelectLevelPage.BtnAddFree();
+                Host.Run(0.5f);
+                Assert.Equal(gold, info.Gold);
+                Thread.Sleep(1100);
+                Host.Step(Scenes.Frame);
+            }
+            // The day's videos are used up.
+            Assert.False(button.activeSelf);
+            Assert.False(counter.CanWatch);
             Assert.Empty(Host.Exceptions);
         }
 

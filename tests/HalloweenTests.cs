@@ -98,42 +98,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PlayIsOnTheEventDaysOnlyAndWithCandy()
-        {
-            OpenPage(0, 0);
-            Click(Page + "_freeCandyPopup/BG/btnClaim");
-            Data.Inventory.Candies = 0;
-            Click(Page + "_btnPlay");
-            if (IsEventDay)
-            {
-                // No candy: the candy popup opens and no run starts.
-                Assert.True(Shown(Page + "_buyCandy"));
-                Assert.Equal("UIScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            }
-            else
-            {
-                // Other days the page refuses: nothing opens, nothing is spent.
-                Assert.Equal("Only for weekend", Text(Page + "_btnPlay/Text"));
-                Assert.False(Shown(Page + "_buyCandy"));
-            }
-
-            Data.Inventory.Candies = 2;
-            Click(Page + "_btnPlay");
-            Host.Run(2f);
-            if (IsEventDay)
-            {
-                Assert.Equal(1, Data.Inventory.Candies);
-                Assert.Equal("InGameScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            }
-            else
-            {
-                Assert.Equal(2, Data.Inventory.Candies);
-                Assert.Equal("UIScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            }
-            Assert.Empty(Host.Exceptions);
-        }
-
-        [Fact]
         public void PumpkinsAreExchangedForRewards()
         {
             var rewards = Resources.Load<HalloweenData>("Datas/HalloweenData").rewardInfor;
@@ -163,23 +127,42 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ARunsPumpkinsAreCollectedAtItsEnd()
+        public void PlayIsOnTheEventDaysWithCandyAndARunsPumpkinsAreCollectedAtItsEnd()
         {
-            Scenes.StartUI(true);
-            var state = Service<GamePlayState>.Instance;
-            state.ModePlay = ModePlay.Halloween;
-            state.ShipIndex = -2;
-            state.DroneIndex = -2;
-            state.ItemUse = -1;
-            // The Halloween levels are one short level here, whose enemies hold fire.
+            OpenPage(0, 0);
+            Click(Page + "_freeCandyPopup/BG/btnClaim");
+            Data.Inventory.Candies = 2;
+            if (!IsEventDay)
+            {
+                // Other days the page refuses: nothing opens, nothing is spent.
+                Click(Page + "_btnPlay");
+                Host.Run(2f);
+                Assert.Equal("Only for weekend", Text(Page + "_btnPlay/Text"));
+                Assert.False(Shown(Page + "_buyCandy"));
+                Assert.Equal(2, Data.Inventory.Candies);
+                Assert.Equal("UIScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                Assert.Empty(Host.Exceptions);
+                return;
+            }
+            // No candy: the candy popup opens and no run starts.
+            Data.Inventory.Candies = 0;
+            Click(Page + "_btnPlay");
+            Assert.True(Shown(Page + "_buyCandy"));
+            Assert.Equal("UIScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+            // A candy a run. The Halloween levels are one short level here, whose enemies hold fire.
+            Data.Inventory.Candies = 2;
             var level = ScriptableObject.CreateInstance<LevelData>();
             JsonUtility.FromJsonOverwrite(ShortLevel, level);
             Service<EndlessLevelService>.Instance.Levels = new System.Collections.Generic.List<LevelData> { level };
-            Host.LoadSceneNow("InGameScene");
-            Host.Step(Scenes.Frame);
-            var mode = Singleton<HalloweenModeController>.Instance;
+            HalloweenModeController mode;
             try
             {
+                Click(Page + "_btnPlay");
+                Host.Run(2f);
+                Assert.Equal(1, Data.Inventory.Candies);
+                Assert.Equal("InGameScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                mode = Singleton<HalloweenModeController>.Instance;
                 for (int i = 0; i < 60 && mode.waves < 1; i++) Host.Run(1f);
             }
             finally

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The shop of coins, gems and fuel, one tab each. Its items come from Resources
-/// "Datas/ShopCoinData"; each is bought the way its BuyType says.
+/// "Datas/ShopCoinData"; each is bought the way its BuyType says. It also holds the special and
+/// loyalty offers.
 /// </summary>
 public class CoinShopPage : PageBase
 {
@@ -11,6 +12,8 @@ public class CoinShopPage : PageBase
     [SerializeField] private CoinShopGroup _coinGroup;
     [SerializeField] private CoinShopGroup _gemGroup;
     [SerializeField] private CoinShopGroup _fuelGroup;
+    [SerializeField] private SpecialItemUI[] _specialItems;
+    [SerializeField] private LoyaltyPointPackage[] _loyaltyItems;
 
     public override void Awake()
     {
@@ -20,6 +23,16 @@ public class CoinShopPage : PageBase
         _gemGroup.Init(data.Gems);
         _fuelGroup.Init(data.Fuels);
         CoinTabClicked();
+        // The special and loyalty offers, each handed its package in data order.
+        var special = GameData.Instance.SpecialData;
+        for (int i = 0; i < _specialItems.Length && i < special.SpecialPackages.Count; i++)
+        {
+            _specialItems[i].Package = special.SpecialPackages[i];
+        }
+        for (int i = 0; i < _loyaltyItems.Length && i < special.LoyaltyPoints.Count; i++)
+        {
+            _loyaltyItems[i].Package = special.LoyaltyPoints[i];
+        }
     }
 
     public void CoinTabClicked()

@@ -2,9 +2,10 @@ using Sydelio.Common;
 using UnityEngine;
 
 /// <summary>
-/// The game's shared countdowns, kept across scenes. Each keeps its end time in PlayerPrefs.
+/// The game's shared countdowns, made again with each scene that asks for them (the pages made
+/// with it hook their handlers on). Each keeps its end time in PlayerPrefs.
 /// </summary>
-public class CountDownController : MonoService<CountDownController>
+public class CountDownController : MonoServiceDestroyOnLoad<CountDownController>
 {
     public LocalCountDown CountDownFuel;
     public LocalCountDown CountDownBox;
@@ -42,6 +43,12 @@ public class CountDownController : MonoService<CountDownController>
         SetMaxTime(CountDownFreeGold.transform.Find("_counterSub"), 300);
         CountDownFreeGold.LoadData();
         CountDownFuel.OnComplete += RefillFuel;
+        // The fuel that fell due since the saved end: a step at that end and one more for each
+        // MaxTime after it.
+        if (CountDownFuel.Overdue > System.TimeSpan.Zero)
+        {
+            RefillFuel(1 + (int)(CountDownFuel.Overdue.TotalSeconds / CountDownFuel.MaxTime));
+        }
     }
 
     private int MaxFuel
@@ -62,10 +69,15 @@ public class CountDownController : MonoService<CountDownController>
 
     private void RefillFuel()
     {
+        RefillFuel(1);
+    }
+
+    private void RefillFuel(int steps)
+    {
         var player = MonoService<GameData>.Instance.PlayerInfo;
         if (player.Fuel < MaxFuel)
         {
-            player.AddFuel(Mathf.Min(_fuelStep, MaxFuel - player.Fuel));
+            player.AddFuel(Mathf.Min(_fuelStep * steps, MaxFuel - player.Fuel));
         }
     }
 

@@ -29,8 +29,9 @@ public class GetRewardByAds : MonoBehaviour
     {
         if (Infors.Count == 0)
         {
-            Infors.Add(new RewardInfor { Type = AllRewardType.Coin, MinNumber = 100, MaxNumber = 500 });
-            Infors.Add(new RewardInfor { Type = AllRewardType.Gem, MinNumber = 5, MaxNumber = 20 });
+            Infors.Add(new RewardInfor { Type = AllRewardType.Coin, MinNumber = 100, MaxNumber = 500, Icon = Resources.Load<Sprite>("Art/Coin") });
+            Infors.Add(new RewardInfor { Type = AllRewardType.Gem, MinNumber = 5, MaxNumber = 20, Icon = Resources.Load<Sprite>("Art/Gem") });
+            Infors.Add(new RewardInfor { Type = AllRewardType.Fuel, MinNumber = 2, MaxNumber = 10, Icon = Resources.Load<Sprite>("Art/Fuel") });
         }
     }
 

@@ -57,13 +57,20 @@ public class LocalCountDown : MonoBehaviour
     }
 
     /// <summary>
+    /// How long ago the saved end time passed, when LoadData found it passed while the game was
+    /// closed (or its scene was not loaded); zero otherwise.
+    /// </summary>
+    public TimeSpan Overdue { get; private set; }
+
+    /// <summary>
     /// Reads the saved end time again. An end time that passed while the game was closed leaves
-    /// the countdown done.
+    /// the countdown done, with no OnComplete; Overdue tells how long ago it ended.
     /// </summary>
     public void LoadData()
     {
         _loaded = true;
         _done = true;
+        Overdue = TimeSpan.Zero;
         string saved = PlayerPrefs.GetString(Key, string.Empty);
         long ticks;
         if (saved.Length > 0 && long.TryParse(saved, out ticks))
@@ -72,6 +79,7 @@ public class LocalCountDown : MonoBehaviour
             _done = _endTime <= DateTime.UtcNow;
             if (_done)
             {
+                Overdue = DateTime.UtcNow - _endTime;
                 PlayerPrefs.DeleteKey(Key);
             }
         }

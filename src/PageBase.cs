@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using Sydelio.Common;
 using UnityEngine;
 
@@ -73,13 +74,21 @@ public class PageBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Closes the page and takes it off the stack without showing the page before it.
+    /// Closes the page and takes it off the stack, wherever it is there, without showing the page
+    /// before it; the pages above it stay in their order.
     /// </summary>
     public void HidePageNonAction()
     {
         var stack = UIManagerStatic.PageStack;
-        if (stack.Count > 0 && stack.Peek() == this)
+        if (stack.Contains(this))
+        {
+            var above = new Stack<PageBase>();
+            while (stack.Peek() != this)
+                above.Push(stack.PopCustome());
             stack.PopCustome();
+            while (above.Count > 0)
+                stack.PushCustome(above.Pop());
+        }
         gameObject.SetActive(false);
     }
 

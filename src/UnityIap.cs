@@ -52,7 +52,8 @@ public class UnityIap : MonoService<UnityIap>, IStoreListener
 
     /// <summary>
     /// The products that the shop's data files sell join the catalogue: the coin shop, the sale
-    /// packs (with their sale ids), the special, loyalty and regional packages and the item packs.
+    /// packs (with their sale ids), the special, loyalty and regional packages and the item packs;
+    /// and remove ads.
     /// </summary>
     private void AddShopProducts()
     {
@@ -93,6 +94,7 @@ public class UnityIap : MonoService<UnityIap>, IStoreListener
         {
             itemPacks.Packs.ForEach(item => AddProduct(item.Iap));
         }
+        AddProduct(SettingPopup.RemoveAdsIap);
     }
 
     private void AddProducts(List<ShopCoinInfor> items)

@@ -19,7 +19,7 @@ namespace Game.Tests
 
         // A new player (with the given bombs) on the home page, then Play on a level as the start
         // page's Play does it; level -1 is the short level above, in place of level 1.
-        static void PlayLevel(int level, int bombs = 0, int currentLevel = 0)
+        internal static void PlayLevel(int level, int bombs = 0, int currentLevel = 0)
         {
             File.Delete("PlayerPrefs.json");
             PlayerPrefs.Reload();

@@ -54,6 +54,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMenuMadeAgainAfterALevelStillTurnsTheFreeSpin()
+        {
+            Scenes.StartUI(true);
+            UIManager.Instance.SpinPage.ShowPage();
+            Host.Step(Scenes.Frame);
+            // Back from a level, the menu is made again with its pages.
+            Host.LoadSceneNow("UIScene");
+            Host.Step(Scenes.Frame);
+            UIManager.Instance.SpinPage.ShowPage();
+            Host.Step(Scenes.Frame);
+            Assert.True(PointerInput.Click(At("UIManager/SpinPage/BtaSpinAvailable")));
+            Host.Run(7.5f);
+            Assert.True(UIManager.Instance.Announce.gameObject.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void TheSpinBadgeFollowsTheFreeAndVideoSpins()
         {
             Scenes.StartUI(true);
@@ -79,15 +96,16 @@ namespace Game.Tests
         {
             Scenes.StartUI(true);
             GameData data = MonoService<GameData>.Instance;
-            data.Inventory.AddTreasure(TreasureType.Good, 1);
+            data.Inventory.AddTreasure(TreasureType.Good, 2);
             UIManager.Instance.TreasurePage.ShowPage();
             Host.Step(Scenes.Frame);
+            Assert.False(UIManager.Instance.TreasurePage.BtnClaim.gameObject.activeSelf);
             Assert.True(PointerInput.Click(At("UIManager/TreasurePage/CellSet/Good/_btnTreasure")));
             Assert.Equal(TreasureType.Good, UIManager.Instance.TreasurePage.selectedType);
             int cards = data.Inventory.Cards.Count;
             int[] before = { data.PlayerInfo.Gold, data.PlayerInfo.Gem, data.PlayerInfo.Fuel };
             Assert.True(PointerInput.Click(At("UIManager/TreasurePage/_btnOpen")));
-            Assert.Equal(0, data.Inventory.Treasures[(int)TreasureType.Good].num);
+            Assert.Equal(1, data.Inventory.Treasures[(int)TreasureType.Good].num);
             Assert.True(UIManager.Instance.TreasurePage.openedPanel.activeSelf);
             // Five slots: each a card, or coins, gems or fuel kept until the claim.
             int[] won = new int[3];
@@ -104,11 +122,17 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.TreasurePage.openedEffect.activeSelf);
 
             // The show-card animation brings the claim button up.
-            UIManager.Instance.TreasurePage.BtnClaim.gameObject.SetActive(true);
             Assert.True(PointerInput.Click(UIManager.Instance.TreasurePage.BtnClaim.gameObject));
             Assert.Equal(before[0] + won[0], data.PlayerInfo.Gold);
             Assert.Equal(before[1] + won[1], data.PlayerInfo.Gem);
             Assert.Equal(before[2] + won[2], data.PlayerInfo.Fuel);
+            Assert.False(UIManager.Instance.TreasurePage.openedPanel.activeSelf);
+
+            // The second chest in a row is claimed too.
+            PointerInput.Click(At("UIManager/TreasurePage/_btnOpen"));
+            Host.Run(1.2f);
+            Assert.True(PointerInput.Click(UIManager.Instance.TreasurePage.BtnClaim.gameObject));
+            Assert.Equal(0, data.Inventory.Treasures[(int)TreasureType.Good].num);
             Assert.False(UIManager.Instance.TreasurePage.openedPanel.activeSelf);
             Assert.Empty(Host.Exceptions);
         }
@@ -141,20 +165,23 @@ namespace Game.Tests
             Scenes.StartUI(true);
             GameData data = MonoService<GameData>.Instance;
             MonoService<CountDownController>.Instance.CountDownBox.MaxTime = 1;
-            data.Inventory.AddTreasure(TreasureType.Normal, 1);
+            data.Inventory.AddTreasure(TreasureType.Bad, 1);
             UIManager.Instance.TreasurePage.ShowPage();
             Host.Step(Scenes.Frame);
-            Assert.Equal("Free", At("UIManager/TreasurePage/CellSet/Normal/_txtTime").GetComponent<Text>().text);
-            PointerInput.Click(At("UIManager/TreasurePage/CellSet/Normal/_btnTreasure"));
+            // The first cell, selected at the start, shows its own price.
+            Assert.Equal(PriceShower.ShowPrice(data.TreasureData.lsTreasureInfor[(int)UIManager.Instance.TreasurePage.selectedType].price),
+                UIManager.Instance.TreasurePage.txtPrice.text);
+            Assert.Equal("Free", At("UIManager/TreasurePage/CellSet/Bad/_txtTime").GetComponent<Text>().text);
+            PointerInput.Click(At("UIManager/TreasurePage/CellSet/Bad/_btnTreasure"));
             PointerInput.Click(At("UIManager/TreasurePage/_btnOpen"));
             Assert.Equal(1, UIManager.Instance.TreasurePage.IsOpenedFree);
             Assert.False(MonoService<CountDownController>.Instance.CountDownBox.Done);
             Thread.Sleep(1100);
             Host.Step(Scenes.Frame);
-            // The timer's chest is the cell's own kind as the code adds it (TreasureType.Bad).
+            // The timer's chest is the free cell's own kind.
             Assert.Equal(1, data.Inventory.Treasures[(int)TreasureType.Bad].num);
             Assert.Equal(0, UIManager.Instance.TreasurePage.IsOpenedFree);
-            Assert.Equal("Free", At("UIManager/TreasurePage/CellSet/Normal/_txtTime").GetComponent<Text>().text);
+            Assert.Equal("Free", At("UIManager/TreasurePage/CellSet/Bad/_txtTime").GetComponent<Text>().text);
             Assert.Empty(Host.Exceptions);
         }
 
@@ -170,6 +197,11 @@ namespace Game.Tests
             Assert.Equal("Day 1", At("UIManager/DailyRewardPage/_txtDay").GetComponent<Text>().text);
             Assert.True(PointerInput.Click(At("UIManager/DailyRewardPage/_btnClaim")));
             Assert.Equal(gold + rewards[0].Number, data.PlayerInfo.Gold);
+            // The announce's Back closes the calendar too.
+            Assert.True(PointerInput.Click(At("UIManager/Announce/RewardAnnounce/BackButton")));
+            Host.Step(Scenes.Frame);
+            Assert.False(UIManager.Instance.DailyRewardPage.gameObject.activeSelf);
+            Assert.True(UIManager.Instance.HomePage.gameObject.activeSelf);
             // A second claim the same day is refused.
             Assert.False(At("UIManager/DailyRewardPage/_btnClaim").activeSelf);
             UIManager.Instance.DailyRewardPage.Claim();

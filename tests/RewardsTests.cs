@@ -146,5 +146,50 @@ namespace Game.Tests
             Assert.True(fuel.Done);
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void FuelDueWhileTheGameWasClosedIsThereAtTheNextStart()
+        {
+            Scenes.StartUI(true);
+            MonoService<CountDownController>.Instance.CountDownFuel.MaxTime = 1;
+            Assert.True(MonoService<GameData>.Instance.PlayerInfo.UseFuel(3));
+            Host.Step(Scenes.Frame);
+            Thread.Sleep(1100);
+            Scenes.StartUI(false);
+            Assert.Equal(28, MonoService<GameData>.Instance.PlayerInfo.Fuel);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheGiveAwayOffersFuelAndRevealsTheIconOfItsReward()
+        {
+            Scenes.StartUI(true);
+            UIManager.Instance.GiveAwayPopup.ShowPage();
+            Host.Step(Scenes.Frame);
+            var reward = At("UIManager/GiveAwayPopup/WatchAds/_reward").GetComponent<GetRewardByAds>();
+            var fuel = reward.Infors.Find(infor => infor.Type == AllRewardType.Fuel);
+            Assert.Equal(fuel.MinNumber + " - " + fuel.MaxNumber, At("UIManager/GiveAwayPopup/WatchAds/_txtFuelNum").GetComponent<UnityEngine.UI.Text>().text);
+            reward.WatchAds();
+            Host.Run(3.5f);
+            Assert.NotNull(reward.Result.Icon);
+            Assert.Same(reward.Result.Icon, At("UIManager/GiveAwayPopup/WatchAds/EarnedReward/_rewardIcon/_icon").GetComponent<UnityEngine.UI.Image>().sprite);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AWinsPartsLightTheStorageBadgeUntilTheStorageOpens()
+        {
+            CampaignTests.PlayLevel(-1);
+            Host.Run(12f);
+            Assert.True(PointerInput.Click(At("UIManager/PopupPage/_winPopup/_btnContinue")));
+            Host.Run(3f);
+            var badge = At("UIManager/HomePage/BtnStorage/NotifiStorage");
+            Assert.True(badge.activeInHierarchy);
+            Assert.True(IngameNotifiController.Instance.CheckShowNotifi(AllRewardType.ShipPart, 0));
+            Assert.True(PointerInput.Click(At("UIManager/HomePage/BtnStorage")));
+            Assert.True(UIManager.Instance.StoragePage.gameObject.activeSelf);
+            Assert.False(badge.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

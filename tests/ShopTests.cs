@@ -93,6 +93,7 @@ namespace Game.Tests
             UIManager.Instance.GetComponentInChildren<SpecialHalloween>(true).ShowPage();
             Host.Run(0.5f);
             Assert.Equal("$5", Host.FindPath("UIManager/SpecialHalloween/_newPrice").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("x" + PriceShower.ShowPrice(pack.Packs[1].Number), Host.FindPath("UIManager/SpecialHalloween/Items/Item1/_txtNumber").GetComponent<UnityEngine.UI.Text>().text);
 
             Click("UIManager/SpecialHalloween/_buy");
             Assert.Equal(gems, data.PlayerInfo.Gem);
@@ -267,6 +268,26 @@ namespace Game.Tests
             Assert.Empty(Host.Exceptions);
         }
     
+        [Fact]
+        public void TheBundleIsOfferedAtItsSaleAndRefusedUnpaid()
+        {
+            GameData data = StartUI(true);
+            var bundle = data.PackData.PackInfor[0];
+            int gem = data.PlayerInfo.Gem;
+            UIManager.Instance.CoinShopPage.ShowPage();
+            Host.Run(0.5f);
+            Assert.Equal("$" + bundle.Price, Host.FindPath(Shop + "BundleChampion/_txtPrice").GetComponent<UnityEngine.UI.Text>().text);
+            Click(Shop + "BundleChampion/_btnBuy");
+            Assert.Equal(gem, data.PlayerInfo.Gem);
+            Assert.False(Shown(Shop + "BundleChampion/_sold"));
+
+            StoreStandIn.PayNextPurchase = true;
+            Click(Shop + "BundleChampion/_btnBuy");
+            Assert.Equal(gem + bundle.RewardInfors[0].Number, data.PlayerInfo.Gem);
+            Assert.True(Shown(Shop + "BundleChampion/_sold"));
+            Assert.Empty(Host.Exceptions);
+        }
+
         [Fact]
         public void TheRegionalPackageIsRefusedUnpaidAndUnlocksItsShipsWhenPaid()
         {

@@ -13,7 +13,7 @@ public enum TypeReward { Gold, Gem, Fuel, Coin }
 /// </summary>
 public enum AllRewardType { Gold, Gem, Fuel, Coin, Bullet, IngameItem, SkipEndless, Card, Ship, Drone, ShipPart, DronePart }
 
-public enum TreasureType { Normal, Good, Bad }
+public enum TreasureType { Bad, Normal, Good }
 
 /// <summary>
 /// In the order of the equipment page's tabs: its listeners pass 0, 1 and 2 for drone, ship and card.

@@ -246,12 +246,14 @@ public class PlayerInfo
             case AllRewardType.Bullet:
             case AllRewardType.IngameItem:
                 AddItem(extendId < 0 ? 0 : extendId, number);
+                NotifiStorage(AllRewardType.IngameItem, extendId < 0 ? 0 : extendId);
                 break;
             case AllRewardType.SkipEndless:
                 if (extendId >= 0 && extendId < PLayerEndlessInfor.SkipItemNumber.Count)
                 {
                     PLayerEndlessInfor.SkipItemNumber[extendId] += number;
                     SaveData();
+                    NotifiStorage(type, extendId);
                 }
                 break;
             case AllRewardType.Card:
@@ -268,10 +270,29 @@ public class PlayerInfo
                 break;
             case AllRewardType.ShipPart:
                 gameData.CurrentAircraftData.AddAircraftPart(true, extendId, number);
+                NotifiStorage(type, extendId);
                 break;
             case AllRewardType.DronePart:
                 gameData.CurrentAircraftData.AddAircraftPart(false, extendId, number);
+                NotifiStorage(type, extendId);
                 break;
+        }
+    }
+
+    /// <summary>
+    /// A reward kept in the storage lights the storage badge: at once in the menu, else when the
+    /// menu loads again (the notices that GamePlayState keeps until then).
+    /// </summary>
+    private static void NotifiStorage(AllRewardType type, int id)
+    {
+        var notifi = IngameNotifiController.Instance;
+        if (notifi != null && notifi.CheckHasDic())
+        {
+            notifi.SetActiveNotifiStorage(type, id);
+        }
+        else
+        {
+            Service<Sydelio.GamePlayState>.Instance.notifiItemDatas.Add(new Sydelio.NotifiItemData { typeReward = type, id = id });
         }
     }
 

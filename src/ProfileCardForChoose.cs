@@ -30,6 +30,8 @@ public class ProfileCardForChoose : ProfileCard
     protected override void OnChangeClick() {
         ProfilePage profilePage = UIManager.Instance.ProfilePage;
         profilePage.ChangePopup.gameObject.SetActive(false);
+        // The chooser listed the cards held now, won since the page woke too.
+        profilePage.GetAllCard();
         // Moves the favourite flag for the recorded slot to the picked card, then redraws only
         // that slot.
         profilePage.LsAllCard[_id].ChangeFavoriteCard(profilePage.LsAllCard, profilePage.ChangedCardID, _id);

@@ -87,7 +87,7 @@ public class AchievementUI : MonoBehaviour
     {
         EffectCurrency.Instance.IconFlow(_iconReward.transform.position, infor.RewardNum, (TypeReward)infor.RewardType);
         // -1 is passed as the extra id because gold and gem rewards take none.
-        GameData.Instance.PlayerInfo.GetAllRewardType(infor.RewardType, -1, infor.RewardNum);
+        GameData.Instance.PlayerInfo.GetAllRewardType(infor.RewardType, -1, infor.RewardNum, ChangeCurrencyArea.Quest);
         QuestController.Instance.AchievementClaim(_id);
         UIManager.Instance.AchievementPage.CheckNotice();
     }

@@ -24,7 +24,7 @@ public class ControllerBonus : MonoBehaviour
 		if (info != null)
 		{
 			_purchase.SetContent("Purchase bonus " + info.PerchaseBonus * 100f + " %");
-			_discount.SetContent("Discount " + info.Discount * 100f + " %");
+			_discount.SetContent("Discount " + (info.Discount * 100f).ToString("G7") + " %");
 			// Flag entries are full opacity when the rank grants the bonus and half opacity when
 			// it does not.
 			_spin.SetState(info.IsSpinReward);

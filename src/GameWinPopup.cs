@@ -29,7 +29,7 @@ public class GameWinPopup : MonoBehaviour
     {
         var state = Service<GamePlayState>.Instance;
         var player = MonoService<GameData>.Instance.PlayerInfo;
-        player.AddGold(state.InGameCoin);
+        player.AddGold(state.InGameCoin, ChangeCurrencyArea.Ingame);
         var part = state.AircraftPart;
         if (part != null && part.Count == 4)
         {

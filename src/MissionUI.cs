@@ -104,7 +104,7 @@ public class MissionUI : MonoBehaviour
 	private void Claim(QuestInfor infor)
 	{
 		EffectCurrency.Instance.IconFlow(this._iconReward.transform.position, infor.RewardNum, (TypeReward)infor.RewardType);
-		MonoService<GameData>.Instance.PlayerInfo.GetAllRewardType(infor.RewardType, -1, infor.RewardNum);
+		MonoService<GameData>.Instance.PlayerInfo.GetAllRewardType(infor.RewardType, -1, infor.RewardNum, ChangeCurrencyArea.Quest);
 		QuestController.Instance.MissionClaim(_id);
 		QuestController.Instance.AddMissionProgress(QuestType.ClearMisson, -1, 1, true);
 		UIManager.Instance.MissionPage.CheckNotice();

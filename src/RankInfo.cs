@@ -92,7 +92,7 @@ public class RankInfo
         // Fractions become percents, so PerchaseBonus 0.15 prints as "15 %" and Discount 0.1 as
         // "10 %".
         return "- Purchase bonus " + PerchaseBonus * 100 + " %"
-                            + "\n- Discount " + Discount * 100 + " %" +
+                            + "\n- Discount " + (Discount * 100).ToString("G7") + " %" +
                             (IsSpinReward ? "\n- Increase spine reward and change" : string.Empty) +
                             (IsDoubleQuest ? "\n- Double coin from quest" : string.Empty) +
                             (IsDoubleCoinInCome ? "\n- Increase 1,5 time coin income" : string.Empty);

@@ -39,7 +39,7 @@ public class ShopCoinItem : MonoBehaviour
         switch (_infor.BuyType)
         {
             case ShopCoinBuyType.Iap:
-                MonoService<UnityIap>.Instance.Buy(_infor.IapKey, Earn);
+                MonoService<UnityIap>.Instance.Buy(_infor.IapKey, () => Earn(ChangeCurrencyArea.IAP));
                 break;
             case ShopCoinBuyType.Gem:
                 if (player.UseGem(_infor.Price)) Earn();
@@ -52,9 +52,9 @@ public class ShopCoinItem : MonoBehaviour
         }
     }
 
-    private void Earn()
+    private void Earn(ChangeCurrencyArea area = ChangeCurrencyArea.None)
     {
-        MonoService<GameData>.Instance.PlayerInfo.GetReward(_infor.Type, _infor.Number);
+        MonoService<GameData>.Instance.PlayerInfo.GetAllRewardType((AllRewardType)(int)_infor.Type, -1, _infor.Number, area);
         UIManager.Instance.Announce.StartAnnounce("", "You got", _infor.Icon, _infor.Number);
     }
 }

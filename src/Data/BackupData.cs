@@ -70,7 +70,7 @@ public class BackupData
     {
         EndlessIsQuitApp = false;
         PlayerInfo info = GameData.Instance.PlayerInfo;
-        info.Gold += EndlessReward[(int)EndlessRewardType.Coin];
+        info.AddGold(EndlessReward[(int)EndlessRewardType.Coin], ChangeCurrencyArea.Ingame);
         info.Gem += EndlessReward[(int)EndlessRewardType.Gem];
         info.AddItem((int)ItemType.Bomb, EndlessReward[(int)EndlessRewardType.Bomb]);
         Inventory inventory = GameData.Instance.Inventory;

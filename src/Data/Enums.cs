@@ -1,7 +1,10 @@
 // The enums and small types that GameData's members take.
 public enum CurrencyType { Coin, Gem }
 
-public enum ChangeCurrencyArea { None, Ads, IAP }
+/// <summary>
+/// Where a currency change comes from: the rank's perks and the currency log go by it.
+/// </summary>
+public enum ChangeCurrencyArea { None, Ads, IAP, Quest, Ingame }
 
 /// <summary>
 /// The first four values line up with AllRewardType, the currency flow casts one to the other.

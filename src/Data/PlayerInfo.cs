@@ -112,8 +112,10 @@ public class PlayerInfo
 
     public void AddGold(int number, ChangeCurrencyArea area = ChangeCurrencyArea.None)
     {
+        number = WithRankPerk(number, area, true);
         Gold += number;
         SaveData();
+        Analytic.Tracking.LogCurrency(number, CurrencyType.Coin, area);
     }
 
     /// <summary>
@@ -124,13 +126,16 @@ public class PlayerInfo
         if (number < 0 || Gold < number) return false;
         Gold -= number;
         if (isSave) SaveData();
+        Analytic.Tracking.LogCurrency(-number, CurrencyType.Coin, ChangeCurrencyArea.None);
         return true;
     }
 
     public void AddGem(int number, ChangeCurrencyArea area = ChangeCurrencyArea.None)
     {
+        number = WithRankPerk(number, area, false);
         Gem += number;
         SaveData();
+        Analytic.Tracking.LogCurrency(number, CurrencyType.Gem, area);
     }
 
     public bool UseGem(int number, bool isSave = true)
@@ -138,7 +143,21 @@ public class PlayerInfo
         if (number < 0 || Gem < number) return false;
         Gem -= number;
         if (isSave) SaveData();
+        Analytic.Tracking.LogCurrency(-number, CurrencyType.Gem, ChangeCurrencyArea.None);
         return true;
+    }
+
+    /// <summary>
+    /// The rank's perks on what an area pays: a purchase adds PerchaseBonus, and of gold, a quest
+    /// pays double with IsDoubleQuest and a level's coins count 1.5 times with IsDoubleCoinInCome.
+    /// </summary>
+    static int WithRankPerk(int number, ChangeCurrencyArea area, bool isGold)
+    {
+        RankInfo rank = GameData.Instance.GetRankInfo();
+        if (area == ChangeCurrencyArea.IAP) return number + Mathf.RoundToInt(number * rank.PerchaseBonus);
+        if (isGold && area == ChangeCurrencyArea.Quest && rank.IsDoubleQuest) return number * 2;
+        if (isGold && area == ChangeCurrencyArea.Ingame && rank.IsDoubleCoinInCome) return Mathf.CeilToInt(number * 1.5f);
+        return number;
     }
 
     public void AddFuel(int number)

@@ -1,4 +1,3 @@
-using System;
 using Nakama.TinyJson;
 using SaveServer;
 using Sydelio.Common;
@@ -12,24 +11,12 @@ public class ServerController : MonoService<ServerController>
 {
     public string ServerAddress = "localhost";
 
-    private const string PlayerIdKey = "ServerPlayerId";
-
     /// <summary>
-    /// The id the player's save is kept under, made on the first save.
+    /// The id the player's save is kept under: the device's, so a new install on it finds the save.
     /// </summary>
     public string PlayerId
     {
-        get
-        {
-            string id = PlayerPrefs.GetString(PlayerIdKey, string.Empty);
-            if (id.Length == 0)
-            {
-                id = Guid.NewGuid().ToString("N");
-                PlayerPrefs.SetString(PlayerIdKey, id);
-                PlayerPrefs.Save();
-            }
-            return id;
-        }
+        get { return SystemInfo.deviceUniqueIdentifier; }
     }
 
     public void ButtonSave()

@@ -1,6 +1,7 @@
 // Stands in for the game's save server. It runs on this machine, with no network: each save is a
-// player's JSON text kept under its id in SaveServer.json in the working folder. Only a local address
-// ("localhost") is served; any other address answers as an unreachable server (null).
+// player's JSON text kept under its id in SaveServer.json in the user's local data folder, the same
+// whatever folder the game runs in. Only a local address ("localhost") is served; any other address
+// answers as an unreachable server (null).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +11,10 @@ namespace SaveServer
 {
     public static class SaveServerClient
     {
-        public static string FilePath { get { return Path.Combine(Environment.CurrentDirectory, "SaveServer.json"); } }
+        public static string FilePath
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "SaveServer.json"); }
+        }
 
         // True when the save was stored.
         public static bool Put(string address, string playerId, string json)

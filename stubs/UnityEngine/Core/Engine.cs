@@ -1,5 +1,6 @@
-// Stand-ins for Unity's static engine services: Time, Debug, Application, Screen, Input (set by the
-// host for each frame), SceneManager, the attributes scripts put on fields, and ScriptableObject.
+// Stand-ins for Unity's static engine services: Time, Debug, Application, SystemInfo, Screen, Input
+// (set by the host for each frame), SceneManager, the attributes scripts put on fields, and
+// ScriptableObject.
 using System;
 using System.Collections.Generic;
 
@@ -105,6 +106,19 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         public static void Quit() { Host.QuitRequested = true; }
         public static void Quit(int exitCode) { Host.QuitRequested = true; }
+    }
+
+    public static class SystemInfo
+    {
+        /// The same on one machine: its machine id, or else its name.
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                const string machineId = "/etc/machine-id";
+                return System.IO.File.Exists(machineId) ? System.IO.File.ReadAllText(machineId).Trim() : Environment.MachineName;
+            }
+        }
     }
 
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }

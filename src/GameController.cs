@@ -59,6 +59,8 @@ public class GameController : MonoBehaviour
         switch (state.ModePlay)
         {
             case ModePlay.Normal:
+                Events.LevelStart(state.CurrentLevelSelect.ToString(), Analytic.PrefData.TrackingPlayedTimes(state.CurrentLevelSelect) + 1,
+                    Events.ParameterBuilder.Create().Add("mode", FirebaseName.CataloryNormal));
                 Singleton<NormalModeControler>.Instance.StartGame();
                 break;
             case ModePlay.Endless:

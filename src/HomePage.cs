@@ -1,3 +1,5 @@
+using System;
+using Analytic;
 using Spine.Unity;
 using Sydelio.Common;
 using UnityEngine;
@@ -27,6 +29,14 @@ public class HomePage : PageBase
         // A tap beside the open pack list closes it.
         _btnPackBackground.onClick.AddListener(TurnOffPack);
         _btnPackBackground.gameObject.SetActive(false);
+        // Taps on the menu buttons (BtnPlay, BtnEquipment, ...) go to the analytics log under
+        // their MenuButton.
+        foreach (Transform child in transform)
+        {
+            MenuButton button;
+            if (child.name.StartsWith("Btn") && Enum.TryParse(child.name.Substring(3), out button))
+                child.GetComponent<ButtonAnimation>().onClick.AddListener(() => Tracking.LogMenuButton(button));
+        }
     }
 
     public override void ShowPage()

@@ -1,5 +1,4 @@
 using System;
-using Sydelio.Common;
 
 /// <summary>
 /// Shop events for the analytics log.
@@ -11,6 +10,6 @@ public static class LogEvent
     /// </summary>
     public static void BuyAircraft(int id, Enum type, int level)
     {
-        Events.Log("buy_aircraft", Events.ParameterBuilder.Create().Add("id", id).Add("type", type.ToString()).Add("level", level));
+        Analytic.Tracking.LogAircraft(id, type.Equals(EquipmentType.Ship), level);
     }
 }

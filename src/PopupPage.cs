@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Analytic;
 using Sydelio;
 using Sydelio.Common;
 using UnityEngine;
@@ -21,10 +22,18 @@ public class PopupPage : PageBase
     [SerializeField] private HalloweenEndgamePopup _halloweenPopup;
 
     private bool _isWin;
+    // For the level's end in the analytics log: the wave reached, a revive, and the bombs held
+    // at the start (the ones used are counted from them).
+    private int _wave;
+    private bool _isRevived;
+    private int _bombs;
 
     public override void Awake()
     {
         base.Awake();
+        _bombs = MonoService<GameData>.Instance.PlayerInfo.GetNumberItem(PlayerItemIndex.BOMB);
+        EventDispatcher.AddListener<GameEvent.OnStartWave>(OnStartWave);
+        EventDispatcher.AddListener<GameEvent.OnRevive>(OnRevive);
         _winPopup.OnContinueClick = BackToMenu;
         _overPopup.OnQuitClick = BackToMenu;
         _pausePopup.OnResumeClick = Resume;
@@ -48,6 +57,7 @@ public class PopupPage : PageBase
     {
         _isWin = true;
         _winPopup.GiveRewards();
+        LogLevelEnd(true);
     }
 
     public void CheckShowWin()
@@ -67,6 +77,41 @@ public class PopupPage : PageBase
         MonoService<GameData>.Instance.SavePlayerInfo();
         ShowOnly(_overPopup.gameObject);
         _overPopup.Show();
+        LogLevelEnd(false);
+    }
+
+    private void OnDestroy()
+    {
+        EventDispatcher.RemoveListener<GameEvent.OnStartWave>(OnStartWave);
+        EventDispatcher.RemoveListener<GameEvent.OnRevive>(OnRevive);
+    }
+
+    private void OnStartWave(GameEvent.OnStartWave wave)
+    {
+        _wave = wave.currentWave + 1;
+    }
+
+    private void OnRevive()
+    {
+        _isRevived = true;
+    }
+
+    /// <summary>
+    /// The campaign level's end goes to the analytics log: the play, and its result under
+    /// FirebaseName's names (Finish for the first win of the level, Replay for a later one, Lose).
+    /// </summary>
+    private void LogLevelEnd(bool win)
+    {
+        var state = Service<GamePlayState>.Instance;
+        var player = MonoService<GameData>.Instance.PlayerInfo;
+        int level = state.CurrentLevelSelect;
+        bool firstWin = win && !PrefData.TrackingFirstWin(level);
+        if (firstWin) PrefData.TriggerFirstWin(level);
+        Tracking.LogIngame(level, state.ModePlay, _wave, firstWin, win, _isRevived,
+            state.ShipIndex == -2 ? state.CurPlayerIndex : state.ShipIndex, state.DroneIndex == -2 ? state.CurDroneIndex : state.DroneIndex,
+            player.Card.Index, state.ItemUse, _bombs - player.GetNumberItem(PlayerItemIndex.BOMB));
+        string result = !win ? FirebaseName.ParaLose : firstWin ? FirebaseName.ParaFinish : FirebaseName.ParaReplay;
+        Events.Log(FirebaseName.CataloryNormal, Events.ParameterBuilder.Create().Add(result, level));
     }
 
     /// <summary>

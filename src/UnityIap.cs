@@ -175,6 +175,7 @@ public class UnityIap : MonoService<UnityIap>, IStoreListener
     {
         string id = e.purchasedProduct.definition.id;
         Debug.Log("UnityIap: paid " + id);
+        Analytic.Tracking.LogIAP(id);
         Action onCompleted = id == _buyingId ? _onCompleted : null;
         Clear();
         if (onCompleted != null) onCompleted();

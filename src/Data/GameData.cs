@@ -269,6 +269,7 @@ public class GameData : MonoService<GameData>
         {
             CurrentAircraftData.UpgradeDrone(index, data.Levels.Count - 1);
         }
+        LogEvent.BuyAircraft(index, type, infor.Level);
         return true;
     }
 

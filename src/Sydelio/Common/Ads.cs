@@ -38,6 +38,7 @@ namespace Sydelio.Common
                 answered = true;
                 _isShowing = false;
                 Debug.Log(string.Format("Ads: reward video {0} {1}", placement, watched ? "watched" : "skipped"));
+                Analytic.Tracking.LogRewardAds(placement, watched);
                 if (watched)
                 {
                     if (onCompleted != null) onCompleted();

@@ -15,6 +15,8 @@ public class GameWinPopup : MonoBehaviour
     [SerializeField] private Text _txtShipPart;
     [SerializeField] private Text _txtDronePart;
     [SerializeField] private ButtonAnimation _btnContinue;
+    // The coins paid, with the rank's perk on a level's coins.
+    private int _coin;
 
     private void Start()
     {
@@ -29,7 +31,9 @@ public class GameWinPopup : MonoBehaviour
     {
         var state = Service<GamePlayState>.Instance;
         var player = MonoService<GameData>.Instance.PlayerInfo;
+        int gold = player.Gold;
         player.AddGold(state.InGameCoin, ChangeCurrencyArea.Ingame);
+        _coin = player.Gold - gold;
         var part = state.AircraftPart;
         if (part != null && part.Count == 4)
         {
@@ -42,7 +46,7 @@ public class GameWinPopup : MonoBehaviour
     {
         var state = Service<GamePlayState>.Instance;
         _txtScore.text = state.InGameScore.ToString();
-        _txtCoin.text = "+" + state.InGameCoin;
+        _txtCoin.text = "+" + _coin;
         var part = state.AircraftPart;
         _txtShipPart.text = part != null && part.Count == 4 ? "+" + part[1] : "";
         _txtDronePart.text = part != null && part.Count == 4 ? "+" + part[3] : "";

@@ -63,10 +63,21 @@ public class PopupPage : PageBase
     public void CheckShowOver()
     {
         if (_isWin) return;
+        EndRun(NormalModeControler.Instance);
         MonoService<GameData>.Instance.CurrentAircraftData.FinishGame();
         MonoService<GameData>.Instance.SavePlayerInfo();
         ShowOnly(_overPopup.gameObject);
         _overPopup.Show();
+    }
+
+    /// <summary>
+    /// The ship is lost for good: the mode's run stops there (no more waves, nor the end that
+    /// follows the last one) and the game stops with it.
+    /// </summary>
+    private void EndRun(MonoBehaviour run)
+    {
+        run.StopAllCoroutines();
+        EventDispatcher.Dispatch<GameEvent.OnStopGame>();
     }
 
     /// <summary>

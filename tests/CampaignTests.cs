@@ -18,8 +18,9 @@ namespace Game.Tests
  ""FireRate"":0,""NumEnemyAttack"":0,""Items"":{""NumEnemiesCanHaveItem"":0}}]}";
 
         // A new player (with the given bombs) on the home page, then Play on a level as the start
-        // page's Play does it; level -1 is the short level above, in place of level 1.
-        static void PlayLevel(int level, int bombs = 0, int currentLevel = 0)
+        // page's Play does it; level -1 is the short level above, in place of level 1 (or of the
+        // level at index `at`).
+        static void PlayLevel(int level, int bombs = 0, int currentLevel = 0, int at = 0)
         {
             File.Delete("PlayerPrefs.json");
             PlayerPrefs.Reload();
@@ -34,13 +35,13 @@ namespace Game.Tests
             var state = Service<GamePlayState>.Instance;
             state.ModePlay = ModePlay.Normal;
             state.IsTry = false;
-            state.CurrentLevelSelect = level < 0 ? 0 : level;
-            Service<LevelService>.Instance.LevelData.Remove(0);
+            state.CurrentLevelSelect = level < 0 ? at : level;
+            Service<LevelService>.Instance.LevelData.Remove(at);
             if (level < 0)
             {
                 var data = ScriptableObject.CreateInstance<LevelData>();
                 JsonUtility.FromJsonOverwrite(ShortLevel, data);
-                Service<LevelService>.Instance.LevelData[0] = data;
+                Service<LevelService>.Instance.LevelData[at] = data;
             }
             Service<LoadingController>.Instance.LoadGamingScene();
             Host.Run(1f);
@@ -55,7 +56,9 @@ namespace Game.Tests
         [Fact]
         public void AShortLevelPlaysToItsWinAndSavesTheFirstClear()
         {
-            PlayLevel(-1);
+            // A player at level 3, whose two levels won count for the "defeat level" avatar.
+            PlayLevel(-1, currentLevel: 2, at: 2);
+            QuestController.Instance.AddAvatarProgress(AvatarMissionType.DefeatBoss, 2, false);
             var gold = GameData.Instance.PlayerInfo.Gold;
             // Fly-in, the wave, the ship's exit and the popup's 2.5 s.
             Host.Run(12f);
@@ -63,8 +66,9 @@ namespace Game.Tests
             Assert.Equal(200, Service<GamePlayState>.Instance.InGameScore);
             PlayerPrefs.Reload();
             var saved = PlayerInfo.LoadData(GameData.Instance.StartItemData);
-            Assert.Equal(1, saved.CurrentLevel);
+            Assert.Equal(3, saved.CurrentLevel);
             Assert.Equal(gold + 300, saved.Gold);
+            Assert.Equal(3, QuestController.Instance.AllAvatarProgress.Find(a => a.Type == AvatarMissionType.DefeatBoss).Number);
             Assert.Empty(Host.Exceptions);
         }
 
@@ -76,7 +80,19 @@ namespace Game.Tests
             Assert.False(PlayerController.Instance.gameObject.activeSelf);
             Assert.True(Showing("_overPopup"));
             Assert.False(Showing("_winPopup"));
+            // The wave empties after the loss (the test menu's next-wave key): the run is over, so
+            // no further wave and no win come.
+            var gold = GameData.Instance.PlayerInfo.Gold;
+            Input.PressKey("]");
+            Host.Run(20f);
             Assert.Equal(0, GameData.Instance.PlayerInfo.CurrentLevel);
+            Assert.Equal(gold, GameData.Instance.PlayerInfo.Gold);
+            // The fight is counted, lost, and saved.
+            PlayerPrefs.Reload();
+            var saved = new AircraftData();
+            saved.LoadShips();
+            Assert.Equal(1, saved.Ships[0].Fight);
+            Assert.Equal(0, saved.Ships[0].Win);
             Assert.Empty(Host.Exceptions);
         }
 

@@ -126,8 +126,13 @@ public class GameData : MonoService<GameData>
         }
     }
 
+    /// <summary>
+    /// The player's info with the ships' and drones' stats (a run's FinishGame counts them).
+    /// </summary>
     public void SavePlayerInfo()
     {
+        CurrentAircraftData.SaveShip();
+        CurrentAircraftData.SaveDrone();
         PlayerInfo.SaveData();
     }
 

@@ -104,7 +104,7 @@ namespace Sydelio
                 if (isSameLv)
                 {
                     MonoService<GameData>.Instance.PlayerInfo.CurrentLevel++;
-                    QuestController.Instance.AddAvatarProgress(AvatarMissionType.DefeatBoss, MonoService<GameData>.Instance.PlayerInfo.CurrentLevel);
+                    QuestController.Instance.AddAvatarProgress(AvatarMissionType.DefeatBoss, MonoService<GameData>.Instance.PlayerInfo.CurrentLevel, false);
                 }
                 // Challenges are keyed one above the level index, e.g. level 4 marks challenge 5.
                 MonoService<GameData>.Instance.DailyChallengeSaver.SetDoneChallenge(currentLevelIndex + 1);

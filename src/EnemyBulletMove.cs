@@ -24,4 +24,15 @@ public class EnemyBulletMove : MonoBehaviour
             Singleton<EnemyBulletPool>.Instance.Pool.Despawn(Trans);
         }
     }
+
+    /// <summary>
+    /// The ship's shield (tagged "PlayerShield") takes the bullet: it goes back to the pool.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D coll)
+    {
+        if (coll.CompareTag("PlayerShield"))
+        {
+            Singleton<EnemyBulletPool>.Instance.Pool.Despawn(Trans);
+        }
+    }
 }

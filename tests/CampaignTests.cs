@@ -17,10 +17,10 @@ namespace Game.Tests
  ""Paths"":[{""Index"":0,""MoveSpeed"":5,""Distance"":0.2,""Cells"":[{""Row"":0,""Coll"":3},{""Row"":1,""Coll"":3}]}],
  ""FireRate"":0,""NumEnemyAttack"":0,""Items"":{""NumEnemiesCanHaveItem"":0}}]}";
 
-        // A new player (with the given bombs) on the home page, then Play on a level as the start
-        // page's Play does it; level -1 is the short level above, in place of level 1 (or of the
-        // level at index `at`).
-        static void PlayLevel(int level, int bombs = 0, int currentLevel = 0, int at = 0)
+        // A new player (with the given bombs, and card when one is given) on the home page, then
+        // Play on a level with the ship and drone (the first ones) as the start page's Play does it; level -1 is the
+        // short level above (or the given one), in place of level 1 (or of the level at index `at`).
+        static void PlayLevel(int level, int bombs = 0, int currentLevel = 0, int at = 0, int ship = 0, int drone = 0, int card = -1, string json = ShortLevel)
         {
             File.Delete("PlayerPrefs.json");
             PlayerPrefs.Reload();
@@ -32,7 +32,10 @@ namespace Game.Tests
             Service<LoadingController>.Instance.Reload();
             GameData.Instance.PlayerInfo.NumberItem[PlayerItemIndex.BOMB] = bombs;
             GameData.Instance.PlayerInfo.CurrentLevel = currentLevel;
+            if (card >= 0) GameData.Instance.PlayerInfo.Card = new PlayerCard(card);
             var state = Service<GamePlayState>.Instance;
+            state.ShipIndex = ship;
+            state.DroneIndex = drone;
             state.ModePlay = ModePlay.Normal;
             state.IsTry = false;
             state.CurrentLevelSelect = level < 0 ? at : level;
@@ -40,7 +43,7 @@ namespace Game.Tests
             if (level < 0)
             {
                 var data = ScriptableObject.CreateInstance<LevelData>();
-                JsonUtility.FromJsonOverwrite(ShortLevel, data);
+                JsonUtility.FromJsonOverwrite(json, data);
                 Service<LevelService>.Instance.LevelData[at] = data;
             }
             Service<LoadingController>.Instance.LoadGamingScene();
@@ -64,6 +67,7 @@ namespace Game.Tests
             Host.Run(12f);
             Assert.True(Showing("_winPopup"));
             Assert.Equal(200, Service<GamePlayState>.Instance.InGameScore);
+            Assert.True(Host.FindPath("Background/Sky").GetComponent<BackgoundScroll>().Render.material.GetTextureOffset("_MainTex").y > 0);
             PlayerPrefs.Reload();
             var saved = PlayerInfo.LoadData(GameData.Instance.StartItemData);
             Assert.Equal(3, saved.CurrentLevel);
@@ -140,6 +144,86 @@ namespace Game.Tests
             Host.Run(3f);
             Assert.Equal("BONUS ROUND", UIManager.Instance.GamePage.TxtWave.text);
             Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheDroneFliesBesideTheShipAndItsBulletsHit()
+        {
+            PlayLevel(-1);
+            var ship = PlayerController.Instance.transform;
+            var drone = ship.Find("DroneController/Drone1");
+            Host.Run(1f);
+            // The finger slides one unit right: the drone, left of the ship, comes under the enemies'
+            // column and the ship's bullets pass beside it.
+            var cam = Camera.main;
+            float unit = cam.pixelWidth / (2f * cam.orthographicSize * cam.aspect);
+            Input.SetTouch(100, 100);
+            Host.Step(Scenes.Frame);
+            Input.SetTouch(100 + unit, 100);
+            Host.Step(Scenes.Frame);
+            Input.ReleaseTouch();
+            Assert.Equal(1f, ship.position.x, 3);
+            Assert.Equal(0f, drone.position.x, 3);
+            Host.Run(9f);
+            Assert.Equal(200, Service<GamePlayState>.Instance.InGameScore);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheShieldKeepsTheShipAliveWhileItShows()
+        {
+            // The short level's enemies come late (as the shield has charged), take no harm and fire
+            // fast; the legend Shield card's shield lasts 6 s after a 15 s charge.
+            PlayLevel(-1, card: 5, json: ShortLevel.Replace("\"FireRate\":0,", "\"NoDam\":true,\"FireRate\":0.3,").Replace("\"MoveSpeed\"", "\"DelayTime\":12,\"MoveSpeed\""));
+            var shield = Host.FindPath("CardEffectController/_shield");
+            Host.Run(19f);
+            Assert.True(shield.activeSelf);
+            Assert.True(PlayerController.Instance.gameObject.activeSelf);
+            Host.Run(6f);
+            Assert.False(shield.activeSelf);
+            Assert.False(PlayerController.Instance.gameObject.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheSixthDronesShotsWaitAMomentThenFlyByTurnsRightAndLeftOfIt()
+        {
+            PlayLevel(-1, drone: 5);
+            var drone = PlayerController.Instance.transform.Find("DroneController/Drone6");
+            // Its second shot has just come.
+            Host.Run(1.15f);
+            DroneBullet waiting = null, flying = null;
+            foreach (var shot in Host.FindPath("DroneBulletPool").GetComponentsInChildren<DroneBullet>())
+                if (shot.transform.position.y <= drone.position.y) waiting = shot; else flying = shot;
+            Assert.Equal(drone.position.x + 0.15f, waiting.transform.position.x, 3);
+            Assert.Equal(drone.position.x - 0.15f, flying.transform.position.x, 3);
+            Host.Run(0.3f);
+            Assert.True(waiting.transform.position.y > drone.position.y);
+        }
+
+        [Fact]
+        public void TheEighthShipsSpecialShotsFlyOnThroughTheEnemiesTheyHit()
+        {
+            PlayLevel(-1, ship: 7);
+            // Its level 1 damage is 10; each enemy passed through takes a tenth off.
+            bool pierced = false;
+            for (int i = 0; i < 40 && !pierced; i++)
+            {
+                Host.Run(0.1f);
+                foreach (var shot in Host.FindPath("BulletPool").GetComponentsInChildren<Player8SpecialBullet>())
+                    pierced |= shot.Dam == 9f;
+            }
+            Assert.True(pierced);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void Level3BringsEnemy39WhichMarksTheShip()
+        {
+            PlayLevel(2, currentLevel: 2);
+            Host.Run(4f);
+            var enemy = Object.FindObjectOfType<Enemy39>();
+            Assert.Same(PlayerController.Instance.transform, enemy.Player);
         }
     }
 }

@@ -75,7 +75,7 @@ namespace UnityEngine
 
         /// The components that a prefab's file names by their class are on the prefab from the start,
         /// as a Unity prefab carries them (a class the code only knows by its base class, a collider);
-        /// a "tag" string is the prefab's tag.
+        /// a "tag" string is the prefab's tag, a "children" list names its child objects in order.
         static void AddNamedComponents(GameObject go, string json)
         {
             JObject obj;
@@ -83,6 +83,7 @@ namespace UnityEngine
             foreach (var p in obj.Properties())
             {
                 if (p.Name == "tag" && p.Value.Type == JTokenType.String) { go.tag = (string)p.Value; continue; }
+                if (p.Name == "children" && p.Value is JArray) { foreach (var c in p.Value) go.transform.Find((string)c); continue; }
                 if (!(p.Value is JObject)) continue;
                 foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
                 {

@@ -73,6 +73,7 @@ public class PopupPage : PageBase
     public void CheckShowOver()
     {
         if (_isWin) return;
+        EndRun(NormalModeControler.Instance);
         MonoService<GameData>.Instance.CurrentAircraftData.FinishGame();
         MonoService<GameData>.Instance.SavePlayerInfo();
         ShowOnly(_overPopup.gameObject);
@@ -115,18 +116,23 @@ public class PopupPage : PageBase
     }
 
     /// <summary>
+    /// The ship is lost for good: the mode's run stops there (no more waves, nor the end that
+    /// follows the last one) and the game stops with it.
+    /// </summary>
+    private void EndRun(MonoBehaviour run)
+    {
+        run.StopAllCoroutines();
+        EventDispatcher.Dispatch<GameEvent.OnStopGame>();
+    }
+
+    /// <summary>
     /// isGameOver: the ship is lost and the run ends; otherwise the player asked to leave the run
     /// and is asked first.
     /// </summary>
     public void ShowEndlessPopup(bool isGameOver)
     {
-        // The lost ship ends the run (and the game with it): no later round adds to what the
-        // popup shows and pays.
-        if (isGameOver)
-        {
-            EndlessModeControler.Instance.StopAllCoroutines();
-            EventDispatcher.Dispatch<GameEvent.OnStopGame>();
-        }
+        // No later round adds to what the popup shows and pays.
+        if (isGameOver) EndRun(EndlessModeControler.Instance);
         ShowOnly(_endlessPopup.gameObject);
         _endlessPopup.gameObject.SetActive(true);
         if (isGameOver) _endlessPopup.GameOver();

@@ -59,8 +59,11 @@ namespace Game.Tests
             var listeners = typeof(Sydelio.Common.EventDispatcher).GetField("_listeners",
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             ((System.Collections.IDictionary)listeners.GetValue(null)).Clear();
-            // The loading screen that LoadingController keeps went with the old world.
+            // The loading screen that LoadingController keeps went with the old world, and the
+            // levels that LevelService holds (a test may have put a level of its own there).
             typeof(Sydelio.Common.Service<LoadingController>).GetField("_instance",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            typeof(Sydelio.Common.Service<Sydelio.LevelService>).GetField("_instance",
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
     }

@@ -263,6 +263,7 @@ public class AircraftData
             {
                 ships.Add(new Tuple<string, Sprite>(shipsUpgradeData.Ships[i].Name, shipsUpgradeData.Ships[i].Icon));
                 Ships[i].Level = 1;
+                QuestController.Instance.AddAchievementProgress(QuestType.CountShip, -1, 1, true);
             }
         }
         if (ships.Count > 0)
@@ -279,6 +280,7 @@ public class AircraftData
             {
                 drones.Add(new Tuple<string, Sprite>(drUpgradeData.Drones[i].Name, drUpgradeData.Drones[i].Icon));
                 Drones[i].Level = 1;
+                QuestController.Instance.AddAchievementProgress(QuestType.CountDrone, -1, 1, true);
             }
         }
         if (drones.Count > 0)

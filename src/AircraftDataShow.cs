@@ -39,7 +39,7 @@ public class AircraftDataShow : IItemShowable
     }
 
     /// <summary>
-    /// -1 while it is not owned.
+    /// -1 while it is not owned, 0 once owned (shown as level 1).
     /// </summary>
     public int CurrentLevel
     {
@@ -96,7 +96,7 @@ public class AircraftDataShow : IItemShowable
 
     public string LevelShow
     {
-        get { return CurrentLevel >= 0 ? CurrentLevel.ToString() : string.Empty; }
+        get { return CurrentLevel >= 0 ? (CurrentLevel + 1).ToString() : string.Empty; }
     }
 
     /// <summary>
@@ -165,11 +165,11 @@ public class AircraftDataShow : IItemShowable
     }
 
     /// <summary>
-    /// Combat power at the current level plus offset (a locked one reads level 1).
+    /// Combat power at the current level plus offset (a locked one reads level 0).
     /// </summary>
     public string GetCp(int offset)
     {
-        return Data.GetBase(Mathf.Max(CurrentLevel, 1) + offset).CombatPower.ToString();
+        return Data.GetBase(Mathf.Max(CurrentLevel, 0) + offset).CombatPower.ToString();
     }
 
     /// <summary>

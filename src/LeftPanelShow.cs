@@ -54,7 +54,7 @@ public class LeftPanelShow : MonoBehaviour
 	private void SetEquipBtn(Color color, string descript, bool interactable)
 	{
 		_btaEquip.GetComponent<Image>().color = color;
-		_btaEquip.GetComponentInChildren<Text>(true).text = descript;
+		_btaEquip.GetComponentInChildren<Text>().text = descript;
 		_btaEquip.interactable = interactable;
 
 	}

@@ -71,11 +71,11 @@ public class RightPanelShow : MonoBehaviour
     }
     private void AssignTextInButton()
     {
-        _txtCoinUpgrade = _btaCoinUpgrade.gameObject.GetComponentInChildren<Text>(true);
+        _txtCoinUpgrade = _btaCoinUpgrade.gameObject.GetComponentInChildren<Text>();
         _txtCoinUpgrade.color = DataConfig.Instance.DolarColor;
-        _txtGemUpgrade = _btaGemUpgrade.gameObject.GetComponentInChildren<Text>(true);
+        _txtGemUpgrade = _btaGemUpgrade.gameObject.GetComponentInChildren<Text>();
         _txtGemUpgrade.color = DataConfig.Instance.BlueTxtColor;
-        _txtVideoUpgrade = _btaVideoUpgrade.gameObject.GetComponentInChildren<Text>(true);
+        _txtVideoUpgrade = _btaVideoUpgrade.gameObject.GetComponentInChildren<Text>();
     }
 
     private void AssignEventToButton()

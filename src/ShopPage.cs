@@ -353,7 +353,7 @@ public class ShopPage : PageBase
             {
                 MonoService<GameData>.Instance.DontLoadAds();
                 // The reward callback counts one video toward unlocking. The item unlocks (Level
-                // 1) only once VideoSeen reaches VideoCount. For example, with VideoCount 3 the
+                // 0) only once VideoSeen reaches VideoCount. For example, with VideoCount 3 the
                 // third completed video unlocks it. The cooldown restarts on every reward, not
                 // only on the one that unlocks.
                 Ads.ShowRewardVideo("buy", () =>
@@ -366,7 +366,7 @@ public class ShopPage : PageBase
                         dataSave.Ships[realIndex].VideoSeen++;
                         if (dataSave.Ships[realIndex].VideoSeen >= shipUpgradeData.VideoCount)
                         {
-                            dataSave.Ships[realIndex].Level = 1;
+                            dataSave.Ships[realIndex].Level = 0;
                         }
                         UpdateAircraftInfor();
                         MonoService<GameData>.Instance.CurrentAircraftData.SaveShip();
@@ -377,12 +377,12 @@ public class ShopPage : PageBase
                         dataSave.Drones[realIndex].VideoSeen++;
                         if (dataSave.Drones[realIndex].VideoSeen >= droneUpgradeData.VideoCount)
                         {
-                            dataSave.Drones[realIndex].Level = 1;
+                            dataSave.Drones[realIndex].Level = 0;
                         }
                         UpdateDroneInfor();
                         MonoService<GameData>.Instance.CurrentAircraftData.SaveDrone();
                     }
-                }, null);
+                }, null, 0f, 0.05f);
             }
 	    }
 	    else
@@ -401,11 +401,11 @@ public class ShopPage : PageBase
 			    // nothing changes and the top-up prompt is shown.
 			    if (isCoin ? playInfor.UseGold(cost) : playInfor.UseGem(cost))
 			    {
-				    MonoService<GameData>.Instance.CurrentAircraftData.Ships[realIndex].Level = 1;
+				    MonoService<GameData>.Instance.CurrentAircraftData.Ships[realIndex].Level = 0;
 				    UpdateAircraftInfor();
 				    MonoService<GameData>.Instance.CurrentAircraftData.SaveShip();
-				    // A purchase is logged with level 1, the level the item starts at once owned.
-				    LogEvent.BuyAircraft(realIndex, EquipmentType, 1);
+				    // A purchase is logged with level 0, the level the item starts at once owned.
+				    LogEvent.BuyAircraft(realIndex, EquipmentType, 0);
 			    }
 			    else
 			    {
@@ -419,10 +419,10 @@ public class ShopPage : PageBase
 			    var cost = Mathf.CeilToInt((isCoin ? droneData.CoinPrice : droneData.GemPrice) * discount);
 			    if (isCoin ? playInfor.UseGold(cost) : playInfor.UseGem(cost))
 			    {
-				    MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].Level = 1;
+				    MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].Level = 0;
 				    UpdateDroneInfor();
 				    MonoService<GameData>.Instance.CurrentAircraftData.SaveDrone();
-				    LogEvent.BuyAircraft(realIndex, EquipmentType, 1);
+				    LogEvent.BuyAircraft(realIndex, EquipmentType, 0);
 			    }
 			    else
 			    {
@@ -587,7 +587,7 @@ public class ShopPage : PageBase
 		_previewName.text = string.Empty;
 		_previewName.DOText(_shipUse[AircraftSelectedIndex].Name, _timeChange, false, ModeText).SetEase(Ease.Linear);
 		_txtInformation.DOKill();
-		_txtInformation.DOText(_shipUse[AircraftSelectedIndex].GetBase(MonoService<GameData>.Instance.CurrentAircraftData.Ships[realIndex].Level).CombatPower.ToString()
+		_txtInformation.DOText(_shipUse[AircraftSelectedIndex].GetBase(MonoService<GameData>.Instance.CurrentAircraftData.Ships[realIndex].Level)
 			, _timeChange/2, false, ScrambleMode.Numerals).SetEase(Ease.Linear);
 		UpdateDroneShipPreviewLevel();
 		_previewDescription.DOKill();
@@ -721,7 +721,7 @@ public class ShopPage : PageBase
 		_previewName.DOText(_droneUse[DroneSelectedIndex].Name, _timeChange, false, ModeText).SetEase(Ease.Linear);
 		_txtInformation.DOKill();
 		_txtInformation.text = string.Empty;
-		_txtInformation.DOText(_droneUse[DroneSelectedIndex].GetBase(MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].Level).CombatPower.ToString()
+		_txtInformation.DOText(_droneUse[DroneSelectedIndex].GetBase(MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].Level)
 			, _timeChange/2, false, ScrambleMode.Numerals).SetEase(Ease.Linear);
 		UpdateDroneShipPreviewLevel();
 		_previewDescription.DOKill();

@@ -77,9 +77,12 @@ namespace Game.Tests
         {
             Scenes.StartUI(true);
             Data.PlayerInfo.Gold = 5000;
+            // A Silver player pays the price shown.
+            Data.PlayerInfo.CurrentLp = Data.RankData.Infos[1].Lp;
             OpenEquipment("_shipTab");
             TapRow(0);
-            int cost = Mathf.CeilToInt(Data.ShipsUpgradeData.Ships[0].Levels[1].Coin * (1f - Data.GetRankInfo().Discount));
+            int cost = Data.ShipsUpgradeData.Ships[0].Levels[1].Coin;
+            Assert.Equal(PriceShower.ShowPrice(cost, true), TextAt(Page + "RightPanel/_btaCoinUpgrade/Text"));
             Tap(Page + "RightPanel/_btaCoinUpgrade");
             Assert.Equal(2, Data.CurrentAircraftData.Ships[0].Level);
             Assert.Equal(5000 - cost, Data.PlayerInfo.Gold);
@@ -206,12 +209,12 @@ namespace Game.Tests
             int cost = Mathf.CeilToInt(Data.ShipsUpgradeData.Ships[2].CoinPrice * (1f - Data.GetRankInfo().Discount));
             UIManager.Instance.ShopPage.ButtonCoinUpgradeClick();
             Assert.Equal(5000 - cost, Data.PlayerInfo.Gold);
-            // A bought ship starts at level 1, as the saved data reads it back.
-            Assert.Equal(1, Data.CurrentAircraftData.Ships[2].Level);
+            // A bought ship starts at level 0 (shown as level 1), as the saved data reads it back.
+            Assert.Equal(0, Data.CurrentAircraftData.Ships[2].Level);
             UIManager.Instance.ShopPage.ButtonSelect();
             Assert.Equal(2, Data.PlayerInfo.IndexShip);
             Scenes.StartUI(false);
-            Assert.Equal(1, Data.CurrentAircraftData.Ships[2].Level);
+            Assert.Equal(0, Data.CurrentAircraftData.Ships[2].Level);
             Assert.Equal(2, Data.PlayerInfo.IndexShip);
         }
     }

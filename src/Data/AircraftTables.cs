@@ -31,6 +31,14 @@ public class AircraftLevel
     public int Gem;
     public float Dam;
     public float FireRate;
+
+    /// <summary>
+    /// Shown as its combat power (the ship shop's information text).
+    /// </summary>
+    public static implicit operator string(AircraftLevel level)
+    {
+        return level.CombatPower.ToString();
+    }
 }
 
 /// <summary>
@@ -67,7 +75,8 @@ public class ShipUpgradeData
     public List<AircraftEvolveData> EvolveDatas = new List<AircraftEvolveData>();
 
     /// <summary>
-    /// The values at a level counted from 1; a locked or new craft reads level 1.
+    /// The values at a saved level, counted from 0 (just owned): level n reads Levels[n - 1], and
+    /// level 0 or a locked craft reads the first entry.
     /// </summary>
     public AircraftLevel GetBase(int level)
     {

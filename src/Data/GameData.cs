@@ -99,6 +99,9 @@ public class GameData : MonoService<GameData>
         CurrentAircraftData = new AircraftData();
         CurrentAircraftData.LoadShips();
         CurrentAircraftData.LoadDrone();
+        // The old level table is converted once, with the parts of the levels cleared.
+        CurrentAircraftData.ChangeAircraftPart();
+        CurrentAircraftData.SaveChangeLvl();
         CurrentAircraftData.SaveShip();
         CurrentAircraftData.SaveDrone();
         DailyChallengeSaver = new DailyChallengeSaver();
@@ -234,8 +237,8 @@ public class GameData : MonoService<GameData>
     }
 
     /// <summary>
-    /// Buys (level below 0) or upgrades the ship or drone at index with coins or gems, at the
-    /// rank's discount. Refuses at the last level and when the player is short.
+    /// Buys (level below 0, at the rank's discount) or upgrades the ship or drone at index with
+    /// coins or gems. Refuses at the last level and when the player is short.
     /// </summary>
     public bool Upgrade(EquipmentType type, int index, bool isCoin)
     {
@@ -243,18 +246,17 @@ public class GameData : MonoService<GameData>
         ShipDataInfor infor = CurrentAircraftData.GetAircraftInfor(isShip, index);
         if (infor == null) return false;
         ShipUpgradeData data = isShip ? ShipsUpgradeData.Ships[index] : DronesUpgradeData.Drones[index];
-        float discount = 1f - GetRankInfo().Discount;
         int cost;
         if (infor.Level < 0)
         {
-            cost = isCoin ? data.CoinPrice : data.GemPrice;
+            cost = Mathf.CeilToInt((isCoin ? data.CoinPrice : data.GemPrice) * (1f - GetRankInfo().Discount));
         }
         else
         {
+            // An upgrade costs its level's price, as the equipment page shows it.
             if (infor.Level >= data.Levels.Count) return false;
             cost = isCoin ? data.Levels[infor.Level].Coin : data.Levels[infor.Level].Gem;
         }
-        cost = Mathf.CeilToInt(cost * discount);
         if (!(isCoin ? PlayerInfo.UseGold(cost) : PlayerInfo.UseGem(cost))) return false;
         if (infor.Level < 0)
         {

@@ -20,7 +20,10 @@ namespace Sydelio.Common
             return Build.IsAdsEnable && !_isShowing && AdNetworkClient.IsRewardedVideoReady;
         }
 
-        public static void ShowRewardVideo(string placement, Action onCompleted = null, Action onFailed = null)
+        /// <summary>
+        /// delay and timeScale as for ShowInterstitial.
+        /// </summary>
+        public static void ShowRewardVideo(string placement, Action onCompleted = null, Action onFailed = null, float delay = 0f, float timeScale = 1f)
         {
             if (!HasRewardVideo())
             {
@@ -30,6 +33,20 @@ namespace Sydelio.Common
             }
 
             _isShowing = true;
+            if (delay > 0f)
+            {
+                DOVirtual.DelayedCall(delay, () => ShowReward(placement, onCompleted, onFailed, timeScale), true);
+            }
+            else
+            {
+                ShowReward(placement, onCompleted, onFailed, timeScale);
+            }
+        }
+
+        private static void ShowReward(string placement, Action onCompleted, Action onFailed, float timeScale)
+        {
+            float oldScale = Time.timeScale;
+            Time.timeScale = timeScale;
             bool answered = false;
             AdNetworkClient.ShowRewardedVideo(placement, watched =>
             {
@@ -37,6 +54,7 @@ namespace Sydelio.Common
                 if (answered) return;
                 answered = true;
                 _isShowing = false;
+                Time.timeScale = oldScale;
                 Debug.Log(string.Format("Ads: reward video {0} {1}", placement, watched ? "watched" : "skipped"));
                 if (watched)
                 {

@@ -136,7 +136,7 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type)
         {
-            foreach (var go in Host.Walk(this, false))
+            foreach (var go in Search(this, false))
                 foreach (var c in go._components)
                     if (c != null && type.IsInstanceOfType(c)) return c;
             return null;
@@ -147,10 +147,21 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
-            foreach (var go in Host.Walk(this, includeInactive))
+            foreach (var go in Search(this, includeInactive))
                 foreach (var c in go._components)
                     if (c != null && c is T) list.Add((T)(object)c);
             return list.ToArray();
+        }
+
+        /// The object itself whatever its state, then depth first the children that are active
+        /// themselves (all of them with includeInactive), as Unity searches (a hidden button's label
+        /// is found).
+        static IEnumerable<GameObject> Search(GameObject go, bool includeInactive)
+        {
+            yield return go;
+            foreach (var c in go.transform._children.ToArray())
+                if (includeInactive || c.gameObject._activeSelf)
+                    foreach (var g in Search(c.gameObject, includeInactive)) yield return g;
         }
 
         public T GetComponentInParent<T>()

@@ -179,6 +179,9 @@ public class PopupPage : PageBase
 
     private void BackToMenu()
     {
+        // A trial run, lost or left, returns to the equipment page as a won one does.
+        if (Service<GamePlayState>.Instance.IsTry)
+            UIManager.ActionLoadPage = () => { UIManager.Instance.ShowEquipmentPage(); };
         Time.timeScale = 1;
         HidePageNonAction();
         Service<LoadingController>.Instance.LoadUIScene();

@@ -150,6 +150,11 @@ namespace Game.Tests
             Tap(Page + "UpgradePanel/_btaUpgradeCard");
             Host.Run(3f);
             Assert.Equal(1000 - 2 * feed.GoldCost, Data.PlayerInfo.Gold);
+            // Back returns to the list with the card's details.
+            Tap(Page + "_btaBackPage");
+            Assert.True(Host.FindPath(Page + "RightPanel").activeSelf);
+            Assert.Equal("UPGRADE", TextAt(Page + "RightPanel/_btaCardUpgrade/Text"));
+            Assert.Empty(Host.Exceptions);
 
             Scenes.StartUI(false);
             Assert.Single(Data.Inventory.Cards);
@@ -193,6 +198,45 @@ namespace Game.Tests
             Assert.Equal(1, Data.PlayerInfo.CurrentLevel);
             Assert.Empty(Host.Exceptions);
             Service<LevelService>.Instance.LevelData.Remove(0);
+        }
+
+        [Fact]
+        public void ALostTrialReturnsToTheEquipmentPage()
+        {
+            Scenes.StartUI(true);
+            OpenEquipment("_shipTab");
+            TapRow(1);
+            Tap(Page + "_btaTryShip");
+            Host.Run(20f);
+            Assert.True(PointerInput.Click(Host.FindPath("UIManager/PopupPage/_overPopup/_btnQuit")));
+            Host.Run(1f);
+            Assert.Equal("UIScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.True(UIManager.Instance.EquipmentPage.gameObject.activeInHierarchy);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AShipUnlockedByLevelCountsAndShowsItsLevel()
+        {
+            Scenes.StartUI(true);
+            Data.PlayerInfo.CurrentLevel = 3;
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Run(1f);
+            // Hornet unlocks at level 3: "Own 2 aircraft" counts it.
+            Assert.True(Data.CurrentAircraftData.Ships[1].Level >= 0);
+            var quests = QuestController.Instance;
+            Assert.Equal(2, quests.AchievementProgress.Find(a => a.Type == QuestType.CountShip).Num);
+
+            // The strongest aircraft shows the level the hangar shows (saved from 0, shown from 1).
+            var ship = Data.GetStrongestAircraft();
+            int index = Data.ShipsUpgradeData.GetIndex(ship.Name);
+            UIManager.Instance.ProfilePage.ShowPage();
+            Host.Run(0.5f);
+            string level = TextAt("UIManager/ProfilePage/RankPanel/StrongestAircraft/_level");
+            Assert.Equal((Data.CurrentAircraftData.Ships[index].Level + 1).ToString(), level);
+            UIManager.Instance.ProfilePage.HideToBackToPrePage();
+            OpenEquipment("_shipTab");
+            Assert.Equal(level, TextAt(Page + "RightPanel/LevelGroup/Level"));
         }
 
         [Fact]

@@ -154,12 +154,40 @@ namespace Game.Tests
             Tap(Page + "_btaBackPage");
             Assert.True(Host.FindPath(Page + "RightPanel").activeSelf);
             Assert.Equal("UPGRADE", TextAt(Page + "RightPanel/_btaCardUpgrade/Text"));
+            // The card's text with its value at its new level.
+            Assert.Equal(string.Format(Data.CardData.Cards[0].Description, Data.CardData.Cards[0].GetEffect(1, true)[0]),
+                TextAt(Page + "LeftPanel/CardShow/_info"));
             Assert.Empty(Host.Exceptions);
 
             Scenes.StartUI(false);
             Assert.Single(Data.Inventory.Cards);
             Assert.Equal(1, Data.Inventory.Cards[0].Level);
             Assert.Equal(Data.CardData.Cards[0].GetEffect(1, true), Data.Inventory.Cards[0].Numeral);
+        }
+
+        [Fact]
+        public void ACardLevelsToItsLastLevel()
+        {
+            Scenes.StartUI(true);
+            Data.Inventory.Cards.Clear();
+            var card = new PlayerCard(0);
+            CardUpgrade upgrade = Data.CardData.GetDataCardUpgrade(0);
+            card.Level = 8;
+            card.CurrentExp = upgrade.GetExpNeeded(9) - Data.CardData.GetIngredient(1, 0).ExpGet;
+            Data.Inventory.AddCard(card);
+            Data.Inventory.AddCard(new PlayerCard(1));
+            Data.PlayerInfo.Gold = 1000;
+            OpenEquipment("_cardTab");
+            TapRow(0);
+            Assert.Equal("Lvl 9/10", TextAt(Page + "RightPanel/LevelGroup/Level"));
+            Tap(Page + "RightPanel/_btaCardUpgrade");
+            TapRow(0);
+            Tap(Page + "UpgradePanel/_btaUpgradeCard");
+            Host.Run(3f);
+            Assert.Equal(9, Data.Inventory.Cards[0].Level);
+            Assert.Equal(Data.CardData.Cards[0].GetEffect(9, true), Data.Inventory.Cards[0].Numeral);
+            Tap(Page + "_btaBackPage");
+            Assert.Equal("MAX", TextAt(Page + "RightPanel/_btaCardUpgrade/Text"));
         }
 
         [Fact]

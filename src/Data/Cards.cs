@@ -112,6 +112,13 @@ public class CardInfo : IItemShowable
     public int Level;
     public int CurrentExp;
     public List<float> Numeral = new List<float>();
+    /// <summary>
+    /// The effect's template ({0}: the first value).
+    /// </summary>
+    public string Description;
+    /// <summary>
+    /// The effect at the card's level.
+    /// </summary>
     public string Info { get; set; }
 
     public string NameShow
@@ -121,7 +128,7 @@ public class CardInfo : IItemShowable
 
     public string GetShortInfo
     {
-        get { return string.Format(Info, Numeral.Count > 0 ? Numeral[0] : 0); }
+        get { return string.Format(Description, Numeral.Count > 0 ? Numeral[0] : 0); }
     }
 
     /// <summary>
@@ -195,7 +202,8 @@ public class CardData : ScriptableObject
         info.Icon = card.Icon;
         info.Level = level;
         info.Numeral = card.GetEffect(level, isPercent);
-        info.Info = card.Description;
+        info.Description = card.Description;
+        info.Info = info.GetShortInfo;
         return info;
     }
 

@@ -120,6 +120,13 @@ namespace Game.Tests
             OpenEquipment("_shipTab");
             TapRow(0);
             Tap(Page + "RightPanel/_btaAircraftEvolve");
+            // Its rows: the next level cap and the star (no other effect), and the previews.
+            const string rows = Page + "AircraftEvolvePopup/EvolveInforPanel/_evolveInforGroup/";
+            Assert.Equal(Data.ShipsUpgradeData.Ships[0].EvolveDatas[1].MaxLvl.ToString(), TextAt(rows + "MaxLvl/_txtLvl"));
+            Assert.NotNull(Host.FindPath(rows + "Star/_icon").GetComponent<Image>().sprite);
+            Assert.False(Host.FindPath(rows + "Effect").activeSelf);
+            Assert.Same(Data.ShipsUpgradeData.Ships[0].Icons[1],
+                Host.FindPath(Page + "AircraftEvolvePopup/EvolveInforPanel/Next/_aircraftIcon").GetComponent<Image>().sprite);
             Tap(Page + "AircraftEvolvePopup/EvolveInforPanel/_btnEvolve");
             Assert.Equal(7, Data.PlayerInfo.Gem);
             Assert.Equal(1, Data.CurrentAircraftData.Ships[0].EvolveItemNum);

@@ -77,9 +77,12 @@ namespace Game.Tests
         {
             Scenes.StartUI(true);
             Data.PlayerInfo.Gold = 5000;
+            // A Silver player pays the price shown.
+            Data.PlayerInfo.CurrentLp = Data.RankData.Infos[1].Lp;
             OpenEquipment("_shipTab");
             TapRow(0);
-            int cost = Mathf.CeilToInt(Data.ShipsUpgradeData.Ships[0].Levels[1].Coin * (1f - Data.GetRankInfo().Discount));
+            int cost = Data.ShipsUpgradeData.Ships[0].Levels[1].Coin;
+            Assert.Equal(PriceShower.ShowPrice(cost, true), TextAt(Page + "RightPanel/_btaCoinUpgrade/Text"));
             Tap(Page + "RightPanel/_btaCoinUpgrade");
             Assert.Equal(2, Data.CurrentAircraftData.Ships[0].Level);
             Assert.Equal(5000 - cost, Data.PlayerInfo.Gold);
@@ -117,6 +120,13 @@ namespace Game.Tests
             OpenEquipment("_shipTab");
             TapRow(0);
             Tap(Page + "RightPanel/_btaAircraftEvolve");
+            // Its rows: the next level cap and the star (no other effect), and the previews.
+            const string rows = Page + "AircraftEvolvePopup/EvolveInforPanel/_evolveInforGroup/";
+            Assert.Equal(Data.ShipsUpgradeData.Ships[0].EvolveDatas[1].MaxLvl.ToString(), TextAt(rows + "MaxLvl/_txtLvl"));
+            Assert.NotNull(Host.FindPath(rows + "Star/_icon").GetComponent<Image>().sprite);
+            Assert.False(Host.FindPath(rows + "Effect").activeSelf);
+            Assert.Same(Data.ShipsUpgradeData.Ships[0].Icons[1],
+                Host.FindPath(Page + "AircraftEvolvePopup/EvolveInforPanel/Next/_aircraftIcon").GetComponent<Image>().sprite);
             Tap(Page + "AircraftEvolvePopup/EvolveInforPanel/_btnEvolve");
             Assert.Equal(7, Data.PlayerInfo.Gem);
             Assert.Equal(1, Data.CurrentAircraftData.Ships[0].EvolveItemNum);
@@ -147,11 +157,44 @@ namespace Game.Tests
             Tap(Page + "UpgradePanel/_btaUpgradeCard");
             Host.Run(3f);
             Assert.Equal(1000 - 2 * feed.GoldCost, Data.PlayerInfo.Gold);
+            // Back returns to the list with the card's details.
+            Tap(Page + "_btaBackPage");
+            Assert.True(Host.FindPath(Page + "RightPanel").activeSelf);
+            Assert.Equal("UPGRADE", TextAt(Page + "RightPanel/_btaCardUpgrade/Text"));
+            // The card's text with its value at its new level.
+            Assert.Equal(string.Format(Data.CardData.Cards[0].Description, Data.CardData.Cards[0].GetEffect(1, true)[0]),
+                TextAt(Page + "LeftPanel/CardShow/_info"));
+            Assert.Empty(Host.Exceptions);
 
             Scenes.StartUI(false);
             Assert.Single(Data.Inventory.Cards);
             Assert.Equal(1, Data.Inventory.Cards[0].Level);
             Assert.Equal(Data.CardData.Cards[0].GetEffect(1, true), Data.Inventory.Cards[0].Numeral);
+        }
+
+        [Fact]
+        public void ACardLevelsToItsLastLevel()
+        {
+            Scenes.StartUI(true);
+            Data.Inventory.Cards.Clear();
+            var card = new PlayerCard(0);
+            CardUpgrade upgrade = Data.CardData.GetDataCardUpgrade(0);
+            card.Level = 8;
+            card.CurrentExp = upgrade.GetExpNeeded(9) - Data.CardData.GetIngredient(1, 0).ExpGet;
+            Data.Inventory.AddCard(card);
+            Data.Inventory.AddCard(new PlayerCard(1));
+            Data.PlayerInfo.Gold = 1000;
+            OpenEquipment("_cardTab");
+            TapRow(0);
+            Assert.Equal("Lvl 9/10", TextAt(Page + "RightPanel/LevelGroup/Level"));
+            Tap(Page + "RightPanel/_btaCardUpgrade");
+            TapRow(0);
+            Tap(Page + "UpgradePanel/_btaUpgradeCard");
+            Host.Run(3f);
+            Assert.Equal(9, Data.Inventory.Cards[0].Level);
+            Assert.Equal(Data.CardData.Cards[0].GetEffect(9, true), Data.Inventory.Cards[0].Numeral);
+            Tap(Page + "_btaBackPage");
+            Assert.Equal("MAX", TextAt(Page + "RightPanel/_btaCardUpgrade/Text"));
         }
 
         [Fact]
@@ -193,6 +236,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALostTrialReturnsToTheEquipmentPage()
+        {
+            Scenes.StartUI(true);
+            OpenEquipment("_shipTab");
+            TapRow(1);
+            Tap(Page + "_btaTryShip");
+            Host.Run(20f);
+            Assert.True(PointerInput.Click(Host.FindPath("UIManager/PopupPage/_overPopup/_btnQuit")));
+            Host.Run(1f);
+            Assert.Equal("UIScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.True(UIManager.Instance.EquipmentPage.gameObject.activeInHierarchy);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AShipUnlockedByLevelCountsAndShowsItsLevel()
+        {
+            Scenes.StartUI(true);
+            Data.PlayerInfo.CurrentLevel = 3;
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Run(1f);
+            // Hornet unlocks at level 3: "Own 2 aircraft" counts it.
+            Assert.True(Data.CurrentAircraftData.Ships[1].Level >= 0);
+            var quests = QuestController.Instance;
+            Assert.Equal(2, quests.AchievementProgress.Find(a => a.Type == QuestType.CountShip).Num);
+
+            // The strongest aircraft shows the level the hangar shows (saved from 0, shown from 1).
+            var ship = Data.GetStrongestAircraft();
+            int index = Data.ShipsUpgradeData.GetIndex(ship.Name);
+            UIManager.Instance.ProfilePage.ShowPage();
+            Host.Run(0.5f);
+            string level = TextAt("UIManager/ProfilePage/RankPanel/StrongestAircraft/_level");
+            Assert.Equal((Data.CurrentAircraftData.Ships[index].Level + 1).ToString(), level);
+            UIManager.Instance.ProfilePage.HideToBackToPrePage();
+            OpenEquipment("_shipTab");
+            Assert.Equal(level, TextAt(Page + "RightPanel/LevelGroup/Level"));
+        }
+
+        [Fact]
         public void ShipShopBuysATappedShip()
         {
             Scenes.StartUI(true);
@@ -206,12 +288,12 @@ namespace Game.Tests
             int cost = Mathf.CeilToInt(Data.ShipsUpgradeData.Ships[2].CoinPrice * (1f - Data.GetRankInfo().Discount));
             UIManager.Instance.ShopPage.ButtonCoinUpgradeClick();
             Assert.Equal(5000 - cost, Data.PlayerInfo.Gold);
-            // A bought ship starts at level 1, as the saved data reads it back.
-            Assert.Equal(1, Data.CurrentAircraftData.Ships[2].Level);
+            // A bought ship starts at level 0 (shown as level 1), as the saved data reads it back.
+            Assert.Equal(0, Data.CurrentAircraftData.Ships[2].Level);
             UIManager.Instance.ShopPage.ButtonSelect();
             Assert.Equal(2, Data.PlayerInfo.IndexShip);
             Scenes.StartUI(false);
-            Assert.Equal(1, Data.CurrentAircraftData.Ships[2].Level);
+            Assert.Equal(0, Data.CurrentAircraftData.Ships[2].Level);
             Assert.Equal(2, Data.PlayerInfo.IndexShip);
         }
     }

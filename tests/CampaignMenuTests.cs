@@ -55,6 +55,8 @@ namespace Game.Tests
             OpenMap();
             Assert.False(Host.FindPath(Map + "Level 1/Lock").activeSelf);
             Assert.True(Host.FindPath(Map + "Level 2/Lock").activeSelf);
+            // The map holds every level file's level.
+            Assert.True(Host.FindPath(Map + "Level 20/Lock").activeSelf);
 
             Tap(Map + "Level 1", 1.5f);
             Assert.Same(UIManager.Instance.StartPage, UIManagerStatic.PageStack.Peek());

@@ -282,6 +282,8 @@ namespace Game.Tests
             UIManager.Instance.HomePage.OpenShipPage();
             Host.Run(0.5f);
             Transform items = Host.FindPath("UIManager/ShopPage/AircraftContent/Content").transform;
+            // Every ship of the table is listed (an owned eighth ship can be equipped).
+            Assert.Equal(Data.ShipsUpgradeData.Ships.Count, items.childCount);
             // Listed by stars: the third is the Phoenix, sold for coins.
             Assert.True(PointerInput.Click(items.GetChild(2).gameObject));
             Assert.Equal(2, UIManager.Instance.ShopPage.AircraftSelectedIndex);

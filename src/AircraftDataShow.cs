@@ -39,7 +39,7 @@ public class AircraftDataShow : IItemShowable
     }
 
     /// <summary>
-    /// -1 while it is not owned, 0 once owned (shown as level 1).
+    /// -1 while it is not owned, 0 once owned.
     /// </summary>
     public int CurrentLevel
     {
@@ -96,7 +96,7 @@ public class AircraftDataShow : IItemShowable
 
     public string LevelShow
     {
-        get { return CurrentLevel >= 0 ? (CurrentLevel + 1).ToString() : string.Empty; }
+        get { return CurrentLevel >= 0 ? CurrentLevel.ToString() : string.Empty; }
     }
 
     /// <summary>

@@ -38,7 +38,6 @@ public class AircraftUpdateRank : MonoBehaviour
 		// With no fights recorded the rate shows 100 % instead of dividing by zero; 7 wins of 10
 		// fights shows 70 %.
 		_winrate.text = ((shipDataInfor.Fight != 0) ? ((float)shipDataInfor.Win / (float)shipDataInfor.Fight * 100f).ToString("###,##") + " %" : "100 %");
-		// Shown level is one-based.
-		_level.text = (shipDataInfor.Level + 1).ToString();
+		_level.text = shipDataInfor.Level.ToString();
 	}
 }

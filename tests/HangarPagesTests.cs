@@ -262,13 +262,14 @@ namespace Game.Tests
             var quests = QuestController.Instance;
             Assert.Equal(2, quests.AchievementProgress.Find(a => a.Type == QuestType.CountShip).Num);
 
-            // The strongest aircraft shows the level the hangar shows (saved from 0, shown from 1).
+            // The strongest aircraft shows the ship's level as the hangar and the profile's ship show it.
             var ship = Data.GetStrongestAircraft();
             int index = Data.ShipsUpgradeData.GetIndex(ship.Name);
             UIManager.Instance.ProfilePage.ShowPage();
             Host.Run(0.5f);
             string level = TextAt("UIManager/ProfilePage/RankPanel/StrongestAircraft/_level");
-            Assert.Equal((Data.CurrentAircraftData.Ships[index].Level + 1).ToString(), level);
+            Assert.Equal(Data.CurrentAircraftData.Ships[index].Level.ToString(), level);
+            Assert.Equal("Level: " + level, TextAt("UIManager/ProfilePage/AircraftPanel/_txtLvl"));
             UIManager.Instance.ProfilePage.HideToBackToPrePage();
             OpenEquipment("_shipTab");
             Assert.Equal(level, TextAt(Page + "RightPanel/LevelGroup/Level"));

@@ -226,5 +226,21 @@ namespace Game.Tests
             var enemy = Object.FindObjectOfType<Enemy39>();
             Assert.Same(PlayerController.Instance.transform, enemy.Player);
         }
+
+        [Fact]
+        public void TheTestMenusCodeTypedInItsPopupOpensTheTestGroup()
+        {
+            PlayLevel(0);
+            const string menu = "UIManager/GamePage/TestMenu/";
+            Assert.False(Host.FindPath(menu + "Popup").activeSelf);
+            UnityEngine.EventSystems.PointerInput.Press(Host.FindPath(menu + "BtnShowTest"));
+            Host.Run(1f);
+            Assert.True(UnityEngine.EventSystems.PointerInput.Type(Host.FindPath(menu + "Popup/field"), TestMenu.Code));
+            var test = UIManager.Instance.GamePage.GetComponentInChildren<TestMenu>();
+            test.CheckCode();
+            test.ShowHideMenuTest();
+            Assert.True(test.IsDebug);
+            Assert.True(test.TestGroup.activeSelf);
+        }
     }
 }

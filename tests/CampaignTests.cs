@@ -73,6 +73,8 @@ namespace Game.Tests
             var saved = PlayerInfo.LoadData(GameData.Instance.StartItemData);
             Assert.Equal(3, saved.CurrentLevel);
             Assert.Equal(gold + 300, saved.Gold);
+            // The first clear brings the level's evolve parts (a replay none).
+            Assert.Equal(2, GameData.Instance.CurrentAircraftData.Ships[0].EvolveItemNum);
             Assert.Equal(3, QuestController.Instance.AllAvatarProgress.Find(a => a.Type == AvatarMissionType.DefeatBoss).Number);
             Assert.Empty(Host.Exceptions);
         }

@@ -37,7 +37,6 @@ public class PopupPage : PageBase
         _winPopup.OnContinueClick = BackToMenu;
         _overPopup.OnQuitClick = BackToMenu;
         _pausePopup.OnResumeClick = Resume;
-        _pausePopup.OnQuitClick = BackToMenu;
         _bossBattleWinPopup.OnNextClick = NextBoss;
         _bossBattleWinPopup.OnHomeClick = BackToBossBattle;
         _bossBattleOverPopup.OnHomeClick = BackToMenu;

@@ -208,6 +208,8 @@ namespace Game.Tests
             int gold = Data.PlayerInfo.Gold, fuel = Data.PlayerInfo.Fuel;
             OpenEquipment("_shipTab");
             TapRow(1);
+            // A ship not owned shows no power.
+            Assert.False(Host.FindPath(Page + "RightPanel/_cpGroup/_txtCurCp").activeInHierarchy);
             Tap(Page + "_btaTryShip");
             Host.Run(1f);
             Assert.Equal("InGameScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -282,18 +284,26 @@ namespace Game.Tests
             Data.PlayerInfo.Gold = 5000;
             UIManager.Instance.HomePage.OpenShipPage();
             Host.Run(0.5f);
-            Transform items = Host.FindPath("UIManager/ShopPage/AircraftContent/Content").transform;
+            const string Shop = "UIManager/ShopPage/";
+            Transform items = Host.FindPath(Shop + "AircraftContent/Content").transform;
             // Every ship of the table is listed (an owned eighth ship can be equipped).
             Assert.Equal(Data.ShipsUpgradeData.Ships.Count, items.childCount);
+            // The equipped Falcon upgraded to its last level: its coin button goes with its group.
+            int levels = Data.ShipsUpgradeData.Ships[0].Levels.Count;
+            for (int level = Data.CurrentAircraftData.Ships[0].Level; level < levels; level++)
+                Tap(Shop + "_group1/_btnCoin");
+            Assert.Equal(levels, Data.CurrentAircraftData.Ships[0].Level);
+            Assert.False(PointerInput.Click(Host.FindPath(Shop + "_group1/_btnCoin")));
             // Listed by stars: the third is the Phoenix, sold for coins.
             Assert.True(PointerInput.Click(items.GetChild(2).gameObject));
             Assert.Equal(2, UIManager.Instance.ShopPage.AircraftSelectedIndex);
+            int gold = Data.PlayerInfo.Gold;
             int cost = Mathf.CeilToInt(Data.ShipsUpgradeData.Ships[2].CoinPrice * (1f - Data.GetRankInfo().Discount));
-            UIManager.Instance.ShopPage.ButtonCoinUpgradeClick();
-            Assert.Equal(5000 - cost, Data.PlayerInfo.Gold);
+            Tap(Shop + "_group1/_btnCoin");
+            Assert.Equal(gold - cost, Data.PlayerInfo.Gold);
             // A bought ship starts at level 0 (shown as level 1), as the saved data reads it back.
             Assert.Equal(0, Data.CurrentAircraftData.Ships[2].Level);
-            UIManager.Instance.ShopPage.ButtonSelect();
+            Tap(Shop + "_btnEquip");
             Assert.Equal(2, Data.PlayerInfo.IndexShip);
             Scenes.StartUI(false);
             Assert.Equal(0, Data.CurrentAircraftData.Ships[2].Level);

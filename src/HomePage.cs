@@ -30,13 +30,14 @@ public class HomePage : PageBase
         _btnPackBackground.onClick.AddListener(TurnOffPack);
         _btnPackBackground.gameObject.SetActive(false);
         // Taps on the menu buttons (BtnPlay, BtnEquipment, ...) go to the analytics log under
-        // their MenuButton.
+        // their MenuButton, and a tap on the avatar under Profile.
         foreach (Transform child in transform)
         {
             MenuButton button;
             if (child.name.StartsWith("Btn") && Enum.TryParse(child.name.Substring(3), out button))
                 child.GetComponent<ButtonAnimation>().onClick.AddListener(() => Tracking.LogMenuButton(button));
         }
+        _avatar.GetComponent<ButtonAnimation>().onClick.AddListener(() => Tracking.LogMenuButton(MenuButton.Profile));
     }
 
     public override void ShowPage()

@@ -104,6 +104,8 @@ public class UIManager : MonoBehaviour
 
         if (UIManagerStatic.PageStack.Count == 0)
             HomePage.ShowPage();
+        // The Boxing Day card gift opens over the menu on its day.
+        GiveAwayPopup.ShowCardGift();
 
         if (ActionLoadPage != null)
         {

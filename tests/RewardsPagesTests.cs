@@ -192,7 +192,7 @@ namespace Game.Tests
             GameData data = MonoService<GameData>.Instance;
             var rewards = Resources.Load<DailyRewardData>("Datas/DailyRewardData").Rewards;
             int gold = data.PlayerInfo.Gold;
-            UIManager.Instance.DailyRewardPage.ShowPage();
+            Assert.True(PointerInput.Click(At("UIManager/HomePage/BtnDailyReward")));
             Host.Step(Scenes.Frame);
             Assert.Equal("Day 1", At("UIManager/DailyRewardPage/_txtDay").GetComponent<Text>().text);
             Assert.True(PointerInput.Click(At("UIManager/DailyRewardPage/_btnClaim")));

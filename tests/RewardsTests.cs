@@ -44,13 +44,15 @@ namespace Game.Tests
         {
             Scenes.StartUI(true);
             GameData data = MonoService<GameData>.Instance;
-            // The pigs count days by the daily reward's: today's reward is claimed first.
-            data.DailyRewardInfor.SetClaimed();
             int gold = data.PlayerInfo.Gold, gem = data.PlayerInfo.Gem, cards = data.Inventory.Cards.Count;
-            UIManager.Instance.GiveAwayPopup.ShowNewYearPopup();
+            Assert.True(PointerInput.Click(At("UIManager/HomePage/BtnNewYear")));
             Host.Step(Scenes.Frame);
             var pigs = At("UIManager/GiveAwayPopup/NewYearPopup/_pigSet").GetComponentsInChildren<GiveAwayNYPig>();
             Assert.Equal(data.NewYearData.Gifts.Count, pigs.Length);
+            // The pigs count days by the daily reward's: none is smashed before today's reward is claimed.
+            PointerInput.Click(pigs[0].transform.Find("_btnSmash").gameObject);
+            Assert.Equal(-1, data.GiveAwaySaver.NewYearGiftPosId[0]);
+            data.DailyRewardInfor.SetClaimed();
             Assert.True(PointerInput.Click(pigs[0].transform.Find("_btnSmash").gameObject));
             Host.Run(1.2f);
             Assert.True(At("UIManager/GiveAwayPopup/NewYearPopup/_smashedPig/_openEffect").activeSelf);
@@ -93,7 +95,7 @@ namespace Game.Tests
                 // The button shows while a video may be watched, with the gold it gives.
                 Assert.True(button.activeSelf);
                 int gold = info.Gold + int.Parse(shown.text);
-                UIManager.Instance.SelectLevelPage.BtnAddFree();
+                Assert.True(PointerInput.Click(button));
                 Host.Run(0.5f);
                 Assert.Equal(gold, info.Gold);
                 Assert.False(button.activeSelf);

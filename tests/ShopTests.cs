@@ -117,6 +117,15 @@ namespace Game.Tests
             Host.Run(0.5f);
             Assert.True(Shown(Shop + "_coinGroup"));
             Assert.False(Shown(Shop + "_gemGroup"));
+            // Its tabs switch the groups.
+            Click(Shop + "FuelTab");
+            Assert.True(Shown(Shop + "_fuelGroup"));
+            Assert.False(Shown(Shop + "_coinGroup"));
+            Click(Shop + "GemTab");
+            Assert.True(Shown(Shop + "_gemGroup"));
+            Click(Shop + "CoinTab");
+            Assert.True(Shown(Shop + "_coinGroup"));
+            Assert.False(Shown(Shop + "_gemGroup"));
             var coins = Resources.Load<ShopCoinData>("Datas/ShopCoinData").Coins;
             Assert.Equal(coins.Count, Host.FindPath(Shop + "_coinGroup").transform.childCount);
 

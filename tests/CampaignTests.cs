@@ -230,19 +230,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTestMenusCodeTypedInItsPopupOpensTheTestGroup()
+        public void TheTestMenusCodeConfirmedInItsPopupOpensTheTestGroupWhoseButtonsWork()
         {
             PlayLevel(0);
             const string menu = "UIManager/GamePage/TestMenu/";
             Assert.False(Host.FindPath(menu + "Popup").activeSelf);
             UnityEngine.EventSystems.PointerInput.Press(Host.FindPath(menu + "BtnShowTest"));
-            Host.Run(1f);
-            Assert.True(UnityEngine.EventSystems.PointerInput.Type(Host.FindPath(menu + "Popup/field"), TestMenu.Code));
+            Host.Run(3f);
+            UnityEngine.EventSystems.PointerInput.Release(Host.FindPath(menu + "BtnShowTest"));
+            // The long touch opens the popup; before the code, its release (a tap) leaves the group closed.
             var test = UIManager.Instance.GamePage.GetComponentInChildren<TestMenu>();
-            test.CheckCode();
-            test.ShowHideMenuTest();
+            Assert.False(test.TestGroup.activeSelf);
+            Assert.True(UnityEngine.EventSystems.PointerInput.Type(Host.FindPath(menu + "Popup/field"), TestMenu.Code));
+            UnityEngine.EventSystems.PointerInput.Click(Host.FindPath(menu + "Popup/BtnConfirm"));
+            UnityEngine.EventSystems.PointerInput.Click(Host.FindPath(menu + "BtnShowTest"));
             Assert.True(test.IsDebug);
             Assert.True(test.TestGroup.activeSelf);
+            Assert.NotEmpty(GameObject.FindGameObjectsWithTag("E"));
+            foreach (var button in new[] { "BtnBulletLevelUp", "BtnNextWave", "BtnFps", "BtnChangeShip" })
+                UnityEngine.EventSystems.PointerInput.Click(Host.FindPath(menu + "TestGroup/" + button));
+            Assert.Equal(2, PlayerController.Instance.PlayerBulletLevel);
+            Assert.Empty(GameObject.FindGameObjectsWithTag("E"));
+            Assert.False(test.FpsView.activeSelf);
+            Assert.Equal("Player2", PlayerController.Instance.CurPlayer.name);
+            Assert.Empty(Host.Exceptions);
         }
     }
 }

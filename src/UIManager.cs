@@ -94,12 +94,11 @@ public class UIManager : MonoBehaviour
             return;
         }
 
+        bool isBackFromGameScene = _isBackFromGameScene;
         if (_isBackFromGameScene)
         {
             _isBackFromGameScene = false;
             UIManagerStatic.UpdateStackWhenBackUiScene();
-            // Each level played counts toward asking for a rating.
-            RatingController.Instance.CheckShowByCount();
         }
 
         if (UIManagerStatic.PageStack.Count == 0)
@@ -111,5 +110,10 @@ public class UIManager : MonoBehaviour
             ActionLoadPage = null;
             action();
         }
+
+        // Each level played counts toward asking for a rating; the question comes over the page
+        // the menu opens on, so closing it leads back there.
+        if (isBackFromGameScene)
+            RatingController.Instance.CheckShowByCount();
     }
 }

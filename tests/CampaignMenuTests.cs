@@ -144,6 +144,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterTheRatingQuestionTheMapsBackLeadsHome()
+        {
+            Scenes.StartGameScene();
+            // The fifth level played asks for a rating as the menu comes back.
+            RatingController.Instance.LvlCount = 4;
+            Tap("UIManager/GamePage/_btnPause");
+            Tap("UIManager/PopupPage/_pausePopup/_btnQuit", 1f);
+            Assert.True(UIManager.Instance.RatingPopup.gameObject.activeSelf);
+            Tap("UIManager/RatingPopup/_btnLater", 0.5f);
+            Tap("UIManager/HomePage/BtnPlay", 1f);
+            Tap("UIManager/SelectLevelPage/_btnBack", 1f);
+            Assert.Same(UIManager.Instance.HomePage, UIManagerStatic.PageStack.Peek());
+            Assert.True(PointerInput.Click(Host.FindPath("UIManager/HomePage/BtnPlay")));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void AStrongerLevelWarnsAndPlayAnywayStartsIt()
         {
             // Level 3 asks 260 combat power; a new player has less.

@@ -149,13 +149,14 @@ namespace Game.Tests
             data.PlayerInfo.Gem = price - 1;
             Assert.True(PointerInput.Click(At("UIManager/TreasurePage/_btnBuy")));
             Assert.Equal(price - 1, data.PlayerInfo.Gem);
-            Assert.Equal(0, data.Inventory.Treasures[(int)TreasureType.Bad].num);
+            // The free chest only.
+            Assert.Equal(1, data.Inventory.Treasures[(int)TreasureType.Bad].num);
             Assert.True(UIManager.Instance.Announce.gameObject.activeSelf);
 
             data.PlayerInfo.Gem = price;
             PointerInput.Click(At("UIManager/TreasurePage/_btnBuy"));
             Assert.Equal(0, data.PlayerInfo.Gem);
-            Assert.Equal(1, data.Inventory.Treasures[(int)TreasureType.Bad].num);
+            Assert.Equal(2, data.Inventory.Treasures[(int)TreasureType.Bad].num);
             Assert.Empty(Host.Exceptions);
         }
 
@@ -165,7 +166,7 @@ namespace Game.Tests
             Scenes.StartUI(true);
             GameData data = MonoService<GameData>.Instance;
             MonoService<CountDownController>.Instance.CountDownBox.MaxTime = 1;
-            data.Inventory.AddTreasure(TreasureType.Bad, 1);
+            // A new player holds the free chest.
             UIManager.Instance.TreasurePage.ShowPage();
             Host.Step(Scenes.Frame);
             // The first cell, selected at the start, shows its own price.
@@ -182,6 +183,26 @@ namespace Game.Tests
             Assert.Equal(1, data.Inventory.Treasures[(int)TreasureType.Bad].num);
             Assert.Equal(0, UIManager.Instance.TreasurePage.IsOpenedFree);
             Assert.Equal("Free", At("UIManager/TreasurePage/CellSet/Bad/_txtTime").GetComponent<Text>().text);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void OnlyNormalChestsCountForTheNormalChestAchievement()
+        {
+            Scenes.StartUI(true);
+            MonoService<GameData>.Instance.Inventory.AddTreasure(TreasureType.Normal, 1);
+            var quests = QuestController.Instance;
+            QuestProgress normal = quests.AchievementProgress[quests.AchievementData.Achievement.FindIndex(a => a.Type == QuestType.OpenBox)];
+            UIManager.Instance.TreasurePage.ShowPage();
+            Host.Step(Scenes.Frame);
+            PointerInput.Click(At("UIManager/TreasurePage/CellSet/Bad/_btnTreasure"));
+            PointerInput.Click(At("UIManager/TreasurePage/_btnOpen"));
+            Host.Run(1.2f);
+            PointerInput.Click(UIManager.Instance.TreasurePage.BtnClaim.gameObject);
+            Assert.Equal(0, normal.Num);
+            PointerInput.Click(At("UIManager/TreasurePage/CellSet/Normal/_btnTreasure"));
+            PointerInput.Click(At("UIManager/TreasurePage/_btnOpen"));
+            Assert.Equal(1, normal.Num);
             Assert.Empty(Host.Exceptions);
         }
 

@@ -42,6 +42,12 @@ public class Inventory
         {
             inventory.Treasures.Add(new PlayerTreasure() { type = (TreasureType)inventory.Treasures.Count });
         }
+        // A new player holds the free chest that the first cell shows; opening it starts the
+        // free-chest countdown.
+        if (json == string.Empty)
+        {
+            inventory.Treasures[0].num = 1;
+        }
         while (inventory.HalloweenItems.Count < Enum.GetValues(typeof(HalloweenItemType)).Length)
         {
             inventory.HalloweenItems.Add(0);

@@ -146,11 +146,24 @@ namespace DG.Tweening
             if (autoKill && parent == null && active) DoKill(true);
         }
 
-        // Game code: an exception is logged and kept by the host, and the tween goes on.
         internal void Fire(TweenCallback callback)
         {
             if (callback == null || !callbacks) return;
-            Host.Guard(callback.Invoke);
+            SafeCall(callback);
+        }
+
+        // As DOTween's safe mode: an error inside a tween callback is logged as a warning, and the
+        // tween goes on.
+        static void SafeCall(TweenCallback callback)
+        {
+            try
+            {
+                callback();
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning("DOTween: an error inside a tween callback was taken care of: " + e.Message);
+            }
         }
 
         internal void DoKill(bool withCallbacks)
@@ -160,7 +173,7 @@ namespace DG.Tweening
             playing = false;
             TweenManager.Remove(this);
             KillChildren();
-            if (withCallbacks && onKill != null) Host.Guard(onKill.Invoke);
+            if (withCallbacks && onKill != null) SafeCall(onKill);
         }
 
         internal virtual void KillChildren() { }

@@ -60,19 +60,15 @@ public class LeftPanelAircraft : MonoBehaviour
 		{
 			if (playerInfo.IndexDrone >= 0)
 			{
-				// A level of 0 or below is clamped to index 0 of Levels, so a level-1 item and a
-				// level-0 item both read the first entry.
 				cpAircraftEquip = GameData.Instance.DronesUpgradeData.Drones[playerInfo.IndexDrone]
-					.Levels[dataAircraft[playerInfo.IndexDrone].Level - 1 < 0 ? 0
-					: dataAircraft[playerInfo.IndexDrone].Level - 1].CombatPower;
+					.GetBase(dataAircraft[playerInfo.IndexDrone].Level).CombatPower;
 			}
 		}
 		else
 		{
 			// Ships have no unequipped state here, so IndexShip must be a valid index.
 			cpAircraftEquip = GameData.Instance.ShipsUpgradeData.Ships[playerInfo.IndexShip]
-				.Levels[dataAircraft[playerInfo.IndexShip].Level - 1 < 0 ? 0
-				: dataAircraft[playerInfo.IndexShip].Level - 1].CombatPower;
+				.GetBase(dataAircraft[playerInfo.IndexShip].Level).CombatPower;
 		}
 
 		

@@ -67,17 +67,22 @@ public class PopupPage : PageBase
     }
 
     /// <summary>
-    /// The ship is lost and no card revived it.
+    /// The ship is lost and no card revived it. A trial's loss, as its win, is neither saved nor
+    /// logged.
     /// </summary>
     public void CheckShowOver()
     {
         if (_isWin) return;
         EndRun(NormalModeControler.Instance);
-        MonoService<GameData>.Instance.CurrentAircraftData.FinishGame();
-        MonoService<GameData>.Instance.SavePlayerInfo();
+        bool isTry = Service<GamePlayState>.Instance.IsTry;
+        if (!isTry)
+        {
+            MonoService<GameData>.Instance.CurrentAircraftData.FinishGame();
+            MonoService<GameData>.Instance.SavePlayerInfo();
+        }
         ShowOnly(_overPopup.gameObject);
         _overPopup.Show();
-        LogLevelEnd(false);
+        if (!isTry) LogLevelEnd(false);
     }
 
     private void OnDestroy()

@@ -45,6 +45,8 @@ namespace Game.Tests
         {
             GameData data = NewPlayer();
             Assert.Equal(1, data.CurrentAircraftData.Ships[0].Level);
+            // A drone bought in the hangar (its coin button, in a build without ads) starts at 0.
+            Assert.True(data.Upgrade(EquipmentType.Drone, 1, true));
             data.PlayerInfo.AddGold(123);
             int gold = data.PlayerInfo.Gold;
             data.Inventory.AddTreasure(TreasureType.Good, 2);
@@ -55,6 +57,7 @@ namespace Game.Tests
             Assert.Equal(gold, data.PlayerInfo.Gold);
             Assert.Equal(2, data.Inventory.Treasures[(int)TreasureType.Good].num);
             Assert.Equal(1, data.CurrentAircraftData.Ships[2].Level);
+            Assert.Equal(0, data.CurrentAircraftData.Drones[1].Level);
         }
     }
 }

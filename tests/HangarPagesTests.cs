@@ -89,6 +89,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AShipUnlockedByVideoStartsAtItsOwnPowerAndItsFirstUpgradeRaisesIt()
+        {
+            Scenes.StartUI(true);
+            // The Hornet's last video: it starts at level 0 as the ship shop's video starts it,
+            // counted toward "Own 2 aircraft".
+            Data.CurrentAircraftData.Ships[1].VideoSeen = 2;
+            OpenEquipment("_shipTab");
+            TapRow(1);
+            Tap(Page + "RightPanel/_btaVideoUpgrade");
+            Assert.Equal(0, Data.CurrentAircraftData.Ships[1].Level);
+            Assert.Equal(2, QuestController.Instance.AchievementProgress.Find(a => a.Type == QuestType.CountShip).Num);
+            ShipUpgradeData hornet = Data.ShipsUpgradeData.Ships[1];
+            const string power = Page + "LeftPanel/AircraftShow/_combatPower";
+            Assert.Equal(hornet.CombatPower.ToString(), TextAt(power));
+            // Equipped, it is not weaker than itself; the player's power counts its own.
+            Tap(Page + "_btaEquipItem");
+            Assert.Equal(Color.white, Host.FindPath(power).GetComponent<Text>().color);
+            Assert.Equal(hornet.CombatPower + Data.DronesUpgradeData.Drones[0].Levels[0].CombatPower, Data.GetPlayerCp());
+            Data.PlayerInfo.Gold = hornet.Levels[0].Coin;
+            Tap(Page + "RightPanel/_btaCoinUpgrade");
+            Assert.Equal(hornet.Levels[0].CombatPower.ToString(), TextAt(power));
+            Assert.True(hornet.Levels[0].CombatPower > hornet.CombatPower);
+        }
+
+        [Fact]
         public void UpgradeIsRefusedWhenShortOfCoinsOrAtTheLastLevel()
         {
             Scenes.StartUI(true);
@@ -241,12 +266,21 @@ namespace Game.Tests
             Scenes.StartUI(true);
             OpenEquipment("_shipTab");
             TapRow(1);
+            Debug.Lines.Clear();
             Tap(Page + "_btaTryShip");
             Host.Run(20f);
             Assert.True(PointerInput.Click(Host.FindPath("UIManager/PopupPage/_overPopup/_btnQuit")));
             Host.Run(1f);
             Assert.Equal("UIScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.True(UIManager.Instance.EquipmentPage.gameObject.activeInHierarchy);
+            // No fight saved for the player's own ship and drone, and no level lost in the log.
+            PlayerPrefs.Reload();
+            var saved = new AircraftData();
+            saved.LoadShips();
+            saved.LoadDrone();
+            Assert.Equal(0, saved.Ships[0].Fight);
+            Assert.Equal(0, saved.Drones[0].Fight);
+            Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Analytics: Normal {Lose"));
             Assert.Empty(Host.Exceptions);
         }
 

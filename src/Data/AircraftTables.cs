@@ -76,11 +76,16 @@ public class ShipUpgradeData
 
     /// <summary>
     /// The values at a saved level, counted from 0 (just owned): level n reads Levels[n - 1], and
-    /// level 0 or a locked craft reads the first entry.
+    /// level 0 or a locked craft has the craft's own CombatPower with the first entry's other values.
     /// </summary>
     public AircraftLevel GetBase(int level)
     {
-        return Levels[Mathf.Clamp(level - 1, 0, Levels.Count - 1)];
+        if (level <= 0)
+        {
+            AircraftLevel first = Levels[0];
+            return new AircraftLevel { CombatPower = CombatPower, Coin = first.Coin, Gem = first.Gem, Dam = first.Dam, FireRate = first.FireRate };
+        }
+        return Levels[Mathf.Min(level, Levels.Count) - 1];
     }
 
     /// <summary>

@@ -263,12 +263,9 @@ public class GameData : MonoService<GameData>
             cost = isCoin ? data.Levels[infor.Level].Coin : data.Levels[infor.Level].Gem;
         }
         if (!(isCoin ? PlayerInfo.UseGold(cost) : PlayerInfo.UseGem(cost))) return false;
-        if (infor.Level < 0)
-        {
-            if (isShip) CurrentAircraftData.BuyShip(index);
-            else CurrentAircraftData.BuyDrone(index);
-        }
-        else if (isShip)
+        // A locked craft is owned at level 0 by its first upgrade (counted toward Own N), as the
+        // ship shop starts it.
+        if (isShip)
         {
             CurrentAircraftData.UpgradeShip(index, data.Levels.Count - 1);
         }
@@ -281,7 +278,7 @@ public class GameData : MonoService<GameData>
     }
 
     /// <summary>
-    /// Counts a video watched for a locked ship or drone; it is unlocked at its VideoCount.
+    /// Counts a video watched for a locked ship or drone; it is unlocked (level 0) at its VideoCount.
     /// </summary>
     public void WatchVideo(EquipmentType type, int index)
     {
@@ -292,8 +289,8 @@ public class GameData : MonoService<GameData>
         ShipUpgradeData data = isShip ? ShipsUpgradeData.Ships[index] : DronesUpgradeData.Drones[index];
         if (infor.VideoSeen >= data.VideoCount)
         {
-            if (isShip) CurrentAircraftData.BuyShip(index);
-            else CurrentAircraftData.BuyDrone(index);
+            if (isShip) CurrentAircraftData.UpgradeShip(index, data.Levels.Count - 1);
+            else CurrentAircraftData.UpgradeDrone(index, data.Levels.Count - 1);
         }
         if (isShip) CurrentAircraftData.SaveShip();
         else CurrentAircraftData.SaveDrone();

@@ -243,6 +243,7 @@ namespace Game.Tests
             Assert.False(test.TestGroup.activeSelf);
             Assert.True(UnityEngine.EventSystems.PointerInput.Type(Host.FindPath(menu + "Popup/field"), TestMenu.Code));
             UnityEngine.EventSystems.PointerInput.Click(Host.FindPath(menu + "Popup/BtnConfirm"));
+            Assert.False(Host.FindPath(menu + "Popup").activeSelf);
             UnityEngine.EventSystems.PointerInput.Click(Host.FindPath(menu + "BtnShowTest"));
             Assert.True(test.IsDebug);
             Assert.True(test.TestGroup.activeSelf);

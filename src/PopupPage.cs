@@ -74,15 +74,14 @@ public class PopupPage : PageBase
     {
         if (_isWin) return;
         EndRun(NormalModeControler.Instance);
-        bool isTry = Service<GamePlayState>.Instance.IsTry;
-        if (!isTry)
+        if (!Service<GamePlayState>.Instance.IsTry)
         {
             MonoService<GameData>.Instance.CurrentAircraftData.FinishGame();
             MonoService<GameData>.Instance.SavePlayerInfo();
+            LogLevelEnd(false);
         }
         ShowOnly(_overPopup.gameObject);
         _overPopup.Show();
-        if (!isTry) LogLevelEnd(false);
     }
 
     private void OnDestroy()

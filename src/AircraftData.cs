@@ -262,8 +262,8 @@ public class AircraftData
             if (shipsUpgradeData.Ships[i].LevelUnlock <= currentLevel && Ships[i].Level <= 0 && shipsUpgradeData.Ships[i].LevelUnlock != -1)
             {
                 ships.Add(new Tuple<string, Sprite>(shipsUpgradeData.Ships[i].Name, shipsUpgradeData.Ships[i].Icon));
+                if (Ships[i].Level < 0) QuestController.Instance.AddAchievementProgress(QuestType.CountShip, -1, 1, true);
                 Ships[i].Level = 1;
-                QuestController.Instance.AddAchievementProgress(QuestType.CountShip, -1, 1, true);
             }
         }
         if (ships.Count > 0)
@@ -279,8 +279,8 @@ public class AircraftData
             if (drUpgradeData.Drones[i].LevelUnlock <= currentLevel && Drones[i].Level <= 0 && drUpgradeData.Drones[i].LevelUnlock != -1)
             {
                 drones.Add(new Tuple<string, Sprite>(drUpgradeData.Drones[i].Name, drUpgradeData.Drones[i].Icon));
+                if (Drones[i].Level < 0) QuestController.Instance.AddAchievementProgress(QuestType.CountDrone, -1, 1, true);
                 Drones[i].Level = 1;
-                QuestController.Instance.AddAchievementProgress(QuestType.CountDrone, -1, 1, true);
             }
         }
         if (drones.Count > 0)

@@ -105,6 +105,8 @@ public class UIManager : MonoBehaviour
             HomePage.ShowPage();
         // The Boxing Day card gift opens over the menu on its day.
         GiveAwayPopup.ShowCardGift();
+        // The chest badge shows while a chest is held.
+        TreasurePage.CheckShowNotifi();
 
         if (ActionLoadPage != null)
         {

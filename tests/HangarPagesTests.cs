@@ -309,6 +309,16 @@ namespace Game.Tests
             UIManager.Instance.ProfilePage.HideToBackToPrePage();
             OpenEquipment("_shipTab");
             Assert.Equal(level, TextAt(Page + "RightPanel/LevelGroup/Level"));
+
+            // Bought in the hangar first (level 0), the map's unlock raises it to 1 and counts it once.
+            Scenes.StartUI(true);
+            Data.PlayerInfo.Gold = 5000;
+            Assert.True(Data.Upgrade(EquipmentType.Ship, 1, true));
+            Data.PlayerInfo.CurrentLevel = 3;
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Run(1f);
+            Assert.Equal(1, Data.CurrentAircraftData.Ships[1].Level);
+            Assert.Equal(2, QuestController.Instance.AchievementProgress.Find(a => a.Type == QuestType.CountShip).Num);
         }
 
         [Fact]

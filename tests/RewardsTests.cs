@@ -23,8 +23,10 @@ namespace Game.Tests
             Scenes.StartUI(true);
             PlayerInfo info = MonoService<GameData>.Instance.PlayerInfo;
             int gold = info.Gold, gem = info.Gem;
-            UIManager.Instance.GiveAwayPopup.ShowPage();
-            At("UIManager/GiveAwayPopup/WatchAds/_reward").GetComponent<GetRewardByAds>().WatchAds();
+            Assert.True(PointerInput.Click(At("UIManager/HomePage/BtnWatchAds")));
+            // No claim before the video; the watch button plays it.
+            Assert.False(PointerInput.Click(At("UIManager/GiveAwayPopup/WatchAds/_btnClaim")));
+            Assert.True(PointerInput.Click(At("UIManager/GiveAwayPopup/WatchAds/_reward")));
             Host.Run(1f);
             // The icons shuffle; the claim button waits for the reward.
             Assert.False(At("UIManager/GiveAwayPopup/WatchAds/_btnClaim").activeSelf);
@@ -88,7 +90,7 @@ namespace Game.Tests
             UIManager.Instance.SelectLevelPage.ShowPage();
             Host.Run(1f);
             var button = At("UIManager/SelectLevelPage/ButtonVideo");
-            var shown = At("UIManager/SelectLevelPage/_numberFree").GetComponent<UnityEngine.UI.Text>();
+            var shown = At("UIManager/SelectLevelPage/ButtonVideo/_numberFree").GetComponent<UnityEngine.UI.Text>();
             Assert.Equal("+" + counter.NumberItem[0], shown.text);
             for (int video = 0; video < counter.NumberItem.Length; video++)
             {
@@ -99,6 +101,7 @@ namespace Game.Tests
                 Host.Run(0.5f);
                 Assert.Equal(gold, info.Gold);
                 Assert.False(button.activeSelf);
+                Assert.False(shown.gameObject.activeInHierarchy);
                 // Once until the next video.
                 UIManager.Instance.SelectLevelPage.BtnAddFree();
                 Host.Run(0.5f);

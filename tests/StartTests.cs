@@ -129,6 +129,14 @@ namespace Game.Tests
             Assert.True(IngameNotifiController.Instance.CheckShowNotifi(AllRewardType.Card, 2));
             IngameNotifiController.Instance.DeactiveNotifiStorage(true);
             Assert.False(badge.activeSelf);
+            // The chest badge shows at start while a chest is held: a new player's free chest.
+            var chest = Host.FindPath("UIManager/HomePage/BtnTreasure/NotifiTreasure");
+            Assert.True(chest.activeInHierarchy);
+            var inventory = Sydelio.Common.MonoService<GameData>.Instance.Inventory;
+            inventory.Treasures[0].num = 0;
+            inventory.SaveData();
+            Scenes.StartUI(false);
+            Assert.False(Host.FindPath("UIManager/HomePage/BtnTreasure/NotifiTreasure").activeSelf);
         }
     }
 }

@@ -11,8 +11,7 @@ public class GetRewardBossBattlePopUp : MonoBehaviour
     private Button _btnClaim;
 
     /// <summary>
-    /// Every call adds another claim listener without removing earlier ones, so repeated shows run
-    /// the claim once per call made.
+    /// Each call replaces the claim listener, so a claim grants only the gift last shown.
     /// </summary>
     public void ShowBossBattleAnnounce(GiftWonModeInfo giftWonModeInfo, UnityEngine.Events.UnityAction showPopupResult)
     {
@@ -23,6 +22,7 @@ public class GetRewardBossBattlePopUp : MonoBehaviour
     private void ShowRewardBossBattlePopup(GiftWonModeInfo giftWonModeInfo, UnityEngine.Events.UnityAction showPopupResult)
     {
         base.gameObject.SetActive(true);
+        _btnClaim.onClick.RemoveAllListeners();
         _btnClaim.onClick.AddListener(() =>
         {
             // Order: grant the gift, hide, then call back, so the result popup opens after the

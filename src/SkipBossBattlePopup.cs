@@ -42,8 +42,7 @@ public class SkipBossBattlePopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call adds new click listeners without removing the old ones, so reopening the popup
-    /// makes one click run every callback registered so far.
+    /// Each call replaces the click listeners, so a click runs only this opening's callbacks.
     /// </summary>
     public void SetActionSkipBossBattle(UnityAction actionBossAttack, UnityAction actionBossDie)
     {
@@ -53,10 +52,12 @@ public class SkipBossBattlePopup : MonoBehaviour
         // The price only needs to be covered at the moment the popup opens; the gem total is not
         // checked again at the click.
         var canSkipBoss = MonoService<GameData>.Instance.PlayerInfo.Gem >= BossInformaion.GemSkipPrice;
+        _btaCancelSkipBoss.onClick.RemoveAllListeners();
         _btaCancelSkipBoss.onClick.AddListener(() =>
         {
             OnCancelSkipBoss(actionBossAttack);
         });
+        _btaSkipBoss.onClick.RemoveAllListeners();
 
         if (canSkipBoss)
         {

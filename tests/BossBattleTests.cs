@@ -91,6 +91,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReopenedSkipPopupRunsOnlyItsLastCallbacksOnce()
+        {
+            var player = NewPlayerInMenu();
+            BossBattleLoader.SetMode(BossBattleLoader.BossBattleMode.Easy);
+            BossBattleLoader.UnlockLevel(1);
+            player.AddGem(50);
+            int gem = player.Gem;
+            int attacks = 0, deaths = 0;
+            ShowSkip(() => attacks++, () => deaths++);
+            ShowSkip(() => attacks++, () => deaths++);
+            PointerInput.Click(Host.FindPath("UIManager/PopupPage/_skipBossBattlePopup/_btaSkipBoss"));
+            Assert.Equal(1, deaths);
+            Assert.Equal(gem - 20, player.Gem);
+
+            ShowSkip(() => attacks++, () => deaths++);
+            PointerInput.Click(Host.FindPath("UIManager/PopupPage/_skipBossBattlePopup/_btaCancelSkipBoss"));
+            Assert.Equal(1, attacks);
+            Assert.Equal(1, deaths);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheWinModeTreasureShownTwiceIsPaidOnce()
+        {
+            Scenes.StartUI(true);
+            var treasures = MonoService<GameData>.Instance.Inventory.Treasures;
+            int boxes = treasures[(int)TreasureType.Bad].num;
+            PlayerPrefs.SetString("IsWonMode", JsonUtility.ToJson(new GiftWonModeInfo(true, 1, 2)));
+            UIManager.Instance.Announce.ShowRewardBossBattlePopUp();
+            UIManager.Instance.Announce.ShowRewardBossBattlePopUp();
+            PointerInput.Click(Host.FindPath("UIManager/Announce/_getRewardBossBattlePopUp/_btnClaim"));
+            Assert.Equal(boxes + 2, treasures[(int)TreasureType.Bad].num);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void TooFewGemsRefuseTheSkipAndTheBossFights()
         {
             var player = NewPlayerInMenu();

@@ -10,12 +10,9 @@ public class EndlessStartGameUI : MonoBehaviour
     {
         if (UIManager.IsLockClick) return;
         SoundController.Instance.RunClickSound();
-        // If UseFuel fails no fuel is taken. If it succeeds, the fixed cost is spent and then the
-        // selected level's FuelCost is spent as well, through a second call whose result is not
-        // checked.
+        // If UseFuel fails no fuel is taken; if it succeeds, only the endless cost is spent.
         if (MonoService<GameData>.Instance.PlayerInfo.UseFuel(_fuelCost))
         {
-            MonoService<GameData>.Instance.PlayerInfo.UseFuel(Service<LevelService>.Instance.GetById(Service<GamePlayState>.Instance.CurrentLevelSelect).FuelCost);
             // Passing -2 for every argument starts the game in endless mode.
             GameController.Instance.StartGame(-2, -2, -2);
             UIManager.Instance.TopBarController.gameObject.SetActive(false);

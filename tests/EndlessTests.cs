@@ -150,6 +150,69 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCoinCardAddsItsBonusToEachRoundsCoinOnce()
+        {
+            Scenes.StartUI(true);
+            // The rare CoinBonus card: +10% coins.
+            Player.Card = new PlayerCard(1);
+            var state = Service<GamePlayState>.Instance;
+            state.ModePlay = ModePlay.Endless;
+            state.EndlessSkipItemId = -1;
+            var level = ScriptableObject.CreateInstance<LevelData>();
+            JsonUtility.FromJsonOverwrite(ShortLevel, level);
+            for (int i = 0; i < 6; i++) Service<LevelService>.Instance.LevelData[i] = level;
+            BackupData backup = MonoService<GameData>.Instance.BackupData;
+            try
+            {
+                Host.LoadSceneNow("InGameScene");
+                for (int i = 0; i < 60 && backup.EndlessRound < 3; i++) Host.Run(1f);
+            }
+            finally
+            {
+                for (int i = 0; i < 6; i++) Service<LevelService>.Instance.LevelData.Remove(i);
+            }
+            // Rounds 2 and 3 pay 100 and 200 coins, each with its 10%.
+            Assert.Equal(330, backup.EndlessReward[(int)EndlessRewardType.Coin]);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ABlockOfEndlessWavesRepeatsNoneBeforeItsPoolIsSpent()
+        {
+            Scenes.StartGameScene();
+            // Six levels of one wave each: the first six waves of a block are all six.
+            for (int i = 0; i < 6; i++)
+            {
+                var level = ScriptableObject.CreateInstance<LevelData>();
+                JsonUtility.FromJsonOverwrite(ShortLevel, level);
+                Service<LevelService>.Instance.LevelData[i] = level;
+            }
+            var args = new object[] { new System.Collections.Generic.List<WaveData>(), false, 0 };
+            try
+            {
+                typeof(EndlessModeControler).GetMethod("LoadWaveForEndless", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(Object.FindObjectOfType<EndlessModeControler>(), args);
+            }
+            finally
+            {
+                for (int i = 0; i < 6; i++) Service<LevelService>.Instance.LevelData.Remove(i);
+            }
+            var waves = (System.Collections.Generic.List<WaveData>)args[0];
+            Assert.Equal(6, new System.Collections.Generic.HashSet<WaveData>(waves.GetRange(0, 6)).Count);
+        }
+
+        [Fact]
+        public void TheEndlessStartSpendsOnlyTheEndlessFuel()
+        {
+            Scenes.StartUI(true);
+            int fuel = Player.Fuel;
+            Service<GamePlayState>.Instance.CurrentLevelSelect = 0;
+            new GameObject("EndlessStart").AddComponent<EndlessStartGameUI>().ButtonRunEndless();
+            Assert.Equal(fuel - 5, Player.Fuel);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void ASkipItemStartsTheRunAtItsRoundWithItsRewards()
         {
             Scenes.StartUI(true);

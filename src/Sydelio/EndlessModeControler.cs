@@ -124,6 +124,11 @@ namespace Sydelio
                         wavesCanLoad.RemoveAll(index => waveCanUse[index].WaveType == WaveType.Rock);
                         tempHasMeteor = true;
                     }
+                    else
+                    {
+                        // A picked wave leaves the pool, so a block repeats none until the refill.
+                        wavesCanLoad.RemoveAt(randomIndex);
+                    }
                 }
             }
         }
@@ -253,6 +258,7 @@ namespace Sydelio
             var backupData = MonoService<GameData>.Instance.BackupData;
             backupData.EndlessScore = Service<GamePlayState>.Instance.InGameScore;
             backupData.EndlessRound = curRound;
+            int coinBefore = backupData.EndlessReward[0];
 
             if (curRound >= roundRewardEndlessData[lastIndex].InRound)
             {
@@ -278,9 +284,9 @@ namespace Sydelio
                     }
                 }
             }
-            // The coin bonus is applied to the whole stored total each time this runs, so earlier
-            // coin is multiplied again.
-            backupData.EndlessReward[0] = Mathf.CeilToInt(backupData.EndlessReward[0] * MonoService<GameData>.Instance.GetPercentCard(CardType.CoinBonus));
+            // The coin bonus is applied to this round's coin only; coin stored before keeps its
+            // bonus from its own round.
+            backupData.EndlessReward[0] = coinBefore + Mathf.CeilToInt((backupData.EndlessReward[0] - coinBefore) * MonoService<GameData>.Instance.GetPercentCard(CardType.CoinBonus));
             backupData.SaveData();
         }
 

@@ -37,13 +37,8 @@ public class GamePage : PageBase
     {
         base.Awake();
         WaveViewAnim.gameObject.SetActive(false);
-        // The subscription is never removed in OnDestroy, so the handler outlives this page while
-        // the service lives.
-        Service<GamePlayState>.Instance.OnInGameScoreChanged += () =>
-        {
-            // Score is zero-padded to six digits, e.g. 1234 shows as "001234".
-            TxtScore.text = Service<GamePlayState>.Instance.InGameScore.ToString("000000");
-        };
+        // Removed again in OnDestroy, so the long-lived service does not keep this page.
+        Service<GamePlayState>.Instance.OnInGameScoreChanged += OnInGameScoreChanged;
 
         EventDispatcher.AddListener<GameEvent.OnStartWave>(OnStartWave);
         EventDispatcher.AddListener<GameEvent.OnStopGame>(OnStopGame);
@@ -100,8 +95,15 @@ public class GamePage : PageBase
         }
     }
 
+    private void OnInGameScoreChanged()
+    {
+        // Score is zero-padded to six digits, e.g. 1234 shows as "001234".
+        TxtScore.text = Service<GamePlayState>.Instance.InGameScore.ToString("000000");
+    }
+
     private void OnDestroy()
     {
+        Service<GamePlayState>.Instance.OnInGameScoreChanged -= OnInGameScoreChanged;
         EventDispatcher.RemoveListener<GameEvent.OnStartWave>(OnStartWave);
         EventDispatcher.RemoveListener<GameEvent.OnStopGame>(OnStopGame);
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Sydelio.Common;
 
-public class LongTouchShowTest : MonoBehaviour, IPointerDownHandler, IPointerExitHandler
+public class LongTouchShowTest : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 {
     private float timer;
     private bool _isTouch;
@@ -31,7 +31,7 @@ public class LongTouchShowTest : MonoBehaviour, IPointerDownHandler, IPointerExi
                 {
                     testMenu.OpenCode();
                 }
-                // Stops after one opening; timer is not reset here, only on pointer exit.
+                // Stops after one opening; timer is not reset here, only on pointer up or exit.
                 _isTouch = false;
             }
         }
@@ -42,9 +42,15 @@ public class LongTouchShowTest : MonoBehaviour, IPointerDownHandler, IPointerExi
         _isTouch = true;
     }
 
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        // Lifting the finger or mouse button in place ends the hold as leaving the element does.
+        _isTouch = false;
+        timer = 0f;
+    }
+
     public void OnPointerExit(PointerEventData eventData)
     {
-        // Only leaving the element cancels the hold; lifting the finger in place keeps counting.
         _isTouch = false;
         timer = 0f;
     }

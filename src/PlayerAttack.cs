@@ -458,9 +458,9 @@ public class Player6Attack : PlayerAttack
                 }
                 else
                 {
-                    // Side effects i = 0 and i = 2 get world positions x = -0.5 and x = 0.5 at y =
-                    // 0.04, not offsets from the plane.
-                    childTrans.transform.position = new Vector2((i - 1) * 0.5f, 0.04f);
+                    // Side effects i = 0 and i = 2 sit 0.5 left and right of the plane, 0.04 above
+                    // it.
+                    childTrans.transform.position = transform.position + new Vector3((i - 1) * 0.5f, 0.04f);
                 }
             }
         }

@@ -150,6 +150,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APathThroughAnEmptyCellStillEndsItsWave()
+        {
+            // A third cell on the path, with no enemy in it.
+            PlayLevel(-1, json: ShortLevel.Replace("{\"Row\":1,\"Coll\":3}]", "{\"Row\":1,\"Coll\":3},{\"Row\":0,\"Coll\":0}]"));
+            Host.Run(12f);
+            Assert.True(Showing("_winPopup"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheSixthShipsSideFireEffectsShowBesideIt()
+        {
+            PlayLevel(-1, ship: 5);
+            var ship = PlayerController.Instance.CurPlayer.transform;
+            Host.Run(0.5f);
+            int side = 0;
+            // The ship sits low on the screen: the side effects show beside it, not by the origin.
+            foreach (Transform effect in ship)
+                if (effect.name.StartsWith("Fire") && effect.gameObject.activeSelf && effect.position.x != ship.position.x)
+                {
+                    Assert.Equal(0.5f, Mathf.Abs(effect.position.x - ship.position.x), 3);
+                    Assert.Equal(0.04f, effect.position.y - ship.position.y, 3);
+                    side++;
+                }
+            Assert.True(side > 0);
+        }
+
+        [Fact]
         public void TheDroneFliesBesideTheShipAndItsBulletsHit()
         {
             PlayLevel(-1);
@@ -254,6 +282,33 @@ namespace Game.Tests
             Assert.Empty(GameObject.FindGameObjectsWithTag("E"));
             Assert.False(test.FpsView.activeSelf);
             Assert.Equal("Player2", PlayerController.Instance.CurPlayer.name);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AShortMouseClickOnTheTestButtonOpensNoCodePopup()
+        {
+            PlayLevel(0);
+            var button = Host.FindPath("UIManager/GamePage/TestMenu/BtnShowTest").GetComponent<LongTouchShowTest>();
+            // A mouse button goes down and up over the button, with no exit.
+            var data = new UnityEngine.EventSystems.PointerEventData();
+            button.OnPointerDown(data);
+            Host.Step(Scenes.Frame);
+            ((UnityEngine.EventSystems.IPointerUpHandler)button).OnPointerUp(data);
+            Host.Run(1f);
+            Assert.False(Host.FindPath("UIManager/GamePage/TestMenu/Popup").activeSelf);
+        }
+
+        [Fact]
+        public void AReloadedGamePageLeavesNoScoreHandlerBehind()
+        {
+            PlayLevel(0);
+            var state = Service<GamePlayState>.Instance;
+            int handlers = state.OnInGameScoreChanged.GetInvocationList().Length;
+            Host.LoadSceneNow("InGameScene");
+            Host.Step(Scenes.Frame);
+            Assert.Equal(handlers, state.OnInGameScoreChanged.GetInvocationList().Length);
+            state.AddInGameScore(10);
             Assert.Empty(Host.Exceptions);
         }
     }

@@ -263,8 +263,12 @@ namespace Sydelio
             {
                 EnemyWaveData eData = wave.Enemies[pathCell.Row].Rows[pathCell.Coll];
 
+                // An empty cell spawns nothing, so it is not waited for either.
                 if (eData.EnemyId == -1)
+                {
+                    numEnemiesOfWave--;
                     continue;
+                }
 
                 Transform eTrans;
                 if (Common.Service<GamePlayState>.Instance.ModePlay == ModePlay.Campaign)
@@ -346,9 +350,7 @@ namespace Sydelio
                 yield return Yielders.EndOfFrame;
             }
 
-            // The move-finished count only rises for cells that actually spawned, but
-            // numEnemiesOfWave includes skipped -1 cells, so a path with skipped cells never
-            // reaches pathDone.
+            // Waits until every enemy spawned on this path has finished its move.
             yield return new WaitUntil(() => countEnemiesOfWaveMoveFinished == numEnemiesOfWave);
 
             pathDone();

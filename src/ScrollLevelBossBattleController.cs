@@ -356,7 +356,10 @@ public class ScrollLevelBossBattleController : MonoBehaviour
             else
             {
                 button.GetComponent<Image>().color = new Color(1, 1, 1, 1);
-                button.GetComponentInChildren<Text>().color = new Color(1, 1, 1, 1);
+                if (button.GetComponentInChildren<Text>() != null)
+                {
+                    button.GetComponentInChildren<Text>().color = new Color(1, 1, 1, 1);
+                }
             }
         }
 

@@ -63,13 +63,21 @@ public class SelectLevelPage : PageBase
 
         SetSelect(Levels[currentLevel >= Levels.Count ? Levels.Count - 1 : currentLevel], null);
 
-        // Listeners are added on every enable and never removed here, so each enable adds another
-        // copy of each handler.
+        // Listeners are added on every enable and removed in OnDisable, so each handler is there
+        // once.
         _btaHalloween.onClick.AddListener(ButtonHalloweenClicked);
         _btaBossBattle.onClick.AddListener(ButtonBossBattleClicked);
         _btaEndless.onClick.AddListener(ButtonEndlessClicked);
         _btaDailyChallenge.onClick.AddListener(ButtonDailyChallengeClicked);
         OpenBossBattleMode(currentLevel);
+    }
+
+    private void OnDisable()
+    {
+        _btaHalloween.onClick.RemoveListener(ButtonHalloweenClicked);
+        _btaBossBattle.onClick.RemoveListener(ButtonBossBattleClicked);
+        _btaEndless.onClick.RemoveListener(ButtonEndlessClicked);
+        _btaDailyChallenge.onClick.RemoveListener(ButtonDailyChallengeClicked);
     }
 
     private bool OpenBossBattleMode(int currentPlayerLevel)
@@ -205,6 +213,8 @@ public class SelectLevelPage : PageBase
 
     public void ButtonBossBattleClicked()
     {
+        if (UIManager.IsLockClick) return;
+
         SoundController.Instance.RunClickSound();
         HideToNextToNewPage();
         UIManager.Instance.BossBattlePage.ShowPage();

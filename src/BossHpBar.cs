@@ -29,6 +29,7 @@ public class BossHpBar : MonoBehaviour {
     public void InitHpBar (float numberHpBar = 1000) {
         if (_flash != null)
             _flash.Kill ();
+        _flash = null;
         // Layer count rounds up: 2500 health with 1000 per layer gives x3.
         _currentIndex = Mathf.CeilToInt (numberHpBar / _baseHpPer);
         _currentHpMulti.text = "x" + _currentIndex.ToString ();
@@ -55,9 +56,8 @@ public class BossHpBar : MonoBehaviour {
             float per = Mathf.Clamp (baseHp - _baseHpPer * (_currentIndex - 1), 0, _baseHpPer);
 
             // Health left inside the current layer over its size. With 2500 current and 1000 per
-            // layer this is 500 / 1000. When current health is an exact multiple the remainder is
-            // 0, so the bar shows empty.
-            float value = (currentHp - (Mathf.FloorToInt (currentHp / _baseHpPer) * _baseHpPer)) / per;
+            // layer this is 500 / 1000; an exact multiple such as 2000 fills the bar.
+            float value = (currentHp - (_currentIndex - 1) * _baseHpPer) / per;
 
             Color color = GetColor ();
 

@@ -134,7 +134,8 @@ public class ModePlayUI : MonoBehaviour
 
     private void ButtonEndlessClicked()
     {
-        // The Endless handler does not check the click lock, unlike the other three.
+        if(UIManager.IsLockClick) { return; }
+
         if (MonoService<GameData>.Instance.PlayerInfo.UnlockModeData.isUnlockEndlessMode)
         {
             // Clearing the badge condition is saved before leaving, so it stays off next time.

@@ -262,8 +262,9 @@ public class SelectItemStartGameUI : MonoBehaviour
         // Copies the current ship and drone into the game state whenever this panel refreshes.
         Service<GamePlayState>.Instance.CurPlayerIndex = MonoService<GameData>.Instance.PlayerInfo.IndexShip;
         Service<GamePlayState>.Instance.CurDroneIndex = MonoService<GameData>.Instance.PlayerInfo.IndexDrone;
-        // Endless has no level power to compare against, so it keeps its current warning state.
-        if (Service<GamePlayState>.Instance.ModePlay != ModePlay.Endless)
+        // Only Normal compares against a level's power; other modes keep the warning LoadDataMap
+        // hid.
+        if (Service<GamePlayState>.Instance.ModePlay == ModePlay.Normal)
         {
             var playerCp = MonoService<GameData>.Instance.GetPlayerCp();
             var isHigher = playerCp >=
@@ -370,7 +371,9 @@ public class SelectItemStartGameUI : MonoBehaviour
     {
         // Fuel is spent before the scene load, and only after CheckFuel has passed.
         MonoService<GameData>.Instance.PlayerInfo.UseFuel(fuelUse);
-        Service<GamePlayState>.Instance.ItemUse = UIManager.Instance.StartPage.ItemPage.ItemSelect;
+        // A boss battle keeps the -2 item marker that PlayGame set.
+        if (Service<GamePlayState>.Instance.ModePlay != ModePlay.Boss)
+            Service<GamePlayState>.Instance.ItemUse = UIManager.Instance.StartPage.ItemPage.ItemSelect;
         // Ship and drone indices are set to -2 before the scene load.
         Service<GamePlayState>.Instance.ShipIndex = -2;
         Service<GamePlayState>.Instance.DroneIndex = -2;

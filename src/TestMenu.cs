@@ -30,8 +30,7 @@ public class TestMenu : MonoBehaviour
         set
         {
             _isDebug = value;
-            // Both the field and the saved flag are updated, keeping ShowHideMenuTest in line with
-            // IsDebug.
+            // Both the field and the saved flag are updated.
             PlayerPrefs.SetInt(Code + Mixcode, value ? 1 : 0);
         }
     }
@@ -136,9 +135,8 @@ public class TestMenu : MonoBehaviour
 
     public void ShowHideMenuTest()
     {
-        // Uses the field, which is set only by the setter; before that only the serialized value
-        // applies.
-        if (_isDebug)
+        // Uses the saved flag, so test mode left on in an earlier run still shows the group.
+        if (IsDebug)
         {
             TestGroup.SetActive(!TestGroup.activeInHierarchy);
         }

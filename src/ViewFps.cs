@@ -18,9 +18,8 @@ public class ViewFps : MonoBehaviour
     }
     void Update()
     {
-        // timeScale/deltaTime is frames per unscaled second; at timeScale 0 this adds 0 and lowers
-        // the average.
-        accum += Time.timeScale / Time.deltaTime;
+        // Frames per unscaled second, so a paused game (timeScale 0) still counts its frames.
+        accum += 1f / Time.unscaledDeltaTime;
         ++frames;
 
         // This is an average over every frame since start, not a recent rate, so spikes fade out

@@ -20,15 +20,14 @@ namespace Sydelio
             // camera.
             sceneSize = new Vector2()
             {
-                x = Camera.main.orthographicSize / Camera.main.aspect,
+                x = Camera.main.orthographicSize * Camera.main.aspect,
                 y = Camera.main.orthographicSize,
 
             };
-            // The clamp in Random uses the full half-extents; the shrunk copy below keeps a 0.1
-            // margin.
+            // The clamp in Random uses the shrunk copy, which keeps a 0.1 margin.
             smallSceneSize = sceneSize;
-            sceneSize.x -= 0.1f;
-            sceneSize.y -= 0.1f;
+            smallSceneSize.x -= 0.1f;
+            smallSceneSize.y -= 0.1f;
 
             // Paired with the removal in OnDestroy so a destroyed handler is not called on stop.
             EventDispatcher.AddListener<GameEvent.OnStopGame>(Stop);

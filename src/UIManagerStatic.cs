@@ -101,8 +101,11 @@ public static class UIManagerStatic
 			if (ele == null)
 			{
 				// A destroyed page (Unity null) triggers a rebuild of the stack from the names
-				// collected so far.
-				stack = GetPageStackByListName<T>(PagesName);
+				// collected so far. The rebuilt stack lists them bottom-first, so pushing them back
+				// in that order keeps the top on top.
+				stack.Clear();
+				foreach (T page in GetPageStackByListName<T>(PagesName))
+					stack.Push(page);
 				ConvertStackToListName(stack);
 				break;
 			}
@@ -130,7 +133,10 @@ public static class UIManagerStatic
 
 		if (curPage == null)
 		{
-			stack = GetPageStackByListName<T>(PagesName);
+			// Rebuilt in place from the top-first names, as in ConvertStackToListName.
+			stack.Clear();
+			foreach (T page in GetPageStackByListName<T>(PagesName))
+				stack.Push(page);
 			curPage = stack.Pop();
 		}
 
@@ -153,7 +159,9 @@ public static class UIManagerStatic
 
 		if (curPage == null)
 		{
-			stack = GetPageStackByListName<T>(PagesName);
+			stack.Clear();
+			foreach (T page in GetPageStackByListName<T>(PagesName))
+				stack.Push(page);
 			curPage = stack.Peek();
 		}
 

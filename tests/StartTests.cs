@@ -59,6 +59,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADestroyedPageLeavesThePageStackInItsOrder()
+        {
+            Scenes.StartUI(true);
+            var ui = UIManager.Instance;
+            var stack = UIManagerStatic.PageStack;
+            ui.SelectLevelPage.ShowPage();
+            ui.EquipmentPage.ShowPage();
+            Object.DestroyImmediate(ui.SelectLevelPage.gameObject);
+            // A push over a destroyed page keeps the pages above it, top first.
+            ui.MissionPage.ShowPage();
+            Assert.Equal(new PageBase[] { ui.MissionPage, ui.EquipmentPage }, stack.ToArray());
+            Assert.Equal(new[] { ui.MissionPage.name, ui.EquipmentPage.name }, UIManagerStatic.PagesName);
+
+            // Under a destroyed top page, peek and pop give the page below it.
+            ui.ShopPage.ShowPage();
+            Object.DestroyImmediate(ui.ShopPage.gameObject);
+            Assert.Same(ui.MissionPage, stack.PeekCustome());
+            Assert.Equal(2, stack.Count);
+            ui.ProfilePage.ShowPage();
+            Object.DestroyImmediate(ui.ProfilePage.gameObject);
+            Assert.Same(ui.MissionPage, stack.PopCustome());
+            Assert.Same(ui.EquipmentPage, stack.Peek());
+        }
+
+        [Fact]
         public void TheTutorialsHangarCopyAndEachHomeButtonOpenTheirPage()
         {
             Scenes.StartUI(true);

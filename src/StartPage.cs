@@ -60,7 +60,8 @@ public class StartPage : PageBase
 
     public void OpenUpgradePage()
     {
-        HideToBackToPrePage();
+        // The page itself goes back, not only the warning that the override would close.
+        base.HideToBackToPrePage();
         UIManager.Instance.HomePage.OpenShipPage();
     }
     public override void HideToBackToPrePage()

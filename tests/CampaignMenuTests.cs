@@ -174,5 +174,16 @@ namespace Game.Tests
             Assert.Equal(24, Player.Fuel);
             Assert.Equal("InGameScene", SceneManager.GetActiveScene().name);
         }
+
+        [Fact]
+        public void UpgradeOnTheWarningLeavesTheStartPageForTheShipShop()
+        {
+            OpenLevel(3, 2);
+            Tap(Start + "_btnPlay");
+            Tap("UIManager/StartPage/WarningCp/_btnUpgrade", 0.5f);
+            Assert.Same(UIManager.Instance.ShopPage, UIManagerStatic.PageStack.Peek());
+            Assert.DoesNotContain(UIManager.Instance.StartPage, UIManagerStatic.PageStack);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

@@ -77,8 +77,8 @@ public class TutorialController : MonoBehaviour
     {
         AssginTutorial(tutorialsInPage);
         // With tutorials disabled and none begun, nothing shows; once begun, steps continue at any
-        // level.
-        if (!_canShow && _currentOrder == 0) return;
+        // level. A step that is showing is not shown again.
+        if (IsInTutorial || (!_canShow && _currentOrder == 0)) return;
         for (int i = 0; i < tutorialsInPage.Length; i++)
         {
             // Only the step matching the current order is shown, and only while its target is

@@ -66,17 +66,20 @@ public class TutorialUI : MonoBehaviour
         }
         else
         {
-            // The clone shares the original's click event, so clicking it runs the real action
-            // too.
-            btn.onClick = _tutorialShow.Target.GetComponent<ButtonAnimation>().onClick;
+            // The clone gets a click event of its own that runs the original's, so clicking it runs
+            // the real action too while the tutorial's listeners go with the copy.
+            btn.onClick = new Button.ButtonClickedEvent();
+            btn.onClick.AddListener(_tutorialShow.Target.GetComponent<ButtonAnimation>().onClick.Invoke);
         }
         if (_tutorialShow.SideButton)
         {
             btn.canUseAni = false;
             // With a side button, the copy triggers that button's action and turns off its last
-            // child.
-            btn.onClick = _tutorialShow.SideButton.GetComponent<ButtonAnimation>().onClick;
-            btn.transform.GetChild(btn.transform.childCount - 1).gameObject.SetActive(false);
+            // child (a sprite's image has none).
+            btn.onClick = new Button.ButtonClickedEvent();
+            btn.onClick.AddListener(_tutorialShow.SideButton.GetComponent<ButtonAnimation>().onClick.Invoke);
+            if (btn.transform.childCount > 0)
+                btn.transform.GetChild(btn.transform.childCount - 1).gameObject.SetActive(false);
         }
 
         btn.interactable = true;
@@ -92,8 +95,10 @@ public class TutorialUI : MonoBehaviour
     private void SetupButton()
     {
 
-        // Closing destroys the copy and calls FinishTutorial, which advances the saved order.
-        if (!HasDescription)
+        // Closing destroys the copy and calls FinishTutorial, which advances the saved order. A
+        // tap-scene copy's tap reaches here twice (through ButtonNextDescription too); only the
+        // first, while this overlay is still up, closes.
+        if (!HasDescription && gameObject.activeSelf)
         {
             gameObject.SetActive(false);
             Destroy(_duplicateButton);

@@ -1,6 +1,7 @@
 using DG.Tweening;
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Polaris.Tutorial
@@ -25,6 +26,9 @@ namespace Polaris.Tutorial
 		GameObject _trueTarget;
 		GameObject _highlight;
 		Image _detail;
+		// The step's listener on the real button's click event, kept so it can be taken off again.
+		UnityEvent _targetEvent;
+		UnityAction _targetClick;
 
 		private Tween _txtTween;
 		private bool _isDoneTxtTween;
@@ -52,6 +56,8 @@ namespace Polaris.Tutorial
 		{
 			// Listeners from the previous step are removed so its endTutorial cannot fire again.
 			_btnScreen.onClick.RemoveAllListeners();
+			if (_targetEvent != null)
+				_targetEvent.RemoveListener(_targetClick);
 			_btnScreen.onClick.AddListener(() => { OnScreenClick(endTutorial); });
 
 			_descriptIndex = 0;
@@ -70,13 +76,15 @@ namespace Polaris.Tutorial
 		/// </summary>
 		protected virtual void GetButtonType(GameObject original, Action endTutorial = null)
 		{
+			_targetClick = () => { OnTargetClick(endTutorial); };
 			if (CurrentInfor.SideBtn)
 			{
 				var btn = CurrentInfor.SideBtn.GetComponent<Button>();
 				if (btn)
 				{
 					btn.onClick = CurrentInfor.SideBtn.GetComponent<Button>().onClick;
-					btn.onClick.AddListener(() => { OnTargetClick(endTutorial); });
+					_targetEvent = btn.onClick;
+					_targetEvent.AddListener(_targetClick);
 					return;
 				}
 
@@ -85,7 +93,8 @@ namespace Polaris.Tutorial
 				if (btnAnim)
 				{
 					btnAnim.onClick = CurrentInfor.SideBtn.GetComponent<ButtonAnimation>().onClick;
-					btnAnim.onClick.AddListener(() => { OnTargetClick(endTutorial); });
+					_targetEvent = btnAnim.onClick;
+					_targetEvent.AddListener(_targetClick);
 					return;
 				}
 			}
@@ -95,7 +104,8 @@ namespace Polaris.Tutorial
 				if (btn)
 				{
 					btn.onClick = original.GetComponent<Button>().onClick;
-					btn.onClick.AddListener(() => { OnTargetClick(endTutorial); });
+					_targetEvent = btn.onClick;
+					_targetEvent.AddListener(_targetClick);
 					return;
 				}
 
@@ -104,7 +114,8 @@ namespace Polaris.Tutorial
 				if (btnAnim)
 				{
 					btnAnim.onClick = original.GetComponent<ButtonAnimation>().onClick;
-					btnAnim.onClick.AddListener(() => { OnTargetClick(endTutorial); });
+					_targetEvent = btnAnim.onClick;
+					_targetEvent.AddListener(_targetClick);
 				}
 			}
 
@@ -291,6 +302,7 @@ namespace Polaris.Tutorial
 			{
 				if (CurrentInfor.EndType == EndType.EndTarget)
 				{
+					_targetEvent.RemoveListener(_targetClick);
 					_bg.SetActive(false);
 					Time.timeScale = _timeScale;
 					if (endTutorial != null)
@@ -330,7 +342,8 @@ namespace Polaris.Tutorial
 		void SetPointerPos(bool isActive)
 		{
 			var posType = CurrentInfor.PointerPos;
-			if (posType == PointerPos.None)
+			// A step without a highlight has nothing to anchor the pointer to.
+			if (posType == PointerPos.None || CurrentInfor.HighlightType == HighlightType.None)
 			{
 				_pointer.gameObject.SetActive(false);
 				return;

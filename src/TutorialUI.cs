@@ -40,6 +40,8 @@ public class TutorialUI : MonoBehaviour
         if(_duplicateButton) Destroy(_duplicateButton);
         _tutorialShow = tutorial;
         _indexDescription = 0;
+        // No text is typing until ShowText starts one (a step may have none).
+        _isFinishOnceDescription = true;
         _actionNeedToFinish = finishTutorial;
         if (_tutorialShow.Sprite)
         {

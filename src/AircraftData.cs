@@ -243,9 +243,9 @@ public class AircraftData
     }
     public float WinRateShip(int indexShip)
     {
-        if (indexShip < Ships.Count && indexShip >= 0)
+        // A craft with no fights has won nothing yet: 0, as for an index out of range.
+        if (indexShip < Ships.Count && indexShip >= 0 && Ships[indexShip].Fight > 0)
         {
-            // A craft with no fights gives 0/0, which is NaN for floats and is not caught here.
             return (float)Ships[indexShip].Win / (float)Ships[indexShip].Fight;
         }
         return 0;

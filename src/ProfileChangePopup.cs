@@ -101,12 +101,16 @@ public class ProfileChangePopup : MonoBehaviour
         {
             var newItem = GameConfig.Instance.ItemPool(_sampleItem, _lsItem, _shipAndAvatar);
             newItem.SetItem(i, lsAvatar[i].AvatarIcon);
-            // Unlocked tiles are not reset to white or unlocked here, so a reused tile keeps any
-            // state it already has.
+            // Pooled tiles may have been locked and greyed before, so both states are set here.
             if (QuestController.Instance.AllAvatarProgress[i].Number < lsAvatar[i].NumberNeeded)
             {
                 newItem.SetColor(Color.grey);
                 newItem.IsLock = true;
+            }
+            else
+            {
+                newItem.SetColor(Color.white);
+                newItem.IsLock = false;
             }
             if (i == GameData.Instance.PlayerInfo.PlayerProfile.AvatarID)
             {

@@ -95,18 +95,19 @@ public class ProfilePlayerInforPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// An empty entry restores the old name without saving; otherwise the first letter is
-    /// upper-cased and all spaces removed, so "ace pilot" is saved as "Acepilot".
+    /// An empty or blank entry restores the old name without saving; otherwise the first letter is
+    /// upper-cased and all spaces removed, so "ace pilot" (or " ace pilot") is saved as "Acepilot".
     /// </summary>
     private void Rename(string newName)
     {
         var oldName = GameData.Instance.PlayerInfo.PlayerProfile.Name;
-        if (string.IsNullOrEmpty(newName))
+        if (string.IsNullOrWhiteSpace(newName))
         {
             newName = oldName;
         }
         else
         {
+            newName = newName.TrimStart();
             var firstChar = newName.First();
             newName = firstChar.ToString().ToUpper() + newName.Substring(1);
             if (newName.Contains(" "))

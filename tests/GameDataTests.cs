@@ -41,6 +41,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AShipThatHasNotFoughtHasWonNone()
+        {
+            GameData data = NewPlayer();
+            Assert.Equal(0, data.CurrentAircraftData.Ships[0].Fight);
+            Assert.Equal(0f, data.CurrentAircraftData.WinRateShip(0));
+        }
+
+        [Fact]
         public void TheSaveIsReadBackAfterARestart()
         {
             GameData data = NewPlayer();

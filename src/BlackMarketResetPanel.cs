@@ -42,7 +42,9 @@ public class BlackMarketResetPanel : MonoBehaviour
     void SetWatchBtn()
     {
         var countDown = Sydelio.Common.MonoService<CountDownController>.Instance.CountDownResetMarketByAds;
-        // The click listener is attached only once the ad cooldown is finished.
+        // The click listener is attached once; the button takes clicks only while the ad cooldown
+        // is finished.
+        _btnWatch.onClick.AddListener(OnWatchClicked);
         if (!countDown.Done)
         {
             countDown.OnTick += () =>
@@ -50,18 +52,16 @@ public class BlackMarketResetPanel : MonoBehaviour
                 _txtAdsResetTime.text = countDown.GetTime();
             };
             SetWatchBtn(false, true, 1);
-            countDown.OnComplete += () =>
-            {
-                // Each completion adds another listener. Handlers are never removed.
-                _btnWatch.onClick.AddListener(OnWatchClicked);
-                SetWatchBtn(true, false, 0);
-            };
         }
         else
         {
-            _btnWatch.onClick.AddListener(OnWatchClicked);
             SetWatchBtn(true, false, 0);
         }
+        // Each end of the cooldown, the one running now or one a watched ad starts, frees the button.
+        countDown.OnComplete += () =>
+        {
+            SetWatchBtn(true, false, 0);
+        };
     }
 
     void OnWatchClicked()

@@ -78,7 +78,8 @@ public class BlackMarketSlotData  {
 	public void ResetMarket()
 	{
 		var marketData = GameData.Instance.BlackMarketData;
-		for (int i = 0; i < SlotInforId.Count; i++)
+		// The config's slots only: saved entries past them (LoadData keeps them) have no config.
+		for (int i = 0; i < marketData.Slot.Count; i++)
 		{
 			SlotInforId[i] = marketData.Slot[i].GetInforId();
 			IsSold[i] = false;

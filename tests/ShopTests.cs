@@ -220,6 +220,7 @@ namespace Game.Tests
         public void TheMarketResetsByVideoAndThenWaits()
         {
             GameData data = StartUI(true);
+            MonoService<CountDownController>.Instance.CountDownResetMarketByAds.MaxTime = 2;
             UIManager.Instance.BlackMarketPage.ShowPage();
             Host.Run(0.5f);
             data.PlayerInfo.Gold = 100000;
@@ -234,6 +235,51 @@ namespace Game.Tests
             // The next video waits for its countdown.
             Assert.False(Host.FindPath(Market + "ResetPanel/_btnWatch").GetComponent<ButtonAnimation>().interactable);
             Assert.True(Shown(Market + "ResetPanel/_txtAdsResetTime"));
+            // Its end brings the button back.
+            System.Threading.Thread.Sleep(2100);
+            Host.Run(0.1f);
+            Assert.True(Host.FindPath(Market + "ResetPanel/_btnWatch").GetComponent<ButtonAnimation>().interactable);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void EachEndOfARunningVideoCountdownLetsOneVideoResetTheMarket()
+        {
+            StartUI(true);
+            var byAds = MonoService<CountDownController>.Instance.CountDownResetMarketByAds;
+            byAds.MaxTime = 1;
+            byAds.StartCountDown(true);
+            UIManager.Instance.BlackMarketPage.ShowPage();
+            Host.Run(0.5f);
+            Debug.Lines.Clear();
+            for (int i = 0; i < 2; i++)
+            {
+                System.Threading.Thread.Sleep(1100);
+                Host.Run(0.1f);
+                Click(Market + "ResetPanel/_btnWatch");
+                Host.Run(0.5f);
+            }
+            Assert.Equal(2, Debug.Lines.FindAll(l => l == "Ads: reward video ResetMarket watched").Count);
+            Assert.DoesNotContain("Ads: no reward video for ResetMarket", Debug.Lines);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void SavedSlotsPastTheMarketsConfigLeaveItsResetWhole()
+        {
+            GameData data = StartUI(true);
+            var slots = data.BlackMarketSlotData;
+            slots.IsSold[0] = true;
+            slots.IsUnlockSlot.Add(true);
+            slots.SlotInforId.Add(0);
+            slots.AdsWatched.Add(0);
+            slots.IsSold.Add(false);
+            slots.SaveData();
+            // The next start's market resets, its timer not yet started.
+            data = StartUI(false);
+            UIManager.Instance.BlackMarketPage.ShowPage();
+            Host.Run(0.5f);
+            Assert.False(data.BlackMarketSlotData.GetSold(0));
             Assert.Empty(Host.Exceptions);
         }
 

@@ -157,6 +157,7 @@ public class QuestController : MonoBehaviour
             CurrentMission.Add(MissionData.Infos[indexNeedChoice[i]]);
         }
 
+        MissionProgress = new List<CurrentMission>();
         for (int i = 0; i < CurrentMission.Count; i++)
         {
             MissionProgress.Add(new CurrentMission(CurrentMission[i].Type));
@@ -187,7 +188,7 @@ public class QuestController : MonoBehaviour
     {
         var missionProgress = MissionProgress.Find(s => s.Type == typeGet);
         var missionInfoData = MissionData.Infos.Find(s => s.Type == typeGet);
-        if (missionProgress == null || missionInfoData == null)
+        if (missionProgress == null || missionInfoData == null || missionProgress.WasGet)
             return;
 
         if (missionInfoData.NumberNeeded > missionProgress.Current)
@@ -196,6 +197,8 @@ public class QuestController : MonoBehaviour
             return;
         }
 
+        // Marked before the reward is granted, as the claim by index does, so it pays once.
+        missionProgress.WasGet = true;
         Debug.Log(string.Format("Get item Gold {0}, Gem {1} and Fuel {2}", missionInfoData.RewardGold,
             missionInfoData.RewardGem, missionInfoData.RewardFuel));
         MonoService<GameData>.Instance.PlayerInfo.GetReward(new CurrencyReward(missionInfoData.RewardGold,
@@ -852,6 +855,8 @@ public class QuestController : MonoBehaviour
             AddMissionProgress(QuestType.Checkin, -1, 1, false);
             PlayerPrefs.SetString(_currentDateMission, curDate);
         }
+        // The date the key now holds, which SaveMission stamps again until LoadMission reads it.
+        _currentDate = curDate;
     }
 
     #endregion

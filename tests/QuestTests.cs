@@ -52,6 +52,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMissionOfTheFirstListPaysOnceAndItsClaimKeepsTheDay()
+        {
+            QuestController quests = Open(true);
+            int checkin = MissionId(quests, QuestType.Checkin);
+            quests.MissionClaim(checkin);
+            // A mission of the first daily list, done, claimed by its type twice.
+            quests.MissionData.Infos.Add(new MissionInfo { Type = TypeQuest.PlayGame, NumberNeeded = 1, RewardGold = 100 });
+            quests.MissionProgress.Add(new CurrentMission(TypeQuest.PlayGame));
+            quests.Progress(TypeQuest.PlayGame);
+            PlayerInfo player = MonoService<GameData>.Instance.PlayerInfo;
+            int gold = player.Gold;
+            quests.GetRewardMission(TypeQuest.PlayGame, Vector2.zero);
+            quests.GetRewardMission(TypeQuest.PlayGame, Vector2.zero);
+            Assert.Equal(gold + 100, player.Gold);
+            // The claim's save leaves today's date: the next start keeps the day's missions.
+            quests = Open(false);
+            Assert.True(quests.NewMissionProgress[checkin].IsDone);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void AchievementTiersAreClaimedInTurn()
         {
             QuestController quests = Open(true);

@@ -148,7 +148,9 @@ public class SpinPage : PageBase
             DestroyImmediate(Wheel2Rect.GetChild(1).gameObject);
         }
 
-        var listSpinData = MonoService<GameData>.Instance.SpinData.Items;
+        // The faces show the list StartRotate draws from: the special items for a rank with spin
+        // rewards.
+        var listSpinData = MonoService<GameData>.Instance.GetRankInfo().IsSpinReward ? MonoService<GameData>.Instance.SpinData.ItemSpecial : MonoService<GameData>.Instance.SpinData.Items;
 
         // Starting at 1 because the kept child already stands for the first item; Wheel1 ends up
         // with exactly Items.Count children.
@@ -248,8 +250,8 @@ public class SpinPage : PageBase
         deltaAngleWheel2 = 120;
         int angle_default = 360;
 
-        // The reward index is drawn from the list chosen above, which may be ItemSpecial, while
-        // the wheel faces were built from Items in InitSpinData.
+        // The reward index is drawn from the list chosen above, the one InitSpinData built the
+        // wheel faces from.
         int index = GetRandomIndex(listSpinData.Select((spinData) => spinData.Rate).ToArray());
 
         int[] percent;
@@ -392,6 +394,13 @@ public class SpinPage : PageBase
             }
         }
     }
+    public override void ShowPage()
+    {
+        base.ShowPage();
+        // The rank may have changed since Start built the faces.
+        InitSpinData();
+    }
+
     public override void HideToBackToPrePage()
     {
         if (isSpinning)

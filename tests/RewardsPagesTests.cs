@@ -54,6 +54,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARankWithSpinRewardsTurnsAWheelOfItsSpecialItems()
+        {
+            Scenes.StartUI(true);
+            PlayerInfo info = MonoService<GameData>.Instance.PlayerInfo;
+            info.AddLP(500);
+            var items = MonoService<GameData>.Instance.SpinData.ItemSpecial;
+            UIManager.Instance.SpinPage.ShowPage();
+            Host.Step(Scenes.Frame);
+            int[] before = { info.Gold, info.Gem, info.Fuel };
+            Assert.True(PointerInput.Click(At("UIManager/SpinPage/BtaSpinAvailable")));
+            Host.Run(7.5f);
+            // The face at the top shows the item paid.
+            Transform wheel = At("UIManager/SpinPage/Wheel1Rect").transform;
+            int index = Mathf.RoundToInt(wheel.eulerAngles.z / (360 / items.Count)) % items.Count;
+            int multi = Mathf.RoundToInt(At("UIManager/SpinPage/Wheel2Rect").transform.eulerAngles.z / 120f) % 3 + 1;
+            Assert.Equal(items[index].Number.ToString(), wheel.GetChild(index).Find("Value").GetComponent<Text>().text);
+            Assert.Equal(before[(int)items[index].TypeReward] + items[index].Number * multi, Currency(info, items[index].TypeReward));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void TheMenuMadeAgainAfterALevelStillTurnsTheFreeSpin()
         {
             Scenes.StartUI(true);

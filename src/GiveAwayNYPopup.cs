@@ -74,15 +74,19 @@ public class GiveAwayNYPopup : MonoBehaviour
     {
         gameObject.SetActive(false);
         _smashedPig.SetActive(false);
+        // Hidden again, so the next smash shows its reward only when its animation ends.
+        _openEffect.SetActive(false);
+        _reward.gameObject.SetActive(false);
         Sydelio.Common.MonoService<GameData>.Instance.BackupData.AddCurrency();
     }
 
     public void SmashPig(int pigId)
     {
         _smashedPig.SetActive(true);
-        // A handler is added on every smash and never removed, so repeated smashes call these
-        // callbacks more than once.
+        // Each handler is taken off first, so repeated smashes call these callbacks once.
+        _pigIcon.AnimationState.Event -= AnimationState_Event;
         _pigIcon.AnimationState.Event += AnimationState_Event;
+        _pigIcon.AnimationState.Complete -= AnimationState_Complete;
         _pigIcon.AnimationState.Complete += AnimationState_Complete;
         _reward.SetReward(pigId);
     }

@@ -37,6 +37,7 @@ public class GiveAwayNYReward : MonoBehaviour
 
     private void GetCard()
     {
+        _notCard.SetActive(false);
         _card.gameObject.SetActive(true);
         // The int overload of Random.Range excludes the upper bound, so this picks one of the card
         // types.
@@ -65,14 +66,14 @@ public class GiveAwayNYReward : MonoBehaviour
             GetCard();
         } else
         {
+            _card.gameObject.SetActive(false);
             _notCard.SetActive(true);
             _icon.sprite = gift.Icon;
             GameHelper.SetSizeFollowWidth(_icon, 375);
+            // The wave shows for a skip gift only, also when the object was used for one before.
+            _txtInfor.gameObject.SetActive(gift.Type == AllRewardType.SkipEndless);
             if (gift.Type == AllRewardType.SkipEndless)
             {
-                // This is never turned off again, so it stays visible if the object is reused for
-                // another gift.
-                _txtInfor.gameObject.SetActive(true);
                 _txtInfor.text = Sydelio.Common.MonoService<GameData>.Instance.EndlessData.SkipItems[gift.ExtendId].Wave.ToString();
             }
             _txtNumber.text = string.Format("x{0}", gift.Number);

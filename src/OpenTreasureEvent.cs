@@ -20,9 +20,11 @@ public class OpenTreasureEvent : MonoBehaviour
 
     void ShowEffect()
     {
-        // Runs on every enable and is never unsubscribed, so each enable adds another handler to
-        // the same animation state.
+        // Runs on every enable; each handler is taken off first, so the animation state holds it
+        // once however often the chest is enabled, and whoever else added it.
+        UIManager.Instance.TreasurePage.openedIcon.AnimationState.Event -= HandleEvent;
         UIManager.Instance.TreasurePage.openedIcon.AnimationState.Event += HandleEvent;
+        UIManager.Instance.TreasurePage.openedIcon.AnimationState.Complete -= AnimationState_Complete;
         UIManager.Instance.TreasurePage.openedIcon.AnimationState.Complete += AnimationState_Complete;
     }
 

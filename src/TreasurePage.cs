@@ -233,9 +233,9 @@ public class TreasurePage : PageBase
     /// </summary>
     private int GetItemIndex(float[] rate)
     {
-        // The int overload of Random.Range excludes the max, so the roll is 0..98 here, unlike
-        // 0..99 in the int[] version.
-        float rand = Random.Range(0, 99);
+        // The int overload of Random.Range excludes the max, so the roll is 0..99, one point for
+        // each of the 100 that the rates add up to.
+        float rand = Random.Range(0, 100);
         int i = 0;
         for (i = 0; i < rate.Length; ++i)
         {

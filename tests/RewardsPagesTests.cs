@@ -123,6 +123,8 @@ namespace Game.Tests
             Assert.False(UIManager.Instance.TreasurePage.BtnClaim.gameObject.activeSelf);
             Assert.True(PointerInput.Click(At("UIManager/TreasurePage/CellSet/Good/_btnTreasure")));
             Assert.Equal(TreasureType.Good, UIManager.Instance.TreasurePage.selectedType);
+            var sounds = SoundController.Instance.transform.Find("_soundSource").GetComponent<AudioSource>().played;
+            int opened = sounds.FindAll(c => c == SoundController.Instance.OpenBox.Clip).Count;
             int cards = data.Inventory.Cards.Count;
             int[] before = { data.PlayerInfo.Gold, data.PlayerInfo.Gem, data.PlayerInfo.Fuel };
             Assert.True(PointerInput.Click(At("UIManager/TreasurePage/_btnOpen")));
@@ -155,6 +157,8 @@ namespace Game.Tests
             Assert.True(PointerInput.Click(UIManager.Instance.TreasurePage.BtnClaim.gameObject));
             Assert.Equal(0, data.Inventory.Treasures[(int)TreasureType.Good].num);
             Assert.False(UIManager.Instance.TreasurePage.openedPanel.activeSelf);
+            // Each chest's opening sounded once.
+            Assert.Equal(opened + 2, sounds.FindAll(c => c == SoundController.Instance.OpenBox.Clip).Count);
             Assert.Empty(Host.Exceptions);
         }
 

@@ -61,8 +61,8 @@ public class AircraftEvolveInforPanel : MonoBehaviour
         var neededItem = nextData.ItemNum;
         _txtProgress.text = $"{_curEvolveItem}/{neededItem}";
         // Bar width scales with the ratio of owned to needed items, e.g. 3 of 10 items on a 400 px
-        // bar gives 120 px; the ratio is not clamped, so surplus items widen it past full size.
-        _itemProgress.sizeDelta = new Vector2((float)_curEvolveItem / neededItem * _maxSizeProgress, _itemProgress.sizeDelta.y);
+        // bar gives 120 px; surplus items leave it full.
+        _itemProgress.sizeDelta = new Vector2(Mathf.Min((float)_curEvolveItem / neededItem, 1f) * _maxSizeProgress, _itemProgress.sizeDelta.y);
         _evolveItem.sprite = itemInfo.EvolveItemIcon;
         GameHelper.SetSizeFollowWidth(_evolveItem, 80);
         // The evolve button is only interactable when enough items are owned; gems are checked

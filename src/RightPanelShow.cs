@@ -221,8 +221,11 @@ public class RightPanelShow : MonoBehaviour
         if (data.VideoCount > 0 && Build.IsAdsEnable)
         {
             _btaVideoUpgrade.gameObject.SetActive(true);
-            _btaVideoUpgrade.interactable = _cdVideo.Done;
-            _videImage.color = _cdVideo.Done ? Color.white : Color.gray;
+            // Read here, not from the fields Start sets: the page that opens this panel shows its
+            // craft before Start has run.
+            var cdVideo = MonoService<CountDownController>.Instance.CountDownBuyShip;
+            _btaVideoUpgrade.interactable = cdVideo.Done;
+            _btaVideoUpgrade.GetComponent<Image>().color = cdVideo.Done ? Color.white : Color.gray;
             _txtVideoUpgrade.text = $"{data.VideoSeen} / {data.VideoCount}";
         }
         else if (data.Event != SpecialEvent.None)

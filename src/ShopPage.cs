@@ -147,11 +147,13 @@ public class ShopPage : PageBase
 	    CurContent = AircraftContent;
 	    AircraftTab.SetSelected();
 	    AircraftContent.SetActive(true);
-	    // The equipped ship is looked up in the filtered list by name, ignoring case. If the
-	    // equipped ship is filtered out by region, FindIndex returns -1 and GetChild fails.
+	    // The equipped ship is looked up in the filtered list by name, ignoring case. If it is
+	    // filtered out by region (-1) or lies past the items shown, the first item is selected.
 	    AircraftSelectedIndex = _shipUse.FindIndex(s =>
 		    string.Compare(s.Name, MonoService<GameData>.Instance.ShipsUpgradeData.Ships[MonoService<GameData>.Instance.PlayerInfo.IndexShip].Name,
 			    StringComparison.OrdinalIgnoreCase) == 0);
+	    if (AircraftSelectedIndex < 0 || AircraftSelectedIndex >= GameConfig.Instance.NumShipOfGame)
+		    AircraftSelectedIndex = 0;
 	    // Clicked() on the item fills in the preview. That item calls back into
 	    // UpdateAircraftInfor(AircraftItemShopUi), which sets EquipmentType and the selected
 	    // index.
@@ -173,13 +175,16 @@ public class ShopPage : PageBase
 	    CurContent = DroneContent;
 	    DroneTab.SetSelected();
 	    DroneContent.SetActive(true);
-	    // A negative IndexDrone means no drone is equipped. In that case the first drone in the
-	    // sorted list is selected.
+	    // A negative IndexDrone means no drone is equipped. In that case, or when the equipped
+	    // drone is filtered out or lies past the items shown, the first drone in the sorted list
+	    // is selected.
 	    DroneSelectedIndex = MonoService<GameData>.Instance.PlayerInfo.IndexDrone >= 0
 		    ? _droneUse.FindIndex(s =>
 			    string.Compare(s.Name, MonoService<GameData>.Instance.DronesUpgradeData.Drones[MonoService<GameData>.Instance.PlayerInfo.IndexDrone].Name,
 				    StringComparison.OrdinalIgnoreCase) == 0)
 		    : 0;
+	    if (DroneSelectedIndex < 0 || DroneSelectedIndex >= GameConfig.Instance.NumDroneOfGame)
+		    DroneSelectedIndex = 0;
 	    _droneItemPrefab.transform.parent.GetChild(DroneSelectedIndex).GetComponent<DroneItemShopUi>().Clicked();
     }
 
@@ -641,8 +646,8 @@ public class ShopPage : PageBase
 					_btnEvent.gameObject.SetActive(true);
 					_txtCountDownVideo.gameObject.SetActive(false);
 					SetBtnEvent(SpecialEvent.Halloween);
-					// A listener is added each time a Halloween ship is selected, and nothing here
-					// removes listeners.
+					// Taken off first, so selecting a Halloween ship again leaves one listener.
+					_btnEvent.onClick.RemoveListener(ButtonHalloweenClick);
 					_btnEvent.onClick.AddListener(ButtonHalloweenClick);
 				}
 				
@@ -743,13 +748,19 @@ public class ShopPage : PageBase
 			_btnEquip.interactable = false;
 			_imgEquip.sprite = _lock;
 			_imgEquip.SetNativeSize();
-			// Unlike ships, any VideoCount other than 0, including -1, shows the video button. Ads
-			// are not checked here.
-			if (drone.Data.VideoCount != 0)
+			// As for ships: a positive VideoCount unlocks by video when ads are enabled, and a
+			// VideoCount of -1 hides every purchase control.
+			if (drone.Data.VideoCount > 0 && Build.IsAdsEnable)
 			{
 				_group1.SetActive(false);
 				_buttonVideo.SetActive(true);
 				_txtVideoValue.text = (MonoService<GameData>.Instance.CurrentAircraftData.Drones[realIndex].VideoSeen) + "/" + drone.Data.VideoCount;
+			}
+			else if (drone.Data.VideoCount == -1)
+			{
+				_group1.SetActive(false);
+				_buttonVideo.SetActive(false);
+				_objBuy.SetActive(false);
 			}
 			else
 			{

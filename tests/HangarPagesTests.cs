@@ -162,6 +162,58 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEvolveEffectShowsItsOwnIconWhenItsRowComesBack()
+        {
+            Scenes.StartUI(true);
+            AircraftEvolveData evolve = Data.ShipsUpgradeData.Ships[0].EvolveDatas[0];
+            Data.CurrentAircraftData.Ships[0].Level = evolve.MaxLvl;
+            OpenEquipment("_shipTab");
+            TapRow(0);
+            Tap(Page + "RightPanel/_btaAircraftEvolve");
+            const string effect = Page + "AircraftEvolvePopup/EvolveInforPanel/_evolveInforGroup/Effect";
+            Assert.False(Host.FindPath(effect).activeSelf);
+            // The evolve gains a fire rate effect; its row shows again, with that effect's icon.
+            evolve.EvolveInfor.Add(new EvolveInfor { Type = EvolveInforType.UpFireRate });
+            Host.FindPath(Page + "AircraftEvolvePopup").SetActive(false);
+            Tap(Page + "RightPanel/_btaAircraftEvolve");
+            Assert.True(Host.FindPath(effect).activeSelf);
+            Assert.Same(UIManager.Instance.EquipmentPage.AircraftEvolvePopup.EvolveInforPanel.InforIcon[(int)EvolveInforType.UpFireRate],
+                Host.FindPath(effect + "/_icon").GetComponent<Image>().sprite);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheHangarOpensOnADroneThatAVideoUnlocks()
+        {
+            Scenes.StartUI(true);
+            // No drone equipped, and the first one is not owned and unlocks by video.
+            Data.PlayerInfo.IndexDrone = -1;
+            Data.CurrentAircraftData.Drones[0].Level = -1;
+            Data.DronesUpgradeData.Drones[0].VideoCount = 2;
+            EquipmentPage.LastTypeEquipmentPage = EquipmentType.Drone;
+            // Back from a trial run, the menu is made again and opens on the hangar.
+            UIManager.ActionLoadPage = () => UIManager.Instance.ShowEquipmentPage();
+            Host.LoadSceneNow("UIScene");
+            Host.Run(0.5f);
+            Assert.True(Host.FindPath(Page + "RightPanel/_btaVideoUpgrade").activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheShipShopOpensWhenTheEquippedShipIsNotListed()
+        {
+            Scenes.StartUI(true);
+            // The equipped Falcon is for another region's players; the menu is made again.
+            Data.ShipsUpgradeData.Ships[0].Region = Region.USA;
+            Host.LoadSceneNow("UIScene");
+            Host.Step(Scenes.Frame);
+            UIManager.Instance.ShopPage.ShowPage();
+            Host.Run(0.5f);
+            Assert.Equal(0, UIManager.Instance.ShopPage.AircraftSelectedIndex);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void CardUpgradeFeedsTheIngredientsAndSpendsGold()
         {
             Scenes.StartUI(true);

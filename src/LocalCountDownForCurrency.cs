@@ -76,7 +76,7 @@ public class LocalCountDownForCurrency : MonoBehaviour
         var currentDate = DateTime.Now.ToShortDateString();
         if (date != currentDate)
         {
-            // Set to 1 because Cancel subtracts one and, at 1, also stops the main counter.
+            // Set to 1 because Cancel subtracts one and, at 0, also stops the main counter.
             _numberSeen = 1;
             Cancel();
         }
@@ -134,7 +134,8 @@ public class LocalCountDownForCurrency : MonoBehaviour
         _numberSeen--;
         PlayerPrefs.SetInt("Current" + name, _numberSeen);
         _counterSub.StopImmediately();
-        if (_numberSeen == 1)
+        // Back to no video seen: the day's counter that the first video started stops too.
+        if (_numberSeen == 0)
             _counter.StopImmediately();
     }
 

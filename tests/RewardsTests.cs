@@ -116,6 +116,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFailedGoldVideoIsUndoneAndOnlyTheFirstStopsTheDay()
+        {
+            Scenes.StartUI(true);
+            LocalCountDownForCurrency counter = MonoService<CountDownController>.Instance.CountDownFreeGold;
+            counter.StartCount();
+            Assert.False(counter.IsFinish);
+            // The first video fails: the day it started is given back.
+            counter.Cancel();
+            Assert.True(counter.IsFinish);
+            // A second video fails: the day the first began goes on.
+            counter.StartCount();
+            counter.StartCount();
+            counter.Cancel();
+            Assert.False(counter.IsFinish);
+        }
+
+        [Fact]
         public void FuelRefillsByItsStepWhenItsCountdownEndsUpToAFullTank()
         {
             Scenes.StartUI(true);

@@ -101,17 +101,25 @@ public static class UIManagerStatic
 			if (ele == null)
 			{
 				// A destroyed page (Unity null) triggers a rebuild of the stack from the names
-				// collected so far. The rebuilt stack lists them bottom-first, so pushing them back
-				// in that order keeps the top on top.
-				stack.Clear();
-				foreach (T page in GetPageStackByListName<T>(PagesName))
-					stack.Push(page);
+				// collected so far.
+				RebuildFromNames(stack);
 				ConvertStackToListName(stack);
 				break;
 			}
 
 			PagesName.Add(ele.name);			
 		}
+	}
+
+	/// <summary>
+	/// Rebuilds the caller's own stack from the top-first page names. The rebuilt stack lists them
+	/// bottom-first, so pushing them back in that order keeps the top on top.
+	/// </summary>
+	private static void RebuildFromNames<T>(Stack<T> stack) where T : PageBase
+	{
+		stack.Clear();
+		foreach (T page in GetPageStackByListName<T>(PagesName))
+			stack.Push(page);
 	}
 
 	/// <summary>
@@ -133,10 +141,7 @@ public static class UIManagerStatic
 
 		if (curPage == null)
 		{
-			// Rebuilt in place from the top-first names, as in ConvertStackToListName.
-			stack.Clear();
-			foreach (T page in GetPageStackByListName<T>(PagesName))
-				stack.Push(page);
+			RebuildFromNames(stack);
 			curPage = stack.Pop();
 		}
 
@@ -159,9 +164,7 @@ public static class UIManagerStatic
 
 		if (curPage == null)
 		{
-			stack.Clear();
-			foreach (T page in GetPageStackByListName<T>(PagesName))
-				stack.Push(page);
+			RebuildFromNames(stack);
 			curPage = stack.Peek();
 		}
 

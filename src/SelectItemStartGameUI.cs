@@ -371,9 +371,7 @@ public class SelectItemStartGameUI : MonoBehaviour
     {
         // Fuel is spent before the scene load, and only after CheckFuel has passed.
         MonoService<GameData>.Instance.PlayerInfo.UseFuel(fuelUse);
-        // A boss battle keeps the -2 item marker that PlayGame set.
-        if (Service<GamePlayState>.Instance.ModePlay != ModePlay.Boss)
-            Service<GamePlayState>.Instance.ItemUse = UIManager.Instance.StartPage.ItemPage.ItemSelect;
+        Service<GamePlayState>.Instance.ItemUse = UIManager.Instance.StartPage.ItemPage.ItemSelect;
         // Ship and drone indices are set to -2 before the scene load.
         Service<GamePlayState>.Instance.ShipIndex = -2;
         Service<GamePlayState>.Instance.DroneIndex = -2;

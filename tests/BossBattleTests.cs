@@ -70,6 +70,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBoostItemChosenOnTheStartPageArmsTheShipInTheBattle()
+        {
+            Scenes.StartUI(true);
+            var player = MonoService<GameData>.Instance.PlayerInfo;
+            player.CurrentLevel = 5;
+            BossBattleLoader.SetMode(BossBattleLoader.BossBattleMode.Easy);
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Run(1f);
+            PointerInput.Click(Host.FindPath("UIManager/SelectLevelPage/ModePlayUI/_btnBossBattle"));
+            Host.Run(1f);
+            PointerInput.Click(Host.FindPath("UIManager/BossBattlePage/_slide/_contentEasy/Stage 1"));
+            Host.Run(1f);
+            const string items = "UIManager/StartPage/ItemPage/Items/Item 3/";
+            PointerInput.Click(Host.FindPath(items + "BuyMore"));
+            PointerInput.Click(Host.FindPath("UIManager/StartPage/PopupBuyItem/Pack 1/ButtonBuy"));
+            int bought = player.NumberItem[(int)ItemType.QuadBullet];
+            Assert.True(bought > 0);
+            PointerInput.Click(Host.FindPath(items + "BaseButton"));
+            PointerInput.Click(Host.FindPath("UIManager/StartPage/ItemPage/_btnPlay"));
+            Boss boss = null;
+            for (int i = 0; i < 200 && (boss == null || !boss.CanAttack); i++)
+            {
+                Host.Run(0.05f);
+                boss = Object.FindObjectOfType<Boss>();
+            }
+
+            Assert.Equal(10, PlayerController.Instance.PlayerBulletLevel);
+            Assert.Equal(bought - 1, player.NumberItem[(int)ItemType.QuadBullet]);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void ASkipSpendsItsGemsAndEndsTheBoss()
         {
             var player = NewPlayerInMenu();

@@ -29,8 +29,7 @@ public class TutorialUI : MonoBehaviour
     private void Update()
     {
         if (_duplicateButton) {
-            Vector3 pos = _tutorialShow.Target.transform.position;
-            _duplicateButton.transform.position = pos;
+            _duplicateButton.transform.position = _tutorialShow.Target.transform.position;
         }
     }
 
@@ -146,7 +145,7 @@ public class TutorialUI : MonoBehaviour
         ShowNext();
     }
 
-    private void ShowText(string newTut)
+    private void ShowText(string description)
     {
         if (_textTween != null)
         {
@@ -159,7 +158,7 @@ public class TutorialUI : MonoBehaviour
         {
             _text.text = string.Empty;
             // Speed based: 50 characters per second, so 100 characters take 2 seconds.
-            _textTween = _text.DOText(newTut, 50, false).SetEase(Ease.Linear)
+            _textTween = _text.DOText(description, 50, false).SetEase(Ease.Linear)
                 .SetSpeedBased()
                 .OnComplete(() =>
                 {
@@ -169,7 +168,7 @@ public class TutorialUI : MonoBehaviour
         }
         else
         {
-            _text.text = newTut;
+            _text.text = description;
             _indexDescription++;
             _isFinishOnceDescription = true;
         }

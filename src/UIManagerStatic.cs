@@ -28,7 +28,7 @@ public static class UIManagerStatic
 	{		
 		// Marks popped entries first and removes them in a second, reverse pass, so indexes stay
 		// valid during the first loop.
-		string isRemove = "Remove";
+		string removedMark = "Remove";
 		for (int i = 0; i < PagesName.Count; i++)
 		{
 			if (PagesName[i].Equals("HomePage") == false)
@@ -36,13 +36,13 @@ public static class UIManagerStatic
 				// Pops once per non-home name; this assumes PagesName matches the stack entry for
 				// entry.
 				stack.Pop();
-				PagesName[i] = isRemove;
+				PagesName[i] = removedMark;
 			}
 		}
 
 		for (int i = PagesName.Count - 1; i >= 0; --i)
 		{
-			if (PagesName[i] == isRemove)
+			if (PagesName[i] == removedMark)
 				PagesName.RemoveAt(i);
 		}
 	}
@@ -191,7 +191,7 @@ public static class UIManagerStatic
 	/// <returns></returns>
 	private static Stack<T> GetPageStackByListName<T>(List<string> pageName) where T : PageBase
 	{
-		Stack<T> temp = new Stack<T>();
+		Stack<T> pages = new Stack<T>();
 
 		foreach (var name in pageName)
 		{
@@ -211,11 +211,11 @@ public static class UIManagerStatic
 			}
 			else
 			{
-				temp.Push((T)page);
+				pages.Push((T)page);
 			}
 		}
 
-		return temp;
+		return pages;
 	}
 
 	/// <summary>
@@ -228,9 +228,7 @@ public static class UIManagerStatic
 	public static bool RemovePageFromStack<T>(this Stack<T> stack, RemovePageNameFromStack pageName) where T : PageBase
 	{
 		// Only checks the top entry; this throws when PagesName is empty.
-		var isPage = PagesName[0].Contains(pageName.ToString());
-		
-		if (isPage)
+		if (PagesName[0].Contains(pageName.ToString()))
 		{
 			PagesName.RemoveAt(0);
 			stack.Pop();

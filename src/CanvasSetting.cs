@@ -21,10 +21,10 @@ public class CanvasSetting : MonoBehaviour {
 	}
 
 	private void Start () {
-		SetMathch();
+		SetMatch();
 	}
 
-	private void SetMathch() {
+	private void SetMatch() {
 		float screenRatio = _width / _height;
 
 		float standardRatio = 0.625f;

@@ -11,7 +11,7 @@ public class ScaleForSize1016 : MonoBehaviour
     {
         // Checked again in OnEnable, so a screen ratio seen at re-enable is applied too; the scale
         // is never reset to 1.
-        if (Radio() > _currentSize)
+        if (Ratio() > _currentSize)
         {
             transform.localScale = Vector3.one * 0.9f;
         }
@@ -19,15 +19,15 @@ public class ScaleForSize1016 : MonoBehaviour
 
     private void OnEnable()
     {
-        if (Radio() > _currentSize)
+        if (Ratio() > _currentSize)
         {
             transform.localScale = Vector3.one * 0.9f;
         }
     }
 
-    private float Radio()
+    private float Ratio()
     {
         // Width over height in pixels; a 1080 by 1920 screen gives 0.5625.
-        return (float)Camera.main.pixelWidth / (float)Camera.main.pixelHeight;
+        return (float)Camera.main.pixelWidth / Camera.main.pixelHeight;
     }
 }

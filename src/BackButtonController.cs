@@ -29,8 +29,7 @@ public class BackButtonController : MonoBehaviour
             !TutorialController.Instance.IsInTutorial && UIManagerStatic.PageStack.Count > 0 &&
             UIManagerStatic.PageStack.Peek() != null)
         {
-            var page = UIManagerStatic.PageStack.Peek();
-            page.HideToBackToPrePage();
+            UIManagerStatic.PageStack.Peek().HideToBackToPrePage();
         }
     }
 

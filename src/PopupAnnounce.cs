@@ -28,15 +28,15 @@ public class PopupAnnounce : PageBase
         RewardAnnounce.gameObject.SetActive(false);
         // A missing key gives an empty string, which parses to null; null or not won closes this
         // page without showing anything.
-        var rewardGetInHighestLevelBefore = JsonUtility.FromJson<GiftWonModeInfo>(PlayerPrefs.GetString("IsWonMode"));
-        if (rewardGetInHighestLevelBefore == null || !rewardGetInHighestLevelBefore.isWon)
+        var giftWonModeInfo = JsonUtility.FromJson<GiftWonModeInfo>(PlayerPrefs.GetString("IsWonMode"));
+        if (giftWonModeInfo == null || !giftWonModeInfo.isWon)
         {
             gameObject.SetActive(false);
             return;
         }
 
         ShowPage();
-        _getRewardBossBattlePopUp.ShowBossBattleAnnounce(rewardGetInHighestLevelBefore,
+        _getRewardBossBattlePopUp.ShowBossBattleAnnounce(giftWonModeInfo,
             HideToBackToPrePage);
     }
 

@@ -59,7 +59,7 @@ public class ButtonSkill : MonoBehaviour
             }
             // If MaximumTime is 0 this divides by zero; fill goes from 1 (full cooldown) to 0
             // (ready).
-            _colddownImg.fillAmount = (float)_currentTime / MaximumTime;
+            _colddownImg.fillAmount = _currentTime / MaximumTime;
             _numberCountDown.text = _currentTime > 0 ? CurrentTime.ToString("0.#") : string.Empty;
         }
     }

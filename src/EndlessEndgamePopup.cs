@@ -81,7 +81,7 @@ public class EndlessEndgamePopup : MonoBehaviour
 
     void ShowReward()
     {
-        var needShow = false;
+        var isTemplateUsed = false;
         var showCount = 0;
         // Index 0 holds coins, shown separately in _txtCoin; the last entry is skipped too, so
         // only indices 1 to Count - 2 become items.
@@ -92,10 +92,10 @@ public class EndlessEndgamePopup : MonoBehaviour
                 EndlessRankReward reward;
                 // The first shown reward reuses the template already in the list; later ones are
                 // cloned from it.
-                if (!needShow)
+                if (!isTemplateUsed)
                 {
                     reward = _reward;
-                    needShow = true;
+                    isTemplateUsed = true;
                 }
                 else
                 {

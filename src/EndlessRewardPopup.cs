@@ -87,7 +87,7 @@ public class EndlessRewardPopup : MonoBehaviour
 
 	private void ShowReward()
 	{
-		bool isFirst = false;
+		bool isTemplateUsed = false;
 		bool hasReward = false;
 		// Index 0 is coins, which _txtCoin shows. The last entry is not listed either.
 		for (int i = 1; i < MonoService<GameData>.Instance.BackupData.EndlessReward.Count - 1; i++)
@@ -97,10 +97,10 @@ public class EndlessRewardPopup : MonoBehaviour
 				EndlessRankReward child;
 				// The first reward reuses the template already in the list, and later ones are
 				// clones of it. Clones are not removed here.
-				if (!isFirst)
+				if (!isTemplateUsed)
 				{
 					child = _reward;
-					isFirst = true;
+					isTemplateUsed = true;
 				}
 				else
 				{
@@ -192,8 +192,6 @@ public class EndlessRewardPopup : MonoBehaviour
 	{
 		return _lsBox.Find(box => box.Id == (int)type);
 	}
-
-	private static System.Action<EndlessRankReward> sc;
 
 	/// <summary>
 	/// The first time a box type appears, a box is taken from the pool. Later ranks add to the same

@@ -76,37 +76,37 @@ public class EndlessPage : PageBase
     /// </summary>
     public void CheckUpRank()
     {
-        var _playerEInfor = GameData.Instance.PlayerInfo.PLayerEndlessInfor;
-        var _rankInfor = GameData.Instance.EndlessData.RankInfor;
+        var playerEInfor = GameData.Instance.PlayerInfo.PLayerEndlessInfor;
+        var rankInfor = GameData.Instance.EndlessData.RankInfor;
 
-        _tempCurRank = _playerEInfor.CurRank;
+        _tempCurRank = playerEInfor.CurRank;
         // Index comparison against the last rank; the loop itself stops before running past
         // RankInfor.
-        if(_tempCurRank <= _rankInfor.Count - 1)
+        if(_tempCurRank <= rankInfor.Count - 1)
         {
-            var isBreak = false; 
-            for(int i = _tempCurRank + 1 ; i < _rankInfor.Count; i++)
+            var hasRankedUp = false; 
+            for(int i = _tempCurRank + 1 ; i < rankInfor.Count; i++)
             {
-                if(_playerEInfor.TotalScore >= _rankInfor[i].NeededScore)
+                if(playerEInfor.TotalScore >= rankInfor[i].NeededScore)
                 {
                     // The starting rank is captured once, before the first step, so the animation
                     // begins from the original rank.
-                    if (!isBreak)
-                        _rankBeforeUp = _playerEInfor.CurRank;
+                    if (!hasRankedUp)
+                        _rankBeforeUp = playerEInfor.CurRank;
                     
                     _tempCurRank++;
                     QuestController.Instance.AddAchievementProgress(QuestType.EndlessRank, -1, 1, false);
-                    isBreak = true;
+                    hasRankedUp = true;
                     // Stops once the top rank is reached, so _tempCurRank never exceeds the last
                     // index.
-                    if (_tempCurRank >= _rankInfor.Count - 1)
+                    if (_tempCurRank >= rankInfor.Count - 1)
                         break;
                 }
                 else
                     break;
             }
             // CurRank itself is not changed here; only the animation is started with the range.
-            if (isBreak) {
+            if (hasRankedUp) {
                 StartCoroutine(_top.DoUpRank(_rankBeforeUp, _tempCurRank));
             }
         }
@@ -117,8 +117,8 @@ public class EndlessPage : PageBase
     /// </summary>
     void CheckBackUpReward()
     {
-        var backupReward = GameData.Instance.BackupData;
-        if (backupReward.IsHasReward() || backupReward.EndlessScore > 0)
+        var backupData = GameData.Instance.BackupData;
+        if (backupData.IsHasReward() || backupData.EndlessScore > 0)
         {
             _rewardPopup.ShowBackupReward();
         }

@@ -30,9 +30,9 @@ public class EndlessRankReward : MonoBehaviour
 
     public void GetNextRankReward()
     {
-        var _playerEInfor = GameData.Instance.PlayerInfo.PLayerEndlessInfor;
+        var playerEInfor = GameData.Instance.PlayerInfo.PLayerEndlessInfor;
         // Needs a next rank to exist and _id to be within that rank's Rewards.
-        var reward = GameData.Instance.EndlessData.RankInfor[_playerEInfor.CurRank + 1].Rewards[_id];
+        var reward = GameData.Instance.EndlessData.RankInfor[playerEInfor.CurRank + 1].Rewards[_id];
         _icon.sprite = reward.Icon;
         _txtNum.text = reward.Number.ToString();
     }

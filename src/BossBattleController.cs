@@ -230,8 +230,7 @@ public class BossBattleController : Singleton<BossBattleController>
         }
 
         // Unlocks the next level on every boss kill, including one made after the player was hit.
-        int currentLevel = BossBattleLoader.GetLevelUnlocked();
-        BossBattleLoader.UnlockLevel(currentLevel + 1);
+        BossBattleLoader.UnlockLevel(BossBattleLoader.GetLevelUnlocked() + 1);
 
         if (BossBattleLoader.IsCompletedMode)
         {
@@ -248,8 +247,7 @@ public class BossBattleController : Singleton<BossBattleController>
     private void DropGiftEffect(Tuple<int, int> giftInfo = null, Tuple<int, int> currency = null)
     {
         var playerTransform = PlayerController.Instance.transform;
-        var dropGiftBBGO = Instantiate(_dropGift.gameObject);
-        var dropGiftCtrl = dropGiftBBGO.GetComponent<DropGiftBBController>();
+        var dropGiftCtrl = Instantiate(_dropGift.gameObject).GetComponent<DropGiftBBController>();
         dropGiftCtrl.transform.position = _boss.position;
         // A gift drop takes priority. Currency only drops when there is no gift, and then only if
         // it has gems or gold.
@@ -285,13 +283,13 @@ public class BossBattleController : Singleton<BossBattleController>
         }
 
         var currentMode = BossBattleLoader.CurrentMode;
-        var StagesCleared = BossBattleLoader.StagesCleared;
-        var TotalStages = BossBattleLoader.TotalStages;
+        var stagesCleared = BossBattleLoader.StagesCleared;
+        var totalStages = BossBattleLoader.TotalStages;
         if (isOverBoss)
         {
             var currency = BossBattleLoader.GetCurrencyInABoss();
             var gifts = BossBattleLoader.GetGiftsInABoss();
-            popupPage.ShowGameWinBossBattle(currentMode, gifts, currency.Item1, currency.Item2, TotalStages, StagesCleared);
+            popupPage.ShowGameWinBossBattle(currentMode, gifts, currency.Item1, currency.Item2, totalStages, stagesCleared);
         }
         else
         {
@@ -301,7 +299,7 @@ public class BossBattleController : Singleton<BossBattleController>
 
             if(!GameData.IsRemoveAds)
                 Ads.ShowInterstitial(placement, null, 0f, 0.05f);
-            popupPage.ShowGameOverBossBattle(currentMode, TotalStages, StagesCleared);
+            popupPage.ShowGameOverBossBattle(currentMode, totalStages, stagesCleared);
         }
 
     }

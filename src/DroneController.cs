@@ -41,9 +41,9 @@ public class DroneController : MonoBehaviour
         }
     }
 
-    private void OnChangeDroneEvent(GameEvent.OnChangeDrone obj)
+    private void OnChangeDroneEvent(GameEvent.OnChangeDrone eventParam)
     {
-        ChangeDrone(obj.droneId);
+        ChangeDrone(eventParam.droneId);
     }
 
     private void OnDestroy()
@@ -65,11 +65,11 @@ public class DroneController : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    private void OnStartGame(GameEvent.OnStartGame obj)
+    private void OnStartGame(GameEvent.OnStartGame eventParam)
     {
         gameObject.SetActive(true);
         // -2 means keep the drone stored in GamePlayState instead of an explicit id.
-        ChangeDrone(obj.droneId == -2 ? Sydelio.Common.Service<Sydelio.GamePlayState>.Instance.CurDroneIndex : obj.droneId);
+        ChangeDrone(eventParam.droneId == -2 ? Sydelio.Common.Service<Sydelio.GamePlayState>.Instance.CurDroneIndex : eventParam.droneId);
     }
 
     public void StartAttack()

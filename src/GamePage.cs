@@ -49,44 +49,44 @@ public class GamePage : PageBase
     /// Banner text depends on the play mode; boss waves in Normal, Endless and Halloween show no
     /// banner here.
     /// </summary>
-    private void OnStartWave(GameEvent.OnStartWave obj)
+    private void OnStartWave(GameEvent.OnStartWave wave)
     {
-        switch (obj.modePlay)
+        switch (wave.modePlay)
         {
             case ModePlay.Normal:
-                if (obj.waveType == WaveType.GiftBox)
+                if (wave.waveType == WaveType.GiftBox)
                 {
                     ViewWave("BONUS ROUND");
                 }
-                else if (obj.waveType != WaveType.Boss)
+                else if (wave.waveType != WaveType.Boss)
                 {
                     // currentWave is zero-based here, so the first wave of ten reads "ROUND 1/10".
-                    ViewWave(string.Format("ROUND {0}/{1}", obj.currentWave + 1, obj.totalWave));
+                    ViewWave(string.Format("ROUND {0}/{1}", wave.currentWave + 1, wave.totalWave));
                 }
                 break;
 
             case ModePlay.Endless:
-                if (obj.waveType == WaveType.GiftBox)
+                if (wave.waveType == WaveType.GiftBox)
                 {
                     ViewWave("BONUS ROUND");
                 }
-                else if (obj.waveType != WaveType.Boss)
+                else if (wave.waveType != WaveType.Boss)
                 {
                     // Only the first format argument is used; totalWave is passed but not shown.
-                    ViewWave(string.Format("ROUND {0}", obj.currentWave + 1, obj.totalWave));
+                    ViewWave(string.Format("ROUND {0}", wave.currentWave + 1, wave.totalWave));
                 }
                 break;
 
             case ModePlay.Boss:
 
                 // Boss mode shows currentWave as is, with no +1.
-                ViewWave(string.Format("BOSS {0}/{1}", obj.currentWave, obj.totalWave));
+                ViewWave(string.Format("BOSS {0}/{1}", wave.currentWave, wave.totalWave));
                 break;
 
             case ModePlay.Halloween:
-                if (obj.waveType != WaveType.Boss)
+                if (wave.waveType != WaveType.Boss)
                 {
-                    ViewWave(string.Format("ROUND {0}", obj.currentWave));
+                    ViewWave(string.Format("ROUND {0}", wave.currentWave));
                 }
                 break;
 
@@ -126,8 +126,7 @@ public class GamePage : PageBase
     {
         if (ActionPerFrame != null)
         {
-            var delta = Time.deltaTime;
-            ActionPerFrame(delta);
+            ActionPerFrame(Time.deltaTime);
         }
     }
 

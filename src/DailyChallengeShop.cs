@@ -51,11 +51,11 @@ public class DailyChallengeShop : MonoBehaviour
             }
             else
             {
-                var tmp = Instantiate(_sampleItem, _content);
+                var item = Instantiate(_sampleItem, _content);
                 // Clones are reset to unit scale so they match the template under the content
                 // parent.
-                tmp.transform.localScale = Vector3.one;
-                tmp.SetItem(i);
+                item.transform.localScale = Vector3.one;
+                item.SetItem(i);
             }
         }
 

@@ -68,11 +68,11 @@ public class EndlessBotPanel : MonoBehaviour
         _lsReward.ForEach(item => item.gameObject.SetActive(false));
         for (int i = 0; i < _rankInfor[_playerEInfor.CurRank + 1].Rewards.Count; i++)
         {
-            var rankRewardTemp = GameConfig.Instance.ItemPool(_reward, _lsReward, _rewardSet);
+            var rankReward = GameConfig.Instance.ItemPool(_reward, _lsReward, _rewardSet);
             // Id indexes into the next rank's Rewards list, so it must be set before
             // GetNextRankReward reads it.
-            rankRewardTemp.Id = i;
-            rankRewardTemp.GetNextRankReward();
+            rankReward.Id = i;
+            rankReward.GetNextRankReward();
         }
     }
 

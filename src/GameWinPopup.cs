@@ -31,9 +31,9 @@ public class GameWinPopup : MonoBehaviour
     {
         var state = Service<GamePlayState>.Instance;
         var player = MonoService<GameData>.Instance.PlayerInfo;
-        int gold = player.Gold;
+        int goldBefore = player.Gold;
         player.AddGold(state.InGameCoin, ChangeCurrencyArea.Ingame);
-        _coin = player.Gold - gold;
+        _coin = player.Gold - goldBefore;
         var part = state.AircraftPart;
         if (part != null && part.Count == 4)
         {

@@ -21,8 +21,7 @@ public class DailyChallengeSaver
         {
             // Only the list is copied from the stored object, so the other fields of this instance
             // are left unchanged.
-            DailyChallengeSaver saver = JsonUtility.FromJson<DailyChallengeSaver>(json);
-            DailyInfor = saver.DailyInfor;
+            DailyInfor = JsonUtility.FromJson<DailyChallengeSaver>(json).DailyInfor;
         }
 
         // An empty list, whether missing or saved empty, is rebuilt with one blank entry per

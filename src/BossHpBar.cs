@@ -14,7 +14,7 @@ public class BossHpBar : MonoBehaviour {
     public Image Progress;
     [SerializeField] private Text _currentHpMulti;
     [SerializeField] private Color[] _colorChange;
-    private Color colorChange;
+    private Color _layerColor;
     private int _currentIndex;
     private Tween _flash;
 
@@ -35,7 +35,7 @@ public class BossHpBar : MonoBehaviour {
         _currentHpMulti.text = "x" + _currentIndex.ToString ();
         gameObject.SetActive (true);
         Progress.color = GetColor ();
-        colorChange = GetColor ();
+        _layerColor = GetColor ();
         Progress.fillAmount = 1f;
     }
 
@@ -51,13 +51,13 @@ public class BossHpBar : MonoBehaviour {
         } else {
 
             _currentIndex = Mathf.CeilToInt (currentHp / _baseHpPer);
-            // per is the size of the current top layer, clamped to 0 to _baseHpPer, so a partial
+            // layerSize is the size of the current top layer, clamped to 0 to _baseHpPer, so a partial
             // top layer fills the bar completely.
-            float per = Mathf.Clamp (baseHp - _baseHpPer * (_currentIndex - 1), 0, _baseHpPer);
+            float layerSize = Mathf.Clamp (baseHp - _baseHpPer * (_currentIndex - 1), 0, _baseHpPer);
 
             // Health left inside the current layer over its size. With 2500 current and 1000 per
             // layer this is 500 / 1000; an exact multiple such as 2000 fills the bar.
-            float value = (currentHp - (_currentIndex - 1) * _baseHpPer) / per;
+            float value = (currentHp - (_currentIndex - 1) * _baseHpPer) / layerSize;
 
             Color color = GetColor ();
 
@@ -66,7 +66,7 @@ public class BossHpBar : MonoBehaviour {
             // to the colour of the new layer.
             if (_currentHpMulti.text != ("x" + _currentIndex.ToString ())) {
                 Progress.color = color;
-                colorChange = color;
+                _layerColor = color;
                 _currentHpMulti.text = "x" + _currentIndex.ToString ();
             }
             Progress.fillAmount = value;
@@ -94,7 +94,7 @@ public class BossHpBar : MonoBehaviour {
             return;
 
         _flash = Progress.DOColor (Color.white, 0.05f).OnComplete (() => {
-            _flash = Progress.DOColor (colorChange, 0.05f).OnComplete (() => {
+            _flash = Progress.DOColor (_layerColor, 0.05f).OnComplete (() => {
                 _flash.Kill ();
                 _flash = null;
             });

@@ -37,13 +37,13 @@ public class EndlessPage : PageBase
     }
     void Start()
     {
-        _btnPlay.onClick.AddListener(PLay);
+        _btnPlay.onClick.AddListener(Play);
         _btnToRewardList.onClick.AddListener(ToRewardList);
         CheckUpRank();
         CheckBackUpReward();
     }
 
-    void PLay()
+    void Play()
     {
         if (UIManager.IsLockClick)
             return;

@@ -193,6 +193,8 @@ public class EndlessRewardPopup : MonoBehaviour
 		return _lsBox.Find(box => box.Id == (int)type);
 	}
 
+	private static System.Action<EndlessRankReward> sc;
+
 	/// <summary>
 	/// The first time a box type appears, a box is taken from the pool. Later ranks add to the same
 	/// box, which is found by an Id equal to the treasure type.

@@ -115,17 +115,17 @@ public class QuestController : MonoBehaviour
             achievementInfo.Infos[achieveGameData.Level].RewardFuel));
         // The flying icon shows a single currency, the first non-zero one in the order Gold, Gem,
         // Fuel. The full reward is already granted above. A reward of all zeros shows Fuel with 0.
-        var value1 = achievementInfo.Infos[achieveGameData.Level].RewardGold != 0
+        var iconAmount = achievementInfo.Infos[achieveGameData.Level].RewardGold != 0
             ? achievementInfo.Infos[achieveGameData.Level].RewardGold
             : achievementInfo.Infos[achieveGameData.Level].RewardGem != 0
                 ? achievementInfo.Infos[achieveGameData.Level].RewardGem
                 : achievementInfo.Infos[achieveGameData.Level].RewardFuel;
-        var reward1 = achievementInfo.Infos[achieveGameData.Level].RewardGold != 0
+        var iconReward = achievementInfo.Infos[achieveGameData.Level].RewardGold != 0
             ? TypeReward.Gold
             : achievementInfo.Infos[achieveGameData.Level].RewardGem != 0
                 ? TypeReward.Gem
                 : TypeReward.Fuel;
-        EffectCurrency.Instance.IconFlow(position, value1, reward1);
+        EffectCurrency.Instance.IconFlow(position, iconAmount, iconReward);
         // CurrentNumber is not reset, so the count carries into the next tier. With tier 0 needing
         // 5 and tier 1 needing 10, claiming at 5 leaves 5 of 10.
         achieveGameData.Level++;
@@ -203,17 +203,17 @@ public class QuestController : MonoBehaviour
             missionInfoData.RewardGem, missionInfoData.RewardFuel));
         MonoService<GameData>.Instance.PlayerInfo.GetReward(new CurrencyReward(missionInfoData.RewardGold,
             missionInfoData.RewardGem, missionInfoData.RewardFuel));
-        var value1 = missionInfoData.RewardGold != 0
+        var iconAmount = missionInfoData.RewardGold != 0
             ? missionInfoData.RewardGold
             : missionInfoData.RewardGem != 0
                 ? missionInfoData.RewardGem
                 : missionInfoData.RewardFuel;
-        var reward1 = missionInfoData.RewardGold != 0
+        var iconReward = missionInfoData.RewardGold != 0
             ? TypeReward.Gold
             : missionInfoData.RewardGem != 0
                 ? TypeReward.Gem
                 : TypeReward.Fuel;
-        EffectCurrency.Instance.IconFlow(position, value1, reward1);
+        EffectCurrency.Instance.IconFlow(position, iconAmount, iconReward);
         SaveMission();
         UpdateUIMission();
     }
@@ -246,17 +246,17 @@ public class QuestController : MonoBehaviour
             missionInfoData.RewardGem, missionInfoData.RewardFuel));
         MonoService<GameData>.Instance.PlayerInfo.GetReward(new CurrencyReward(missionInfoData.RewardGold,
             missionInfoData.RewardGem, missionInfoData.RewardFuel));
-        var value1 = missionInfoData.RewardGold != 0
+        var iconAmount = missionInfoData.RewardGold != 0
             ? missionInfoData.RewardGold
             : missionInfoData.RewardGem != 0
                 ? missionInfoData.RewardGem
                 : missionInfoData.RewardFuel;
-        var reward1 = missionInfoData.RewardGold != 0
+        var iconReward = missionInfoData.RewardGold != 0
             ? TypeReward.Gold
             : missionInfoData.RewardGem != 0
                 ? TypeReward.Gem
                 : TypeReward.Fuel;
-        EffectCurrency.Instance.IconFlow(position, value1, reward1);
+        EffectCurrency.Instance.IconFlow(position, iconAmount, iconReward);
         SaveMission();
         UpdateUIMission();
     }
@@ -264,10 +264,10 @@ public class QuestController : MonoBehaviour
     /// <summary>
     /// Feeds the same action to both achievements and missions.
     /// </summary>
-    public void Progress(TypeQuest typeQyest)
+    public void Progress(TypeQuest typeQuest)
     {
-        ProgressAchieve(typeQyest);
-        ProgressMission(typeQyest);
+        ProgressAchieve(typeQuest);
+        ProgressMission(typeQuest);
     }
 
     [ContextMenu("Save data")]
@@ -316,11 +316,11 @@ public class QuestController : MonoBehaviour
     /// </summary>
     private void LoadMission()
     {
-        var dateTemp = PlayerPrefs.GetString(_currentDateMission);
+        var savedDate = PlayerPrefs.GetString(_currentDateMission);
         // ToShortDateString follows the current culture, so a change in date format compares as a
         // new day.
         _currentDate = DateTime.Now.ToShortDateString();
-        if (dateTemp == _currentDate)
+        if (savedDate == _currentDate)
         {
             MissionProgress =
                 JsonHelper.FromJson<CurrentMission>(PlayerPrefs.GetString(_missionFileProgress, string.Empty));
@@ -581,14 +581,14 @@ public class QuestController : MonoBehaviour
             var inventory = MonoService<GameData>.Instance.Inventory;
             var playerInfor = MonoService<GameData>.Instance.PlayerInfo;
             var cardData = MonoService<GameData>.Instance.CardData;
-            var addIndex = lsData.Count - lsProgress.Count;
-            for (int i = 0; i < addIndex; i++)
+            var addCount = lsData.Count - lsProgress.Count;
+            for (int i = 0; i < addCount; i++)
             {
                 var lsLvl = new List<int>();
                 QuestProgress newProgress = new QuestProgress();
-                newProgress.Type = lsData[lsData.Count - addIndex + i].Type;
-                newProgress.ExtendId = lsData[lsData.Count - addIndex + i].ExtendId;
-                newProgress.IsAddByLvl = lsData[lsData.Count - addIndex + i].IsAddByLvl;
+                newProgress.Type = lsData[lsData.Count - addCount + i].Type;
+                newProgress.ExtendId = lsData[lsData.Count - addCount + i].ExtendId;
+                newProgress.IsAddByLvl = lsData[lsData.Count - addCount + i].IsAddByLvl;
                 if (isUseCurData)
                 {
                     switch (newProgress.Type)

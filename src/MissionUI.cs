@@ -44,8 +44,8 @@ public class MissionUI : MonoBehaviour
 		QuestData questData = QuestController.Instance.MissionData.Mission[_id];
 		// Clamps the tier index so a mission whose progress level has reached or passed the tier
 		// count keeps showing its last tier, e.g. Lvl 3 of 3 tiers shows Infor[2].
-		int num = questProgress.Lvl >= questData.Lvl ? questData.Lvl - 1 : questProgress.Lvl;
-		QuestInfor questInfor = questData.Infor[num];
+		int tierIndex = questProgress.Lvl >= questData.Lvl ? questData.Lvl - 1 : questProgress.Lvl;
+		QuestInfor questInfor = questData.Infor[tierIndex];
 		if (questInfor.RewardType == AllRewardType.Gold)
 		{
 			_iconReward.sprite = MonoService<GameData>.Instance.ImageData.GoldIcon;
@@ -76,7 +76,7 @@ public class MissionUI : MonoBehaviour
 		{
 			_btaClaim.GetComponent<Image>().sprite = DataConfig.Instance.BtnItalicGray;
 			// Integer counts are cast to float so e.g. 3 of 10 fills 0.3 rather than 0.
-			_progressBar.fillAmount = (float)questProgress.Num / (float)questInfor.Needed;
+			_progressBar.fillAmount = (float)questProgress.Num / questInfor.Needed;
 			_btaClaim.onClick.RemoveAllListeners();
 		}
 		_txtProgressNumber.text = string.Format("{0} / {1}", questProgress.Num, questInfor.Needed);

@@ -42,9 +42,9 @@ public class PlayerInfoRank : MonoBehaviour
 			_nextRank.sprite = nextRank.Icon;
 			// Progress is measured within the current rank band, e.g. ranks at 100 and 300 Lp with
 			// 150 Lp gives 50 / 200 = 0.25.
-			float num = nextRank.Lp - rankInfo.Lp;
-			float num2 = MonoService<GameData>.Instance.PlayerInfo.CurrentLp - rankInfo.Lp;
-			_currentProgress.fillAmount = num2 / num;
+			float rankLpRange = nextRank.Lp - rankInfo.Lp;
+			float lpIntoRank = MonoService<GameData>.Instance.PlayerInfo.CurrentLp - rankInfo.Lp;
+			_currentProgress.fillAmount = lpIntoRank / rankLpRange;
 			_textProgress.text = MonoService<GameData>.Instance.PlayerInfo.CurrentLp + " / " + nextRank.Lp;
 		}
 		else

@@ -60,7 +60,7 @@ public class ProfileAircraftPanel : MonoBehaviour
 
         // With no fights the rate shows as 100 % instead of dividing by zero; 3 wins in 4 fights
         // formats as 75.00 % with "P".
-        string winrate = currentShip.Fight == 0 ? "100 %" : ((float)currentShip.Win / (float)currentShip.Fight).ToString("P");
+        string winrate = currentShip.Fight == 0 ? "100 %" : ((float)currentShip.Win / currentShip.Fight).ToString("P");
         _txtWinrate.text = $"Winrate: {winrate}";
     }
 

@@ -40,8 +40,8 @@ public class RankDescriptionPopup : MonoBehaviour
 		List<RankInfo> infos = MonoService<GameData>.Instance.RankData.Infos;
 		// Instantiates enough copies beside the template so the parent holds one child per rank
 		// after the first; this assumes the template is the parent's only child at start.
-		int num = infos.Count - _rankdes.transform.parent.childCount - 1;
-		for (int i = 0; i < num; i++)
+		int copyCount = infos.Count - _rankdes.transform.parent.childCount - 1;
+		for (int i = 0; i < copyCount; i++)
 		{
 			UnityEngine.Object.Instantiate(_rankdes, _rankdes.transform.parent);
 		}

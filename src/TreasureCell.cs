@@ -92,11 +92,11 @@ public class TreasureCell : MonoBehaviour
         _isSelect = true;
     }
 
-    public void ShowNumber(int num)
+    public void ShowNumber(int count)
     {
-        _txtNum.DOText(num.ToString(), 0.5f, false, ScrambleMode.Numerals);
+        _txtNum.DOText(count.ToString(), 0.5f, false, ScrambleMode.Numerals);
         // Zero or fewer chests turns the icon fully grey; any positive count shows it in colour.
-        _grayScale._EffectAmount = (num > 0) ? 0 : 1;
+        _grayScale._EffectAmount = (count > 0) ? 0 : 1;
     }
 
     #region GETTER AND SETTER

@@ -30,7 +30,7 @@ public class TreasurePage : PageBase
     public Sprite gemEarn;
     public Sprite fuelEarn;
     [HideInInspector]
-    public EarnedCard[] arrEarnedCard = new EarnedCard[5];
+    public EarnedCard[] arrEarnedCard = new EarnedCard[_rewardNum];
     public TreasureType selectedType;
 
     [Header("Array reward")]
@@ -198,11 +198,11 @@ public class TreasurePage : PageBase
         }
     }
 
-    public void AddBox(TreasureType type, int num = 1)
+    public void AddBox(TreasureType type, int count = 1)
     {
         PlayerTreasure userTreasure = MonoService<GameData>.Instance.Inventory.Treasures[(int)(type)];
 
-        MonoService<GameData>.Instance.Inventory.AddTreasure(type, num);
+        MonoService<GameData>.Instance.Inventory.AddTreasure(type, count);
         CheckOpen(type);
         // userTreasure is a reference taken before AddTreasure, so it shows the updated count if
         // AddTreasure changes that same object.
@@ -239,12 +239,12 @@ public class TreasurePage : PageBase
         int i = 0;
         for (i = 0; i < rate.Length; ++i)
         {
-            float j = rate[i];
-            if (rand < j)
+            float weight = rate[i];
+            if (rand < weight)
             {
                 break;
             }
-            rand -= j;
+            rand -= weight;
         }
         return i;
     }
@@ -274,14 +274,14 @@ public class TreasurePage : PageBase
         arrEarnedCard[index].level.gameObject.SetActive(true);
     }
 
-    void ShowItem(int index, TreasureReward name, int number, Sprite icon)
+    void ShowItem(int index, TreasureReward reward, int number, Sprite icon)
     {
-        arrEarnedCard[index].txtName.text = name.ToString().ToUpper();
-        arrEarnedCard[index].txtEffect.text = name + ": + " + number;
+        arrEarnedCard[index].txtName.text = reward.ToString().ToUpper();
+        arrEarnedCard[index].txtEffect.text = reward + ": + " + number;
         arrEarnedCard[index].icon.sprite = icon;
         arrEarnedCard[index].frame.sprite = DataConfig.Instance.BoundCards[0];
         arrEarnedCard[index].level.gameObject.SetActive(false);
-        arrEarnedCard[index].currency = name;
+        arrEarnedCard[index].currency = reward;
     }
 
     void GetCard(int rewardIndex, int index)
@@ -306,7 +306,7 @@ public class TreasurePage : PageBase
         PlayerTreasure userTreasure = MonoService<GameData>.Instance.Inventory.Treasures[(int)selected];
         // Rolls each of the five slots on its own; an index 0–4 is a card tier and 5, 6, 7 are
         // coin, gem and fuel.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < _rewardNum; i++)
         {
             //random card index
             int rand = GetItemIndex(normalRate);
@@ -344,28 +344,28 @@ public class TreasurePage : PageBase
             }
             else
             {
-                int _rwNumb = 0;
+                int amount = 0;
                 switch (rand)
                 {
                     case 5:
                         {
-                            _rwNumb = treasureInfor.CoinEarned;
-                            ShowItem(i, TreasureReward.Coin, _rwNumb, coinEarn);
-                            MonoService<GameData>.Instance.BackupData.GetCurrency(0, _rwNumb);
+                            amount = treasureInfor.CoinEarned;
+                            ShowItem(i, TreasureReward.Coin, amount, coinEarn);
+                            MonoService<GameData>.Instance.BackupData.GetCurrency(0, amount);
                             break;
                         }
                     case 6:
                         {
-                            _rwNumb = treasureInfor.GemEarned;
-                            ShowItem(i, TreasureReward.Gem, _rwNumb, gemEarn);
-                            MonoService<GameData>.Instance.BackupData.GetCurrency(1, _rwNumb);
+                            amount = treasureInfor.GemEarned;
+                            ShowItem(i, TreasureReward.Gem, amount, gemEarn);
+                            MonoService<GameData>.Instance.BackupData.GetCurrency(1, amount);
                             break;
                         }
                     case 7:
                         {
-                            _rwNumb = treasureInfor.FuelEarned;
-                            ShowItem(i, TreasureReward.Fuel, _rwNumb, fuelEarn);
-                            MonoService<GameData>.Instance.BackupData.GetCurrency(2, _rwNumb);
+                            amount = treasureInfor.FuelEarned;
+                            ShowItem(i, TreasureReward.Fuel, amount, fuelEarn);
+                            MonoService<GameData>.Instance.BackupData.GetCurrency(2, amount);
                             break;
                         }
                 }

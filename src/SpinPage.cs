@@ -22,9 +22,9 @@ public class SpinPage : PageBase
     bool _isHasVideo;
   
 
-    private void ChangeStateBtnSpin(ButtonAnimation btnSpin, bool availb)
+    private void ChangeStateBtnSpin(ButtonAnimation btnSpin, bool available)
     {
-        if (availb)
+        if (available)
         {
             btnSpin.GetComponent<Image>().color = Color.white;
             btnSpin.interactable = true;
@@ -103,15 +103,15 @@ public class SpinPage : PageBase
 
 
         BtaSpinAvailable.onClick.AddListener(RunFreeSpin);
-        DisableButtonWhen _disableWhen = BtaVideo.GetComponent<DisableButtonWhen>();
-        if (_disableWhen)
+        DisableButtonWhen disableWhen = BtaVideo.GetComponent<DisableButtonWhen>();
+        if (disableWhen)
         {
-            if(_disableWhen.IsDisableButton())
+            if(disableWhen.IsDisableButton())
             {
-                _2dxFX_ColorChange _fx = BtaVideo.GetComponent<_2dxFX_ColorChange>();
-                if (_fx)
+                _2dxFX_ColorChange colorChangeFx = BtaVideo.GetComponent<_2dxFX_ColorChange>();
+                if (colorChangeFx)
                 {
-                    _fx.enabled = false;
+                    colorChangeFx.enabled = false;
                 }
                 BtaVideo.gameObject.AddComponent<_2dxFX_GrayScale>();
             }
@@ -134,16 +134,16 @@ public class SpinPage : PageBase
     }
     private void InitSpinData()
     {
-        int count1 = Wheel1Rect.childCount;
-        int count2 = Wheel2Rect.childCount;
+        int wheel1Count = Wheel1Rect.childCount;
+        int wheel2Count = Wheel2Rect.childCount;
         // Child 0 is kept as the template, so removing index 1 repeatedly strips every other child
         // and leaves one.
-        for (int i = 1; i < count1; i++)
+        for (int i = 1; i < wheel1Count; i++)
         {
             DestroyImmediate(Wheel1Rect.GetChild(1).gameObject);
         }
 
-        for (int i = 1; i < count2; i++)
+        for (int i = 1; i < wheel2Count; i++)
         {
             DestroyImmediate(Wheel2Rect.GetChild(1).gameObject);
         }
@@ -224,16 +224,16 @@ public class SpinPage : PageBase
     /// </summary>
     int GetRandomIndex(int[] percent)
     {
-        int rdNumber = UnityEngine.Random.Range(0, 100);
+        int roll = UnityEngine.Random.Range(0, 100);
 
         int i = 0;
         for (; i < percent.Length; i++)
         {
-            if (rdNumber < percent[i])
+            if (roll < percent[i])
             {
                 break;
             }
-            rdNumber -= percent[i];
+            roll -= percent[i];
         }
         return i;
     }
@@ -248,7 +248,7 @@ public class SpinPage : PageBase
         int deltaAngle, deltaAngleWheel2;
         deltaAngle = 360 / listSpinData.Count;
         deltaAngleWheel2 = 120;
-        int angle_default = 360;
+        int fullTurn = 360;
 
         // The reward index is drawn from the list chosen above, the one InitSpinData built the
         // wheel faces from.
@@ -277,7 +277,7 @@ public class SpinPage : PageBase
                vtAngleWheel2.z = value;
                Wheel2Rect.eulerAngles = vtAngleWheel2;
            },
-          Wheel2Rect.eulerAngles.z, indexMulti * deltaAngleWheel2 + angle_default * 3, 2f).SetEase(Ease.InQuad).OnComplete(() =>
+          Wheel2Rect.eulerAngles.z, indexMulti * deltaAngleWheel2 + fullTurn * 3, 2f).SetEase(Ease.InQuad).OnComplete(() =>
           {
               DOTween.To(
                   value =>
@@ -285,7 +285,7 @@ public class SpinPage : PageBase
                       vtAngleWheel2.z = value;
                       Wheel2Rect.eulerAngles = vtAngleWheel2;
                   },
-                 Wheel2Rect.eulerAngles.z, indexMulti * deltaAngleWheel2 + angle_default * 6, 5f)
+                 Wheel2Rect.eulerAngles.z, indexMulti * deltaAngleWheel2 + fullTurn * 6, 5f)
                         .SetEase(Ease.OutQuart);
           });
 
@@ -298,7 +298,7 @@ public class SpinPage : PageBase
                Wheel1Rect.eulerAngles = vtAngle;
            },
              
-          Wheel1Rect.eulerAngles.z, index * deltaAngle - angle_default * 3, 2f).SetEase(Ease.InQuad).OnComplete(() =>
+          Wheel1Rect.eulerAngles.z, index * deltaAngle - fullTurn * 3, 2f).SetEase(Ease.InQuad).OnComplete(() =>
           {
 
               DOTween.To(
@@ -307,7 +307,7 @@ public class SpinPage : PageBase
                       vtAngle.z = value;
                       Wheel1Rect.eulerAngles = vtAngle;
                   },
-                 Wheel1Rect.eulerAngles.z, index * deltaAngle - angle_default * 6, 5f)
+                 Wheel1Rect.eulerAngles.z, index * deltaAngle - fullTurn * 6, 5f)
                   .SetEase(Ease.OutQuart).OnComplete(() =>
                    {
                        // The reward is granted only when the second tween finishes; until then

@@ -558,10 +558,10 @@ public class ShopPage : PageBase
 	/// </summary>
 	public void InitAircraftsShop()
 	{
-		var testAircraftsUse = MonoService<GameData>.Instance.ShipsUpgradeData.Ships;
+		var allShips = MonoService<GameData>.Instance.ShipsUpgradeData.Ships;
 		// Only ships for every region, or for the current region, are listed. They are sorted by
 		// star count, and this order sets the child order in the container.
-		var arrangeList = testAircraftsUse.FindAll(s => s.Region == Region.All || string.Compare(s.Region.ToString(), GameData.Region, StringComparison.OrdinalIgnoreCase) == 0);
+		var arrangeList = allShips.FindAll(s => s.Region == Region.All || string.Compare(s.Region.ToString(), GameData.Region, StringComparison.OrdinalIgnoreCase) == 0);
 		_shipUse = arrangeList.OrderBy(data => data.Star).ToList();
 		var tempLen = _shipUse.Count;
 		var instanceTransform = _aircraftItemPrefab.transform.parent;
@@ -699,8 +699,8 @@ public class ShopPage : PageBase
 	/// </summary>
 	public void InitDronesShop()
 	{
-		var testdronesUse = MonoService<GameData>.Instance.DronesUpgradeData.Drones;
-		var arrangeList = testdronesUse.FindAll(s => s.Region == Region.All || string.Compare(s.Region.ToString(), GameData.Region, StringComparison.OrdinalIgnoreCase) == 0);
+		var allDrones = MonoService<GameData>.Instance.DronesUpgradeData.Drones;
+		var arrangeList = allDrones.FindAll(s => s.Region == Region.All || string.Compare(s.Region.ToString(), GameData.Region, StringComparison.OrdinalIgnoreCase) == 0);
 		// Drones are sorted by NumberStar. Like the ships, they are filtered by region first.
 		_droneUse = arrangeList.OrderBy(data => data.NumberStar).ToList();
 		int tempLen = _droneUse.Count;

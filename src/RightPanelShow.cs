@@ -57,7 +57,7 @@ public class RightPanelShow : MonoBehaviour
     [SerializeField] private Image _classIcon;
     [SerializeField] private Text _txtDescript;
     [SerializeField] private Image _classIconInfor;
-    private Image _videImage;
+    private Image _videoImage;
     private LocalCountDown _cdVideo;
     public Action UpdateContentViewInfo;
     public Action ShowUpgradeEfx;
@@ -94,7 +94,7 @@ public class RightPanelShow : MonoBehaviour
     }
     void Start()
     {
-        _videImage = _btaVideoUpgrade.GetComponent<Image>();
+        _videoImage = _btaVideoUpgrade.GetComponent<Image>();
         // The cooldown object is shared from CountDownController, so its state carries over
         // between panels and selections.
         _cdVideo = MonoService<CountDownController>.Instance.CountDownBuyShip;
@@ -103,13 +103,13 @@ public class RightPanelShow : MonoBehaviour
         _cdVideo.OnTick += () =>
         {
             _btaVideoUpgrade.interactable = _cdVideo.Done;
-            _videImage.color = _cdVideo.Done ? Color.white : Color.gray;
+            _videoImage.color = _cdVideo.Done ? Color.white : Color.gray;
             _txtCountDownVideo.text = _cdVideo.Done ? string.Empty : _cdVideo.GetTime();
         };
         _cdVideo.OnStateChanged += () =>
         {
             _btaVideoUpgrade.interactable = _cdVideo.Done;
-            _videImage.color = _cdVideo.Done ? Color.white : Color.gray;
+            _videoImage.color = _cdVideo.Done ? Color.white : Color.gray;
             _txtCountDownVideo.text = _cdVideo.Done ? string.Empty : _cdVideo.GetTime();
         };
     }
@@ -317,7 +317,7 @@ public class RightPanelShow : MonoBehaviour
                 MonoService<GameData>.Instance.WatchVideo(EquipmentPage.TypeItemSelected, _aircraftData.Order);
                 UpdateContentViewInfo();
                 _btaVideoUpgrade.interactable = _cdVideo.Done;
-                _videImage.color = _cdVideo.Done ? Color.white : Color.gray;
+                _videoImage.color = _cdVideo.Done ? Color.white : Color.gray;
                 // Reads the counts back from _data, not from the captured _aircraftData, so it
                 // shows whatever item is selected once the ad finishes.
                 _txtVideoUpgrade.text = $"{((AircraftDataShow)_data).VideoSeen} / {((AircraftDataShow)_data).VideoCount}";
@@ -331,7 +331,7 @@ public class RightPanelShow : MonoBehaviour
                 // interactable again and the player can retry at once.
                 _cdVideo.StopImmediately();
                 _btaVideoUpgrade.interactable = _cdVideo.Done;
-                _videImage.color = _cdVideo.Done ? Color.white : Color.gray;
+                _videoImage.color = _cdVideo.Done ? Color.white : Color.gray;
                 
             });
         if (isSkipOrFail)

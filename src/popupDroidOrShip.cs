@@ -38,19 +38,19 @@ public class PopupDroidOrShip : MonoBehaviour
         if (isLoadShip)
         {
             var ships = MonoService<GameData>.Instance.ShipsUpgradeData.Ships;
-            int _level = -1;
+            int level = -1;
             // The loop stops at the shorter of the two lists, so configured entries with no saved
             // progress are left out.
             for (int i = 0; i < ships.Count && i < acftData.Ships.Count; i++)
             {
-                _level = acftData.Ships[i].Level;
+                level = acftData.Ships[i].Level;
                 objectSelected = new ObjectSelected();
                 objectSelected.Icon = ships[i].Icon;
                 objectSelected.Star = ships[i].Star;
                 // A level of -1 or below means not owned; such entries are shown locked and cannot
                 // be picked.
-                objectSelected.IsLock = _level <= -1;
-                objectSelected.CurrentLevel = $"{_level}/{ships[i].Levels.Count}";
+                objectSelected.IsLock = level <= -1;
+                objectSelected.CurrentLevel = $"{level}/{ships[i].Levels.Count}";
                 list.Add(objectSelected);
             }
         }
@@ -58,15 +58,15 @@ public class PopupDroidOrShip : MonoBehaviour
         {
             
             var drones = MonoService<GameData>.Instance.DronesUpgradeData.Drones;
-            int _level = -1;
+            int level = -1;
             for (int i = 0; i < drones.Count && i < acftData.Drones.Count; i++)
             {
-                _level = acftData.Drones[i].Level;
+                level = acftData.Drones[i].Level;
                 objectSelected = new ObjectSelected();
                 objectSelected.Icon = drones[i].Icon;
                 objectSelected.Star = drones[i].NumberStar;
-                objectSelected.IsLock = _level <= -1;
-                objectSelected.CurrentLevel = $"{_level}/{drones[i].Levels.Count}";
+                objectSelected.IsLock = level <= -1;
+                objectSelected.CurrentLevel = $"{level}/{drones[i].Levels.Count}";
                 list.Add(objectSelected);
             }
         }
@@ -80,9 +80,9 @@ public class PopupDroidOrShip : MonoBehaviour
             // reused and spare ones hidden.
             if (i == _listObject.Count)
             {
-                int _i = i;
+                int rowIndex = i;
                 _listObject.Add(Instantiate(_droidShip, _content));
-                _listObject[i].GetComponent<Button>().onClick.AddListener(() => SetShipDrone(_i));
+                _listObject[i].GetComponent<Button>().onClick.AddListener(() => SetShipDrone(rowIndex));
             }
             _listObject[i].SetData(list[i]);
             if(i == index)

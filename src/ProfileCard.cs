@@ -43,7 +43,7 @@ public class ProfileCard : MonoBehaviour
     /// <summary>
     /// Level is stored from zero, so a stored 0 displays as 1.
     /// </summary>
-    public virtual void SetCard(PlayerCard favoriteCard, int tempId = 0) {
+    public virtual void SetCard(PlayerCard favoriteCard, int cardIndex = 0) {
         CardInfo cardInfo = MonoService<GameData>.Instance.CardData.GetInfo(favoriteCard.Index, 0, true);
         _txtLvl.text = (favoriteCard.Level + 1).ToString();
         _imgIcon.sprite = cardInfo.Icon;

@@ -22,9 +22,9 @@ public class ProfileCardForChoose : ProfileCard
         _btnChange.onClick.AddListener(OnChangeClick);
       
     }
-    public override void SetCard(PlayerCard favoriteCard, int tempId = 0) {
-        base.SetCard(favoriteCard, tempId);
-        _id = tempId;
+    public override void SetCard(PlayerCard favoriteCard, int cardIndex = 0) {
+        base.SetCard(favoriteCard, cardIndex);
+        _id = cardIndex;
     }
 
     protected override void OnChangeClick() {

@@ -318,7 +318,7 @@ public class TreasurePage : PageBase
                 // earnedTargetRate instead of forcing another target.
                 if (userTreasure.time != 0)
                 {
-                    GetCard((int)treasureInfor.target, i);
+                    GetCard(treasureInfor.target, i);
                     userTreasure.time = 0;
                     _isGetTarget = true;
                     continue;
@@ -333,10 +333,10 @@ public class TreasurePage : PageBase
             // the target and resets the pity count.
             if (rand <= 4)
             {
-                if (rand == (int)treasureInfor.target)
+                if (rand == treasureInfor.target)
                 {
                     _isGetTarget = true;
-                    GetCard((int)treasureInfor.target, i);
+                    GetCard(treasureInfor.target, i);
                     userTreasure.time = 0;
                 }
                 else

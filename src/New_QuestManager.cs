@@ -824,8 +824,7 @@ public class QuestController : MonoBehaviour
     /// </summary>
     private void DeleteOldData(string deletedKey)
     {
-        var file = PlayerPrefs.GetString(deletedKey);
-        if (file != String.Empty)
+        if (PlayerPrefs.GetString(deletedKey) != String.Empty)
         {
             PlayerPrefs.DeleteKey(deletedKey);
         }

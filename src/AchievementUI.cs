@@ -60,7 +60,7 @@ public class AchievementUI : MonoBehaviour
             _btnClaim.GetComponent<Image>().sprite = DataConfig.Instance.BtnItalicGray;
             // Partial fill; Needed of zero is never reached here because Num of 0 or more already
             // satisfies the branch above.
-            _progressBar.fillAmount = (float)infor.Num / (float)questInfor.Needed;
+            _progressBar.fillAmount = (float)infor.Num / questInfor.Needed;
             _btnClaim.onClick.RemoveAllListeners();
         }
         _progressNumber.text = string.Format("{0} / {1}", infor.Num, questInfor.Needed);

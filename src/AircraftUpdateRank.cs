@@ -37,7 +37,7 @@ public class AircraftUpdateRank : MonoBehaviour
 		_power.text = ((shipDataInfor.Level >= 1) ? strongestAircraft.Levels[shipDataInfor.Level - 1].CombatPower : strongestAircraft.CombatPower).ToString();
 		// With no fights recorded the rate shows 100 % instead of dividing by zero; 7 wins of 10
 		// fights shows 70 %, no wins of 3 shows 0 %.
-		_winrate.text = ((shipDataInfor.Fight != 0) ? ((float)shipDataInfor.Win / (float)shipDataInfor.Fight * 100f).ToString("#,##0") + " %" : "100 %");
+		_winrate.text = ((shipDataInfor.Fight != 0) ? ((float)shipDataInfor.Win / shipDataInfor.Fight * 100f).ToString("#,##0") + " %" : "100 %");
 		_level.text = shipDataInfor.Level.ToString();
 	}
 }

@@ -41,10 +41,10 @@ public class AircraftData
     }
     public void LoadShips()
     {
-        string id = PlayerPrefs.GetString(_shipData);
-        if (id != string.Empty)
+        string json = PlayerPrefs.GetString(_shipData);
+        if (json != string.Empty)
         {
-            Ships = JsonHelper.FromJson<ShipDataInfor>(id);
+            Ships = JsonHelper.FromJson<ShipDataInfor>(json);
 
         }
         // Pads the saved list up to the config count so that newer craft exist as locked entries
@@ -69,15 +69,14 @@ public class AircraftData
     }
     public void SaveShip()
     {
-        string data = JsonHelper.ToJson(Ships);
-        PlayerPrefs.SetString(_shipData, data);
+        PlayerPrefs.SetString(_shipData, JsonHelper.ToJson(Ships));
     }
     public void LoadDrone()
     {
-        string id = PlayerPrefs.GetString(_droneData);
-        if (id != string.Empty)
+        string json = PlayerPrefs.GetString(_droneData);
+        if (json != string.Empty)
         {
-            Drones = JsonHelper.FromJson<ShipDataInfor>(id);
+            Drones = JsonHelper.FromJson<ShipDataInfor>(json);
 
         }
         while (Drones.Count < GameData.Instance.DronesUpgradeData.Drones.Count)
@@ -95,8 +94,7 @@ public class AircraftData
     }
     public void SaveDrone()
     {
-        string data = JsonHelper.ToJson(Drones);
-        PlayerPrefs.SetString(_droneData, data);
+        PlayerPrefs.SetString(_droneData, JsonHelper.ToJson(Drones));
     }
     public void ChangeAircraftPart()
     {
@@ -163,7 +161,7 @@ public class AircraftData
     }
     private void ChangeDroneLvl()
     {
-        DronesUpgradeData shipsUpgradeData = GameData.Instance.DronesUpgradeData;
+        DronesUpgradeData dronesUpgradeData = GameData.Instance.DronesUpgradeData;
         for (int i = 0; i < Drones.Count; i++)
         {
             if (Drones[i].Level >= 0)
@@ -172,15 +170,15 @@ public class AircraftData
                 if (oldIndex < 0) oldIndex = 0;
                 if (oldIndex >= 0)
                 {
-                    int oldPower = shipsUpgradeData.Drones[i].OldLevels[oldIndex].CombatPower;
-                    for (int x = 0; x < shipsUpgradeData.Drones[i].Levels.Count; x++)
+                    int oldPower = dronesUpgradeData.Drones[i].OldLevels[oldIndex].CombatPower;
+                    for (int x = 0; x < dronesUpgradeData.Drones[i].Levels.Count; x++)
                     {
-                        if (oldPower <= shipsUpgradeData.Drones[i].Levels[x].CombatPower)
+                        if (oldPower <= dronesUpgradeData.Drones[i].Levels[x].CombatPower)
                         {
                             Drones[i].Level = x + 1;
-                            for (int y = 0; y < shipsUpgradeData.Drones[i].EvolveDatas.Count; y++)
+                            for (int y = 0; y < dronesUpgradeData.Drones[i].EvolveDatas.Count; y++)
                             {
-                                if (Drones[i].Level > shipsUpgradeData.Drones[i].EvolveDatas[y].MaxLvl)
+                                if (Drones[i].Level > dronesUpgradeData.Drones[i].EvolveDatas[y].MaxLvl)
                                 {
                                     Drones[i].Rank = y + 2;
                                 }
@@ -246,7 +244,7 @@ public class AircraftData
         // A craft with no fights has won nothing yet: 0, as for an index out of range.
         if (indexShip < Ships.Count && indexShip >= 0 && Ships[indexShip].Fight > 0)
         {
-            return (float)Ships[indexShip].Win / (float)Ships[indexShip].Fight;
+            return (float)Ships[indexShip].Win / Ships[indexShip].Fight;
         }
         return 0;
     }

@@ -24,11 +24,11 @@ public class AchievementUIController : MonoBehaviour
     }
     private void FillData()
     {
-        // Reset each pass, so an empty Data leaves the flag false.
+        // Reset each pass, so an empty achievements list leaves the flag false.
         _hasNotice = false;
-        var Data = QuestController.Instance.AchievementData.Achievement;
-        var Prog = QuestController.Instance.AchievementProgress;
-        for (int i = 0; i < Data.Count; i++)
+        var achievements = QuestController.Instance.AchievementData.Achievement;
+        var progresses = QuestController.Instance.AchievementProgress;
+        for (int i = 0; i < achievements.Count; i++)
         {
             if (i == 0)
             {
@@ -44,9 +44,9 @@ public class AchievementUIController : MonoBehaviour
             }
             else
                 AllAchieves[i].SetAchievement(i);
-            var Pr = Prog[i];
-            // Prog needs an entry per achievement and Pr.Lvl must index Infor, or this throws.
-            if (!_hasNotice && !Pr.IsDone && Pr.Num >= Data[i].Infor[Pr.Lvl].Needed)
+            var progress = progresses[i];
+            // progresses needs an entry per achievement and progress.Lvl must index Infor, or this throws.
+            if (!_hasNotice && !progress.IsDone && progress.Num >= achievements[i].Infor[progress.Lvl].Needed)
             {
                 _hasNotice = true;
             }

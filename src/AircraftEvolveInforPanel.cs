@@ -54,10 +54,10 @@ public class AircraftEvolveInforPanel : MonoBehaviour
         // enabled after an aircraft is selected there.
         AircraftDataShow itemInfo = (AircraftDataShow)UIManager.Instance.EquipmentPage.MainItemSelect;
         AircraftEvolveData nextData = itemInfo.GetEvolveData(0);
-        AircraftData playerInfo = MonoService<GameData>.Instance.CurrentAircraftData;
+        AircraftData aircraftData = MonoService<GameData>.Instance.CurrentAircraftData;
         Text txtBtnEvolve = _btnEvolve.GetComponentInChildren<Text>();
         txtBtnEvolve.text = PriceShower.ShowPrice(nextData.GemNum, true);
-        _curEvolveItem = playerInfo.GetAircraftInfor(EquipmentPage.TypeItemSelected == EquipmentType.Ship, EquipmentPage.OldIndexItemSelect).EvolveItemNum;
+        _curEvolveItem = aircraftData.GetAircraftInfor(EquipmentPage.TypeItemSelected == EquipmentType.Ship, EquipmentPage.OldIndexItemSelect).EvolveItemNum;
         var neededItem = nextData.ItemNum;
         _txtProgress.text = $"{_curEvolveItem}/{neededItem}";
         // Bar width scales with the ratio of owned to needed items, e.g. 3 of 10 items on a 400 px

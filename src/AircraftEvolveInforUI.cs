@@ -85,7 +85,7 @@ public class AircraftEvolveInforUI : MonoBehaviour
             if (_evolveInforType == EvolveInforType.UpMaxLvl || _evolveInforType == EvolveInforType.UpStar) return;
             // Find returns null when no such effect exists, and reading Type on it would then
             // throw.
-            _evolveInforType = nextData.EvolveInfor.Find(item2 => (item2.Type != EvolveInforType.UpMaxLvl && item2.Type != EvolveInforType.UpStar)).Type;
+            _evolveInforType = nextData.EvolveInfor.Find(infor => (infor.Type != EvolveInforType.UpMaxLvl && infor.Type != EvolveInforType.UpStar)).Type;
             // The icon follows the new type: the SetActive above drew the old one, or an earlier
             // show left it.
             SetItem();

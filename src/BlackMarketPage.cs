@@ -38,9 +38,9 @@ public class BlackMarketPage : PageBase
             }
             else
             {
-                var tmp = Instantiate(_slot, _slot.transform.parent);
-                tmp.SetSlot(i);
-                _lsSlot.Add(tmp);
+                var slot = Instantiate(_slot, _slot.transform.parent);
+                slot.SetSlot(i);
+                _lsSlot.Add(slot);
             }
         }
         _isCreated = true;

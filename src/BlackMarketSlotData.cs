@@ -27,11 +27,11 @@ public class BlackMarketSlotData  {
 		// current lists.
 		if (json != string.Empty)
 		{
-			var temp = JsonUtility.FromJson<BlackMarketSlotData>(json);
-            IsUnlockSlot = temp.IsUnlockSlot;
-            SlotInforId = temp.SlotInforId;
-            AdsWatched = temp.AdsWatched;
-            IsSold = temp.IsSold;
+			var saved = JsonUtility.FromJson<BlackMarketSlotData>(json);
+            IsUnlockSlot = saved.IsUnlockSlot;
+            SlotInforId = saved.SlotInforId;
+            AdsWatched = saved.AdsWatched;
+            IsSold = saved.IsSold;
 		}
 
 		var marketData = GameData.Instance.BlackMarketData;

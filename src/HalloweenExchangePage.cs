@@ -57,11 +57,11 @@ public class HalloweenExchangePage : PageBase
         for (int i = 0; i < REWARD_NUMBER; i++)
         {
             // Each reward's id is its index into rewardInfor.
-            var temp = Instantiate(_reward, _rewardList);
-            temp.id = i;
+            var reward = Instantiate(_reward, _rewardList);
+            reward.id = i;
             // Forces scale 1 after parenting, so the canvas scale does not carry over onto the
             // item.
-            temp.transform.localScale = Vector3.one;
+            reward.transform.localScale = Vector3.one;
         }
     }
 

@@ -33,7 +33,7 @@ public class CardEffectController : Singleton<CardEffectController>
         // The card's number value is used as the shield's total time in seconds.
         float timeEffect = MonoService<GameData>.Instance.GetNumeralCard(CardType.Shield);
 
-        SpriteRenderer material = _shield.GetComponent<SpriteRenderer>();
+        SpriteRenderer shieldSprite = _shield.GetComponent<SpriteRenderer>();
         _shield.transform.localScale = Vector2.zero;
         _shield.transform.rotation = Quaternion.identity;
         _shield.gameObject.SetActive(true);
@@ -41,16 +41,16 @@ public class CardEffectController : Singleton<CardEffectController>
         Color startC = Color.white;
         startC.a = 0;
 
-        material.color = startC;
+        shieldSprite.color = startC;
 
         // Fades and scales in over the first 10% of the time and out over the last 10%. For
         // example, a 10 s shield takes 1 s in, starts fading at 9 s, and turns off at 10 s when
         // the rotation ends.
         float timeFadeEffect = timeEffect * 0.10f;
-        material.DOColor(Color.white, timeFadeEffect);
+        shieldSprite.DOColor(Color.white, timeFadeEffect);
         _shield.transform.DOScale(Vector3.one, timeFadeEffect);
 
-        material.DOColor(startC, timeFadeEffect).SetDelay(timeEffect * 0.9f);
+        shieldSprite.DOColor(startC, timeFadeEffect).SetDelay(timeEffect * 0.9f);
         _shield.transform.DOScale(Vector3.zero, timeFadeEffect).SetDelay(timeEffect * 0.9f);
         _shield.transform.DORotate(new Vector3(0, 0, 180), timeEffect, RotateMode.Fast)
             .OnComplete(() =>
@@ -62,7 +62,7 @@ public class CardEffectController : Singleton<CardEffectController>
     public void ThrowBomb()
     {
         // The bomb and the missiles both take item 3. Nothing happens if it cannot be used.
-        if (MonoService<GameData>.Instance.PlayerInfo.UseItem(3, false))
+        if (MonoService<GameData>.Instance.PlayerInfo.UseItem(PlayerItemIndex.BOMB, false))
         {
             #region ANIMATION_BOMB_APPEAR
             PlayerController.Instance.ShowBombEffect();
@@ -108,7 +108,7 @@ public class CardEffectController : Singleton<CardEffectController>
 
     public void LaunchMissile()
     {
-        if (MonoService<GameData>.Instance.PlayerInfo.UseItem(3, false))
+        if (MonoService<GameData>.Instance.PlayerInfo.UseItem(PlayerItemIndex.BOMB, false))
         {
             _missile.gameObject.SetActive(true);
             StartCoroutine(_missile.Lauchmissiles());

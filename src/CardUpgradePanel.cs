@@ -92,7 +92,7 @@ public class CardUpgradePanel : MonoBehaviour
 		_costToUpgrade = 0;
 		for (int i = 0; i < IngredienItemShows.Length; i++) {
 			// Empty slots show cardDefault instead of staying blank.
-			IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable) cardDefault;
+			IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
 		}
 
 		SetCardUpgradeBtn (Color.white, "UPGRADE", new Color (140f / 255f, 59f / 255f, 0f / 255f), true);
@@ -102,12 +102,12 @@ public class CardUpgradePanel : MonoBehaviour
 	public void SetMainData (IItemShowable item)
 	{
 		MainItem.Data = item;
-		CardInfo _tempData = MainItem.Data as CardInfo;
+		CardInfo card = MainItem.Data as CardInfo;
 
-		if (_tempData != null) {
+		if (card != null) {
 			// An Order of -1 means the card equipped by the player rather than one in the
 			// inventory.
-			PlayerCard playerCard = _tempData.Order != -1 ?  MonoService<GameData>.Instance.Inventory.Cards[_tempData.Order] : MonoService<GameData>.Instance.PlayerInfo.Card;
+			PlayerCard playerCard = card.Order != -1 ?  MonoService<GameData>.Instance.Inventory.Cards[card.Order] : MonoService<GameData>.Instance.PlayerInfo.Card;
 			_dataCardUpgrade = MonoService<GameData>.Instance.CardData.GetDataCardUpgrade (playerCard.Index);
 			CurrentLevel.text = MainItem.Data.LevelShow;
 		}
@@ -122,50 +122,50 @@ public class CardUpgradePanel : MonoBehaviour
 		_ingredientItems.Clear ();
 
 		for (int i = 0; i < IngredienItemShows.Length; i++) {
-			IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable) cardDefault;
+			IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
 		}
 		UpdateUIUpgrade ();
 	}
 
 	public bool AddItemToIngredient (IItemShowable item)
 	{
-		bool _isAdd = true;
+		bool isAdded = true;
 		// Adding an item that is already chosen removes it instead. Returns true only when the
 		// item was added.
 		if (_ingredientItems.Contains (item)) {
 			_ingredientItems.Remove (item);
 			UpdateUIUpgrade ();
-			_isAdd = false;
+			isAdded = false;
 		} else if (_ingredientItems.Count < IngredienItemShows.Length) {
 			_ingredientItems.Add (item);
 			UpdateUIUpgrade ();
 		} else {
-			_isAdd = false;
+			isAdded = false;
 		}
-		return _isAdd;
+		return isAdded;
 	}
 
 	private void UpdateUIUpgrade ()
 	{
 		CalculateNextLevel ();
-		CardInfo _cardMain = MainItem.Data as CardInfo;
+		CardInfo mainCard = MainItem.Data as CardInfo;
 
 		for (int i = 0; i < IngredienItemShows.Length; i++) {
-			IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : (IItemShowable) cardDefault;
+			IngredienItemShows[i].Data = i < _ingredientItems.Count ? _ingredientItems[i] : cardDefault;
 		}
 
 		// Calculate next level of card
-		if (_cardMain == null) {
+		if (mainCard == null) {
 			return;
 		}
 
-		int maxExpCurrentLevel = _dataCardUpgrade.GetExpNeeded (_cardMain.Level + 1);
-		float percentExp = ((float) _cardMain.CurrentExp / maxExpCurrentLevel) * 100f;
+		int maxExpCurrentLevel = _dataCardUpgrade.GetExpNeeded (mainCard.Level + 1);
+		float percentExp = ((float) mainCard.CurrentExp / maxExpCurrentLevel) * 100f;
 
 		// Calculate % exp Increase
 		float percentExeIncrease = 0;
-		int tempLevel = _cardMain.Level;
-		int tempExp = _cardMain.CurrentExp + _expMore;
+		int tempLevel = mainCard.Level;
+		int tempExp = mainCard.CurrentExp + _expMore;
 		// This previews the level reached without changing the card. Each level fully crossed adds
 		// 100, so the sum can pass 100. For example, 50 of 100 plus 80 more gives 100, then 30
 		// left over toward the next level.
@@ -184,15 +184,15 @@ public class CardUpgradePanel : MonoBehaviour
 		// The clamp keeps the preview bar within one bar width even when several levels are
 		// crossed.
 		NextExpBar.sizeDelta = new Vector2 (- ((Mathf.Clamp (percentExeIncrease, 0, 100) - percentExp) / 100f)* _maxSizeCurrentExpBar, NextExpBar.sizeDelta.y);
-		CurrentLevel.text = (_cardMain.Level + 1).ToString ();
+		CurrentLevel.text = (mainCard.Level + 1).ToString ();
 		Debug.Log ("Percent : " + percentExp);
 		CurrentExp.text = percentExp.ToString ("0") + "%" + (_expMore > 0 ? ("<color=yellow> -> " + percentExeIncrease.ToString ("0") + "%</color>") : string.Empty);
-		NextLevel.text = _cardMain.Level < tempLevel ? (tempLevel + 1).ToString () : string.Empty;
+		NextLevel.text = mainCard.Level < tempLevel ? (tempLevel + 1).ToString () : string.Empty;
 
-		int currentCardId = _cardMain.Order == -1 ? MonoService<GameData>.Instance.PlayerInfo.Card.Index : MonoService<GameData>.Instance.Inventory.Cards[_cardMain.Order].Index;
+		int currentCardId = mainCard.Order == -1 ? MonoService<GameData>.Instance.PlayerInfo.Card.Index : MonoService<GameData>.Instance.Inventory.Cards[mainCard.Order].Index;
 		CardInfo nextLevel = MonoService<GameData>.Instance.CardData.GetInfo (currentCardId, tempLevel, false);
-		Description.text = _cardMain.GetShortInfo;
-		DescriptionNext.text = tempLevel != _cardMain.Level ? nextLevel.GetBonusLevel : string.Empty;
+		Description.text = mainCard.GetShortInfo;
+		DescriptionNext.text = tempLevel != mainCard.Level ? nextLevel.GetBonusLevel : string.Empty;
 	}
 
 	private void CalculateNextLevel ()
@@ -219,16 +219,15 @@ public class CardUpgradePanel : MonoBehaviour
 
 	public void ButtonUpgrade ()
 	{
-		CardInfo _cardMain = MainItem.Data as CardInfo;
+		CardInfo mainCard = MainItem.Data as CardInfo;
 		// Nothing is spent when there is no main card or no experience to gain.
-		if (_cardMain == null || _expMore <= 0) {
+		if (mainCard == null || _expMore <= 0) {
 			return;
 		}
 
 		// Gold is taken before any card data changes. When it fails, nothing else in the upgrade
 		// runs.
-		bool canUpgrade = MonoService<GameData>.Instance.PlayerInfo.UseGold (_costToUpgrade, true);
-		if (!canUpgrade) {
+		if (!MonoService<GameData>.Instance.PlayerInfo.UseGold (_costToUpgrade, true)) {
 			UIManager.Instance.Announce.StartAnnounce ("Not enought money!!!", TypeReward.Coin, true);
 			return;
 		}
@@ -241,26 +240,26 @@ public class CardUpgradePanel : MonoBehaviour
 		int numberLevelUp = 0;
 		float percentExp = 0;
 		// Calculate next level of card
-		_cardMain.CurrentExp += _expMore;
+		mainCard.CurrentExp += _expMore;
 		bool levelUpValue = false;
-		for (int i = _cardMain.Level; i < 10; i++) {
+		for (int i = mainCard.Level; i < 10; i++) {
 			// Levelling stops at the last entry in Levels, so surplus experience stays in
 			// CurrentExp rather than indexing past the table. The loop runs at most 10 - Level
 			// times.
-			if ((_cardMain.Level + 1) < _dataCardUpgrade.Levels.Count && _cardMain.CurrentExp >= _dataCardUpgrade.GetExpNeeded (_cardMain.Level + 1)) {
-				_cardMain.CurrentExp -= _dataCardUpgrade.GetExpNeeded (_cardMain.Level + 1);
-				_cardMain.Level++;
+			if ((mainCard.Level + 1) < _dataCardUpgrade.Levels.Count && mainCard.CurrentExp >= _dataCardUpgrade.GetExpNeeded (mainCard.Level + 1)) {
+				mainCard.CurrentExp -= _dataCardUpgrade.GetExpNeeded (mainCard.Level + 1);
+				mainCard.Level++;
 				numberLevelUp++;
 				levelUpValue = true;
 			}
 		}
 		// Progress is reported as the displayed level, which is the stored Level plus one.
-		QuestController.Instance.AddAchievementProgress(QuestType.UpgradeCard, -1, _cardMain.Level + 1, false);
+		QuestController.Instance.AddAchievementProgress(QuestType.UpgradeCard, -1, mainCard.Level + 1, false);
 		//Check card levelup
-		if (_cardMain.Level == 9) {
+		if (mainCard.Level == 9) {
 			SetCardUpgradeBtn(Color.clear, "MAX", Color.green, false);
 			
-			if (_cardMain.Star == StarType.Legend) {
+			if (mainCard.Star == StarType.Legend) {
 				QuestController.Instance.AddAchievementProgress (QuestType.CountCardLvl, 4, 1, true);
 			}
 		}
@@ -270,20 +269,20 @@ public class CardUpgradePanel : MonoBehaviour
 		// Numeral effect
 		if (levelUpValue) {
 			// The effect value is recomputed only when at least one level was gained.
-			int cardId = _cardMain.Order == -1 ? MonoService<GameData>.Instance.PlayerInfo.Card.Index : MonoService<GameData>.Instance.Inventory.Cards[_cardMain.Order].Index;
-			_cardMain.Numeral = MonoService<GameData>.Instance.CardData.Cards[cardId].GetEffect (_cardMain.Level, true);
+			int cardId = mainCard.Order == -1 ? MonoService<GameData>.Instance.PlayerInfo.Card.Index : MonoService<GameData>.Instance.Inventory.Cards[mainCard.Order].Index;
+			mainCard.Numeral = MonoService<GameData>.Instance.CardData.Cards[cardId].GetEffect (mainCard.Level, true);
 		}
 
-		if (_cardMain.Order != -1) {
-			MonoService<GameData>.Instance.Inventory.Cards[_cardMain.Order].SetData (_cardMain.CurrentExp, _cardMain.Level, _cardMain.Numeral);
+		if (mainCard.Order != -1) {
+			MonoService<GameData>.Instance.Inventory.Cards[mainCard.Order].SetData (mainCard.CurrentExp, mainCard.Level, mainCard.Numeral);
 		} else {
-			MonoService<GameData>.Instance.PlayerInfo.Card.SetData (_cardMain.CurrentExp, _cardMain.Level, _cardMain.Numeral);
+			MonoService<GameData>.Instance.PlayerInfo.Card.SetData (mainCard.CurrentExp, mainCard.Level, mainCard.Numeral);
 		}
 
-		MainItem.Data = _cardMain;
+		MainItem.Data = mainCard;
 		// This is a 0..1 fraction for the animation, unlike the 0..100 percent that
 		// UpdateUIUpgrade uses.
-		percentExp = (float) _cardMain.CurrentExp / _dataCardUpgrade.GetExpNeeded (_cardMain.Level + 1);
+		percentExp = (float) mainCard.CurrentExp / _dataCardUpgrade.GetExpNeeded (mainCard.Level + 1);
 
 		List<int> removeList = new List<int> ();
 		int decreaseOrder = 0;
@@ -293,13 +292,13 @@ public class CardUpgradePanel : MonoBehaviour
 			// Each spent card stored at or before the main card's slot shifts it down by one once
 			// the list is removed. The count must be taken before RemoveCard, while the orders
 			// still match the inventory.
-			if (order <= _cardMain.Order) {
+			if (order <= mainCard.Order) {
 				decreaseOrder += 1;
 			}
 		}
 		// This keeps Order pointing at the same card after removal, e.g. main at 5 with
 		// ingredients at 2 and 7 gives 4.
-		_cardMain.Order -= decreaseOrder;
+		mainCard.Order -= decreaseOrder;
 
 		MonoService<GameData>.Instance.Inventory.RemoveCard (removeList);
 

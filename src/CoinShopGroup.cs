@@ -4,19 +4,19 @@ public class CoinShopGroup : ShopGroupBase
 {
     public void Init(List<ShopCoinInfor> data)
     {
-        var num = data.Count;
-        var groupStar = ItemPrefab.transform.parent;
-        // The prefab counts as the first item, so num - 1 copies give num children; an empty list
+        var count = data.Count;
+        var itemParent = ItemPrefab.transform.parent;
+        // The prefab counts as the first item, so count - 1 copies give count children; an empty list
         // still leaves one.
-        for (int i = 0; i < num - 1; i++)
+        for (int i = 0; i < count - 1; i++)
         {
-            Instantiate(ItemPrefab, groupStar);
+            Instantiate(ItemPrefab, itemParent);
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
-            // The first num children are read in order, so other children under the parent would
+            // The first count children are read in order, so other children under the parent would
             // shift the ids.
-            var item = groupStar.GetChild(i).GetComponent<ShopCoinItem>();
+            var item = itemParent.GetChild(i).GetComponent<ShopCoinItem>();
             if (item)
             {
                 item.Id = i;

@@ -13,9 +13,9 @@ public class DroidShipUI : MonoBehaviour
     /// <summary>
     /// A null entry clears the slot: transparent icon, no level text, no stars.
     /// </summary>
-    public void SetData(ObjectSelected obj)
+    public void SetData(ObjectSelected selected)
     {
-        if (obj == null)
+        if (selected == null)
         {
             Icon.sprite = null;
             Icon.color = Color.clear;
@@ -27,16 +27,16 @@ public class DroidShipUI : MonoBehaviour
         }
         else
         {
-            Icon.sprite = obj.Icon;
+            Icon.sprite = selected.Icon;
             Icon.color = Color.white;
             Icon.SetSizeFollowWidth(80);
             // Tolerance 1 for locked entries, 0 otherwise.
-            ColorChange._Tolerance = obj.IsLock ? 1 : 0;
-            Level.text = obj.IsLock ? string.Empty : obj.CurrentLevel;
+            ColorChange._Tolerance = selected.IsLock ? 1 : 0;
+            Level.text = selected.IsLock ? string.Empty : selected.CurrentLevel;
             for (int i = 0; i < Stars.Length; i++)
             {
                 // Shows the first Star stars; a value above the array length lights all of them.
-                Stars[i].SetActive(i < obj.Star);
+                Stars[i].SetActive(i < selected.Star);
             }
         }
     }

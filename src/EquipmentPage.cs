@@ -344,12 +344,12 @@ public class EquipmentPage : PageBase
 	private void EquipItem()
 	{
 		if (TypeItemSelected == EquipmentType.Card) {
-			CardInfo _cardSelect = _mainItemSelect as CardInfo;
+			CardInfo selectedCard = _mainItemSelect as CardInfo;
 			PlayerCard equipCard = GameData.Instance.PlayerInfo.Card;
 			
 			// Order -1, or no card selected, unequips: the equipped card returns to the inventory
 			// as a copy and Index -1 marks the slot empty.
-			if (_cardSelect == null || _cardSelect.Order == -1 ) {
+			if (selectedCard == null || selectedCard.Order == -1 ) {
 				// Khong co order hoac order = -1 thi nay la the chua 
 				GameData.Instance.Inventory.Cards.Add(new PlayerCard (equipCard));
 				equipCard.Index = -1;
@@ -361,12 +361,12 @@ public class EquipmentPage : PageBase
 				{
 					GameData.Instance.Inventory.Cards.Add(new PlayerCard(equipCard));
 				}
-				equipCard.Index = GameData.Instance.Inventory.Cards[_cardSelect.Order].Index;
-				equipCard.CurrentExp = _cardSelect.CurrentExp;
-				equipCard.Level = _cardSelect.Level;
-				equipCard.Numeral = _cardSelect.Numeral;
-				equipCard.IsFavorite = new List<bool>(GameData.Instance.Inventory.Cards[_cardSelect.Order].IsFavorite);
-				GameData.Instance.Inventory.RemoveCard(_cardSelect.Order);
+				equipCard.Index = GameData.Instance.Inventory.Cards[selectedCard.Order].Index;
+				equipCard.CurrentExp = selectedCard.CurrentExp;
+				equipCard.Level = selectedCard.Level;
+				equipCard.Numeral = selectedCard.Numeral;
+				equipCard.IsFavorite = new List<bool>(GameData.Instance.Inventory.Cards[selectedCard.Order].IsFavorite);
+				GameData.Instance.Inventory.RemoveCard(selectedCard.Order);
 			}
 			UIManager.Instance.ProfilePage.GetAllCard();
             

@@ -43,13 +43,13 @@ public class GiveAwayNYReward : MonoBehaviour
         // types.
         int index = UnityEngine.Random.Range(0, System.Enum.GetValues(typeof(CardType)).Length);
         CardData cardData = MonoService<GameData>.Instance.CardData;
-        PlayerCard pc = cardData.NewPlayerCard((CardType)index, StarType.Legend);
-        CardInfo card = cardData.GetInfo(pc.Index, 0, true);
+        PlayerCard playerCard = cardData.NewPlayerCard((CardType)index, StarType.Legend);
+        CardInfo card = cardData.GetInfo(playerCard.Index, 0, true);
         _card.SetCard(card, StarType.Legend);
         // The card is saved to the giveaway record and to the inventory before the save, so it
         // survives a restart.
-        MonoService<GameData>.Instance.GiveAwaySaver.SetNewYearCard(pc);
-        MonoService<GameData>.Instance.Inventory.AddCard(pc);
+        MonoService<GameData>.Instance.GiveAwaySaver.SetNewYearCard(playerCard);
+        MonoService<GameData>.Instance.Inventory.AddCard(playerCard);
         MonoService<GameData>.Instance.Inventory.SaveData();
     }
 

@@ -43,11 +43,11 @@ public class ItemShow : MonoBehaviour
         Vector2 cellSize = gridLayout.cellSize;
         // Fits the icon into the grid cell minus a 30 px margin: scales to width first, then
         // shrinks again only if the height still overflows, keeping the aspect ratio.
-        float newWidth = (cellSize.x - 30) / rect.sizeDelta.x;
-        rect.sizeDelta = new Vector2(cellSize.x - 30, rect.sizeDelta.y*newWidth);
-        float newHeight = (cellSize.y - 30) / rect.sizeDelta.y;
-        if(newHeight <= 1)
-            rect.sizeDelta = new Vector2(rect.sizeDelta.x*newHeight, cellSize.y - 30);
+        float widthScale = (cellSize.x - 30) / rect.sizeDelta.x;
+        rect.sizeDelta = new Vector2(cellSize.x - 30, rect.sizeDelta.y*widthScale);
+        float heightScale = (cellSize.y - 30) / rect.sizeDelta.y;
+        if(heightScale <= 1)
+            rect.sizeDelta = new Vector2(rect.sizeDelta.x*heightScale, cellSize.y - 30);
     }
 
     private void Awake()

@@ -30,8 +30,8 @@ public class LeftPanelShow : MonoBehaviour
 		if (item == null)
 			isZeroStar = true;
 		if(item is AircraftDataShow) {
-			AircraftDataShow ads = item as AircraftDataShow;
-			if(ads.CurrentLevel <= -1)
+			AircraftDataShow aircraft = item as AircraftDataShow;
+			if(aircraft.CurrentLevel <= -1)
 				isZeroStar = true;
 		}
 		if (isZeroStar)

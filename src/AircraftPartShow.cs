@@ -59,8 +59,7 @@ public class AircraftPartShow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         var name = _aircraft == Aircraft.Ship
             ? MonoService<GameData>.Instance.ShipsUpgradeData.Ships[_lvlData.EvolveShipId].Name
             : MonoService<GameData>.Instance.DronesUpgradeData.Drones[_lvlData.EvolveDroneId].Name;
-        string infor = $"Use to evolve\n{name}";
-        UIManager.Instance.StartPage.ItemPage.SetItemInfor(transform, true, infor);
+        UIManager.Instance.StartPage.ItemPage.SetItemInfor(transform, true, $"Use to evolve\n{name}");
     }
 
     public void OnPointerUp(PointerEventData eventData)

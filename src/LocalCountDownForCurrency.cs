@@ -144,7 +144,6 @@ public class LocalCountDownForCurrency : MonoBehaviour
     /// </summary>
     void OnVideoChange(Sydelio.Common.AdsEvent.OnRewardVideoChanged changed)
     {
-        var videoAvailable = changed.available;
-        _whenSubFinish(videoAvailable && _counterSub.Done, GetCurrent);
+        _whenSubFinish(changed.available && _counterSub.Done, GetCurrent);
     }
 }

@@ -101,9 +101,9 @@ public class SelectLevelBossPage : PageBase
 	{
 		Levels.Clear();
 		Transform parent = _levelItemPrefab.transform.parent;
-		// Always removes child 1 so the template at index 0 survives; num bounds the loop to the
+		// Always removes child 1 so the template at index 0 survives; i bounds the loop to the
 		// starting count.
-		for (int num = parent.childCount; parent.childCount > 1 && num > 0; num--)
+		for (int i = parent.childCount; parent.childCount > 1 && i > 0; i--)
 		{
 			UnityEngine.Object.DestroyImmediate(parent.GetChild(1).gameObject);
 		}
@@ -123,9 +123,9 @@ public class SelectLevelBossPage : PageBase
 		{
 			for (int j = 0; j < numBossOffGame; j++)
 			{
-				Vector3 vector2 = _levelPath.wps[j];
+				Vector3 waypoint = _levelPath.wps[j];
 				Levels[j].Level = j;
-				Levels[j].transform.position = new Vector3(vector2.x, vector2.y, transform.position.z);
+				Levels[j].transform.position = new Vector3(waypoint.x, waypoint.y, transform.position.z);
 				Levels[j].TxtLevel.text = (j + 1).ToString();
 				Levels[j].name = "Level " + (j + 1);
 				Levels[j].GetComponent<Image>().sprite = _bossLevelSprite;
@@ -139,9 +139,9 @@ public class SelectLevelBossPage : PageBase
 			tween.ForceInit();
 			for (int k = 0; k < numBossOffGame; k++)
 			{
-				Vector3 vector3 = tween.PathGetPoint((float)k / (float)numBossOffGame);
+				Vector3 point = tween.PathGetPoint((float)k / numBossOffGame);
 				Levels[k].TxtLevel.text = (k + 1).ToString();
-				Levels[k].transform.position = new Vector3(vector3.x, vector3.y, transform.position.z);
+				Levels[k].transform.position = new Vector3(point.x, point.y, transform.position.z);
 			}
 		}
 		CreateDots();
@@ -157,7 +157,7 @@ public class SelectLevelBossPage : PageBase
 	private void CreateDots()
 	{
 		Transform parent = _dotPrefab.transform.parent;
-		for (int num = parent.childCount; parent.childCount > 1 && num > 0; num--)
+		for (int i = parent.childCount; parent.childCount > 1 && i > 0; i--)
 		{
 			UnityEngine.Object.DestroyImmediate(parent.GetChild(1).gameObject);
 		}
@@ -171,40 +171,40 @@ public class SelectLevelBossPage : PageBase
 		}
 		DG.Tweening.Tween tween = _levelPath.transform.DOPath(_levelPath.wps.ToArray(), 1f, PathType.Linear);
 		tween.ForceInit();
-		float num2 = tween.PathLength() * 1.8f;
-		List<GameObject> list = new List<GameObject>
+		float dotCount = tween.PathLength() * 1.8f;
+		List<GameObject> dots = new List<GameObject>
 		{
 			_dotPrefab
 		};
 		// The template itself serves as the first dot, so copies start at 1.
-		for (int j = 1; (float)j < num2; j++)
+		for (int j = 1; j < dotCount; j++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(_dotPrefab);
-			gameObject.transform.SetParent(parent);
-			gameObject.transform.localScale = Vector3.one;
-			list.Add(gameObject);
+			GameObject dot = UnityEngine.Object.Instantiate(_dotPrefab);
+			dot.transform.SetParent(parent);
+			dot.transform.localScale = Vector3.one;
+			dots.Add(dot);
 		}
-		int num3 = 1;
-		List<float> list2 = new List<float>();
-		for (int k = 0; (float)k < num2; k++)
+		int currentIndex = 1;
+		List<float> wpsLength = new List<float>();
+		for (int k = 0; k < dotCount; k++)
 		{
-			list2.Clear();
-			for (int num4 = 0; num4 < num3; num4++)
+			wpsLength.Clear();
+			for (int j = 0; j < currentIndex; j++)
 			{
-				list2.Add(_levelPath.path.wpLengths[num4]);
+				wpsLength.Add(_levelPath.path.wpLengths[j]);
 			}
 			// Advances the segment counter when the dot's path fraction passes the cumulative
 			// waypoint length, minus the second segment's length, divided by total length.
-			if ((list2.Sum() - _levelPath.path.wpLengths[1]) / tween.PathLength() < (float)k / num2)
+			if ((wpsLength.Sum() - _levelPath.path.wpLengths[1]) / tween.PathLength() < k / dotCount)
 			{
-				num3++;
+				currentIndex++;
 			}
-			Vector3 vector = tween.PathGetPoint((float)k / num2);
-			list[k].transform.position = new Vector3(vector.x, vector.y, transform.position.z);
+			Vector3 point = tween.PathGetPoint(k / dotCount);
+			dots[k].transform.position = new Vector3(point.x, point.y, transform.position.z);
 			// Dots before the counter reaches 3 belong to no level and are left unassigned.
-			if (num3 - 3 >= 0)
+			if (currentIndex - 3 >= 0)
 			{
-				Levels[num3 - 3].Dots.Add(list[k].GetComponent<Image>());
+				Levels[currentIndex - 3].Dots.Add(dots[k].GetComponent<Image>());
 			}
 		}
 		float radius = 0.4f;
@@ -213,26 +213,26 @@ public class SelectLevelBossPage : PageBase
 			LevelItemUI levelItem = Levels[l];
 			// Dots within 0.4 of a level icon are destroyed so they do not overlap it, both from
 			// this level and from the previous one.
-			List<Image> list3 = levelItem.Dots.FindAll((Image s) => Vector2.Distance(levelItem.transform.position, s.transform.position) <= radius);
-			if (list3.Count > 0)
+			List<Image> inRadiusThisLevelItem = levelItem.Dots.FindAll((Image s) => Vector2.Distance(levelItem.transform.position, s.transform.position) <= radius);
+			if (inRadiusThisLevelItem.Count > 0)
 			{
-				foreach (Image item in list3)
+				foreach (Image dot in inRadiusThisLevelItem)
 				{
-					levelItem.Dots.Remove(item);
-					UnityEngine.Object.DestroyImmediate(item.gameObject);
+					levelItem.Dots.Remove(dot);
+					UnityEngine.Object.DestroyImmediate(dot.gameObject);
 				}
 			}
 			if (l <= 0)
 			{
 				continue;
 			}
-			List<Image> list4 = Levels[l - 1].Dots.FindAll((Image s) => Vector2.Distance(levelItem.transform.position, s.transform.position) <= radius);
-			if (list4.Count > 0)
+			List<Image> inRadiusLastLevelItem = Levels[l - 1].Dots.FindAll((Image s) => Vector2.Distance(levelItem.transform.position, s.transform.position) <= radius);
+			if (inRadiusLastLevelItem.Count > 0)
 			{
-				foreach (Image item2 in list4)
+				foreach (Image dot in inRadiusLastLevelItem)
 				{
-					Levels[l - 1].Dots.Remove(item2);
-					UnityEngine.Object.DestroyImmediate(item2.gameObject);
+					Levels[l - 1].Dots.Remove(dot);
+					UnityEngine.Object.DestroyImmediate(dot.gameObject);
 				}
 			}
 		}

@@ -289,12 +289,12 @@ public class SelectLevelPage : PageBase
 
     private void CreateDots()
     {
-        Transform p = _dotPrefab.transform.parent;
+        Transform parent = _dotPrefab.transform.parent;
         // Child 0 is the dot prefab itself, so index 1 is removed each time until only the prefab
         // remains.
-        for (int i = p.childCount; p.childCount > 1 && i > 0; i--)
+        for (int i = parent.childCount; parent.childCount > 1 && i > 0; i--)
         {
-            DestroyImmediate(p.GetChild(1).gameObject);
+            DestroyImmediate(parent.GetChild(1).gameObject);
         }
         foreach (var level in Levels)
         {
@@ -306,34 +306,34 @@ public class SelectLevelPage : PageBase
 
         // A throwaway linear tween over the waypoints is built only to measure the path and sample
         // points on it.
-        var wayPoints = _levelPath.transform.DOPath(_levelPath.wps.ToArray(), 1, PathType.Linear, PathMode.Full3D, 10);
-        wayPoints.ForceInit();
+        var tween = _levelPath.transform.DOPath(_levelPath.wps.ToArray(), 1, PathType.Linear, PathMode.Full3D, 10);
+        tween.ForceInit();
 
         // Dot count comes from path length times 1.8; a length of 10 gives 18 dots, the prefab
         // being the first.
-        float pathLength = wayPoints.PathLength() * 1.8f;
+        float dotCount = tween.PathLength() * 1.8f;
         List<GameObject> dots = new List<GameObject> { _dotPrefab };
-        for (int i = 1; i < pathLength; i++)
+        for (int i = 1; i < dotCount; i++)
         {
-            GameObject prefab = Instantiate(_dotPrefab);
-            prefab.transform.SetParent(p);
-            prefab.transform.localScale = Vector3.one;
-            dots.Add(prefab);
+            GameObject dot = Instantiate(_dotPrefab);
+            dot.transform.SetParent(parent);
+            dot.transform.localScale = Vector3.one;
+            dots.Add(dot);
         }
 
         int currentIndex = 1;
         List<float> wpsLength = new List<float>();
-        for (int i = 0; i < pathLength; i++)
+        for (int i = 0; i < dotCount; i++)
         {
             wpsLength.Clear();
             for (int j = 0; j < currentIndex; j++)
             {
                 wpsLength.Add(_levelPath.path.wpLengths[j]);
             }
-            var currentPos = wayPoints.PathGetPoint((i / pathLength));
+            var currentPos = tween.PathGetPoint(i / dotCount);
             // The segment index advances once the sampled fraction passes the summed waypoint
             // lengths, less segment 1, over the total path length.
-            if ((wpsLength.Sum() - _levelPath.path.wpLengths[1]) / wayPoints.PathLength() < i / pathLength)
+            if ((wpsLength.Sum() - _levelPath.path.wpLengths[1]) / tween.PathLength() < i / dotCount)
             {
                 currentIndex++;
             }

@@ -147,24 +147,24 @@ namespace Sydelio
                 var boss = Common.Singleton<EnemyPool>.Instance.Pool.Spawn(Common.Service<BossResouceLoader>.Instance.GetById(wave.Boss.BossIndex - 1)).transform;
                 AssignVariableBoss(boss.GetComponent<Boss>());
                 boss.position = new Vector3(0f, 3.43f);
-                List<Transform> Trans = new List<Transform>();
+                List<Transform> viewParts = new List<Transform>();
                 for (int i = 0; i < boss.childCount; i++)
                 {
                     if (boss.GetChild(i).transform.name.Contains("ViewObj"))
                     {
-                        Trans.Add(boss.GetChild(i));
+                        viewParts.Add(boss.GetChild(i));
                     }
                 }
                 // Several ViewObj parts each fire OnComplete; the flag makes SetBoss run once, on
                 // whichever part arrives first.
                 bool isComplete = false;
-                for (int i = 0; i < Trans.Count; i++)
+                for (int i = 0; i < viewParts.Count; i++)
                 {
-                    var pos = Trans[i].localPosition;
+                    var pos = viewParts[i].localPosition;
                     // Parts start 4 units above their rest spot and slide down at speed 2
                     // (speed-based), so the entry takes about 2 seconds.
-                    Trans[i].localPosition = pos + Vector3.up * 4f;
-                    Trans[i].DOLocalMoveY(pos.y, 2f).SetSpeedBased().SetEase(Ease.Linear).OnComplete(() =>
+                    viewParts[i].localPosition = pos + Vector3.up * 4f;
+                    viewParts[i].DOLocalMoveY(pos.y, 2f).SetSpeedBased().SetEase(Ease.Linear).OnComplete(() =>
                     {
                         if (!isComplete)
                         {
@@ -378,16 +378,16 @@ namespace Sydelio
             {
                 yield return w;
                 timer += timeDelay;
-                var list = inGameEnemies.FindAll(e => { return e.GetComponent<Enemy>().CanAttack; }).ToList();
+                var attackers = inGameEnemies.FindAll(e => { return e.GetComponent<Enemy>().CanAttack; }).ToList();
 
                 // Picks are random with repeats, so the same enemy may fire twice and others may
                 // be skipped; pool members that are already inactive are left out.
-                for (int i = 0; i < list.Count && i < numberEnemyAttack; i++)
+                for (int i = 0; i < attackers.Count && i < numberEnemyAttack; i++)
                 {
-                    int index = UnityEngine.Random.Range(0, list.Count);
+                    int index = UnityEngine.Random.Range(0, attackers.Count);
 
-                    if (list[index].gameObject.activeInHierarchy)
-                        list[index].GetComponent<EnemyAttack>().Attack();
+                    if (attackers[index].gameObject.activeInHierarchy)
+                        attackers[index].GetComponent<EnemyAttack>().Attack();
 
                     // The wait between shots is not added to timer, so real intervals run longer
                     // than timeDelay.
@@ -475,9 +475,8 @@ namespace Sydelio
             float time = rockData.Duration / number;
 
             var direct = rockData.EndPosition - rockData.StartPosition;
-            // Rotates the rock to face along start to end; 57.29578 converts radians to degrees,
-            // and +90 aligns the sprite.
-            var angle = new Vector3(0f, 0f, Mathf.Atan2(direct.y, direct.x) * 57.29578f + 90f);
+            // Rotates the rock to face along start to end; +90 aligns the sprite.
+            var angle = new Vector3(0f, 0f, Mathf.Atan2(direct.y, direct.x) * Mathf.Rad2Deg + 90f);
 
             var w = Yielders.Get(time);
             for (int i = 0; i < number; i++)
@@ -547,10 +546,10 @@ namespace Sydelio
 
         private void CalculateItemDrop(int number, WaveData wave)
         {
-            var num = wave.Items.NumEnemiesCanHaveItem;
+            var numCanHaveItem = wave.Items.NumEnemiesCanHaveItem;
             // Zero means no limit, so every enemy of the wave is eligible to carry an item.
-            if (num == 0)
-                num = number;
+            if (numCanHaveItem == 0)
+                numCanHaveItem = number;
 
             // -1 marks a slot with no drop; item ids are stored as (int)ItemType in the other
             // slots.
@@ -569,19 +568,19 @@ namespace Sydelio
                 }
             }
 
-            // Slots are chosen only in [0, num), so items land on the first num kills. If there
-            // are more items than num slots, the while loop below never finds a free slot and
-            // spins forever.
-            int random = UnityEngine.Random.Range(0, num);
+            // Slots are chosen only in [0, numCanHaveItem), so items land on the first
+            // numCanHaveItem kills. If there are more items than numCanHaveItem slots, the while
+            // loop below never finds a free slot and spins forever.
+            int slot = UnityEngine.Random.Range(0, numCanHaveItem);
 
             for (int i = 0; i < itemsDrop.Count; i++)
             {
-                while (dropItems[random] != -1)
+                while (dropItems[slot] != -1)
                 {
-                    random = UnityEngine.Random.Range(0, num);
+                    slot = UnityEngine.Random.Range(0, numCanHaveItem);
                 }
 
-                dropItems[random] = (int)itemsDrop[i];
+                dropItems[slot] = (int)itemsDrop[i];
             }
         }
 

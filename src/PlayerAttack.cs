@@ -228,18 +228,18 @@ public class Player1Attack : PlayerAttack
             FireRate = _fireRate;
             if (_hit)
             {
-                var behiveCheck = _hit.transform.GetComponent<EnemyTriggerDam>();
+                var triggerDam = _hit.transform.GetComponent<EnemyTriggerDam>();
                 // A hit on an EnemyTriggerDam part sends damage through that part. Otherwise the
                 // EnemyBase on the hit object takes it.
-                var checkEnemy = behiveCheck
-                    ? behiveCheck.EnemyBase
+                var checkEnemy = triggerDam
+                    ? triggerDam.EnemyBase
                     : _hit.transform.GetComponent<EnemyBase>();
 
                 if (checkEnemy)
                 {
-                    if (behiveCheck)
+                    if (triggerDam)
                     {
-                        behiveCheck.TakeDamage(_dam);
+                        triggerDam.TakeDamage(_dam);
                     }
                     else
                     {
@@ -261,11 +261,11 @@ public class Player1Attack : PlayerAttack
             // The beam end is shortened to the hit distance, or else drawn at the full 15-unit
             // cast range.
             _laser.SetPosition(1, Vector3.up * _hit.distance);
-            var v = _hit.point;
+            var hitPos = _hit.point;
             // The impact particle is kept on the beam axis rather than at the box edge where the
             // contact happened.
-            v.x = rootPos.x;
-            Singleton<EffectPool>.Instance.Pool.Spawn(_hitParticle.transform).transform.position = v;
+            hitPos.x = rootPos.x;
+            Singleton<EffectPool>.Instance.Pool.Spawn(_hitParticle.transform).transform.position = hitPos;
         }
         else
         {
@@ -280,14 +280,14 @@ public class Player1Attack : PlayerAttack
             {
                 var distance = _laser.GetPosition(_laser.positionCount - 1).y;
 
-                var posY = (Vector2)transform.position;
+                var effectPos = (Vector2)transform.position;
                 // One effect per 1.1 units of beam length, starting 1.1 above the plane. For
                 // example, length 5 gives i = 0, 1.1, 2.2, 3.3, 4.4, so five effects up to y +
                 // 5.5.
                 for (float i = 0; i < distance; i += 1.1f)
                 {
-                    posY.y += 1.1f;
-                    Singleton<EffectPool>.Instance.Pool.Spawn(_effectLaser).transform.position = posY;
+                    effectPos.y += 1.1f;
+                    Singleton<EffectPool>.Instance.Pool.Spawn(_effectLaser).transform.position = effectPos;
                 }
             }
         }

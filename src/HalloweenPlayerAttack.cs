@@ -31,10 +31,10 @@ public class HalloweenPlayerAttack : PlayerAttack
     public override void AttackByButtlet()
     {
         // Halloween mode always uses the first rank table; other modes use ship rank minus one.
-        int curLevel = Sydelio.Common.Service<Sydelio.GamePlayState>.Instance.ModePlay == ModePlay.Halloween ? 0 : Sydelio.Common.MonoService<GameData>.Instance.CurrentAircraftData.Ships[PlayerIndex].Rank - 1;
-        var inforList = BulletLevelsPositionData.BulletLvlByRank[curLevel].LvlPosInfors[BulletLevel].Infors;
+        int rankIndex = Sydelio.Common.Service<Sydelio.GamePlayState>.Instance.ModePlay == ModePlay.Halloween ? 0 : Sydelio.Common.MonoService<GameData>.Instance.CurrentAircraftData.Ships[PlayerIndex].Rank - 1;
+        var inforList = BulletLevelsPositionData.BulletLvlByRank[rankIndex].LvlPosInfors[BulletLevel].Infors;
         // Fire rate is reloaded each volley so it follows the current rank and bullet level.
-        FireRate = BulletLevelsPositionData.BulletLvlByRank[curLevel].LvlPosInfors[BulletLevel].FireRate;
+        FireRate = BulletLevelsPositionData.BulletLvlByRank[rankIndex].LvlPosInfors[BulletLevel].FireRate;
         for (int i = 0; i < inforList.Count; i++)
         {
             Bullet = _container.Spawn().transform;

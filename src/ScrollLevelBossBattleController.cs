@@ -189,9 +189,9 @@ public class ScrollLevelBossBattleController : MonoBehaviour
 
         for (int i = transform.childCount - levelUnlocked; i < transform.childCount; i++)
         {
-            var iMainRoot = transform.GetChild(i).Find("BossRender");
+            var bossRender = transform.GetChild(i).Find("BossRender");
             Transform currentBossAviterTransform =
-                iMainRoot.Find("SkeletonAnimation");
+                bossRender.Find("SkeletonAnimation");
             var skeletonGraphic= currentBossAviterTransform.GetChild(0).GetComponentsInChildren<SkeletonGraphic>();
             for (int j = 0; j < skeletonGraphic.Length; j++)
             {
@@ -224,19 +224,19 @@ public class ScrollLevelBossBattleController : MonoBehaviour
             
             for (int i = 0; i < transform.childCount - levelUnlocked - 1; i++)
             {
-                var iMainRoot = transform.GetChild(i).Find("BossRender");
+                var bossRender = transform.GetChild(i).Find("BossRender");
                 Transform currentBossAviterTransform =
-                    iMainRoot.Find("SkeletonAnimation");
-                var skeletonGraphic2= currentBossAviterTransform.GetChild(0).GetComponentsInChildren<SkeletonGraphic>();
-                for (int j = 0; j < skeletonGraphic2.Length; j++)
+                    bossRender.Find("SkeletonAnimation");
+                var lockedGraphics= currentBossAviterTransform.GetChild(0).GetComponentsInChildren<SkeletonGraphic>();
+                for (int j = 0; j < lockedGraphics.Length; j++)
                 {
-                    skeletonGraphic2[j].color = Color.black;
+                    lockedGraphics[j].color = Color.black;
                 }
 
-                var spriteRenderer2 =  currentBossAviterTransform.GetComponentsInChildren<SpriteRenderer>();
-                for (int j = 0; j < spriteRenderer2.Length; j++)
+                var lockedRenderers =  currentBossAviterTransform.GetComponentsInChildren<SpriteRenderer>();
+                for (int j = 0; j < lockedRenderers.Length; j++)
                 {
-                    spriteRenderer2[j].color = Color.black;
+                    lockedRenderers[j].color = Color.black;
                 }
             }
         }
@@ -392,8 +392,8 @@ public class ScrollLevelBossBattleController : MonoBehaviour
                 {
                     // The highlight fades out during the first half of the move and back in during
                     // the second, so it is hidden around the middle of the slide.
-                    float pxlerp = Mathf.Abs(timeRun*2-1);
-                    iFocus.color = new Color(iFocusColor.r, iFocusColor.g, iFocusColor.b, pxlerp);
+                    float alpha = Mathf.Abs(timeRun*2-1);
+                    iFocus.color = new Color(iFocusColor.r, iFocusColor.g, iFocusColor.b, alpha);
                 }
                 else
                 {

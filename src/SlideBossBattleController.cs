@@ -282,8 +282,7 @@ public class SlideBossBattleController : MonoBehaviour {
         // Stops running slides first, so their OnKill snaps each list to its position for the
         // previous call before the new tweens start.
         for (int i = 0; i < _contentsLOD.Count; i++) {
-            int k = i;
-            _contentsLOD[k].DOKill();
+            _contentsLOD[i].DOKill();
         }
         for (int k = 0; k < _contentsLOD.Count; k++) {
             int index = k;

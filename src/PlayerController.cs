@@ -98,9 +98,9 @@ public class PlayerController : MonoBehaviour {
 #endregion
 
     public void SetPlayerStartGame() {
-        var _playerMovement = GetComponent<PlayerMovement>();
-        _playerMovement.enabled = true;
-        _playerMovement.MaxMoveSpeed = GameConfig.Sensitive;
+        var playerMovement = GetComponent<PlayerMovement>();
+        playerMovement.enabled = true;
+        playerMovement.MaxMoveSpeed = GameConfig.Sensitive;
         if (CurPlayer != null){
             CurPlayer.StartAttack();
         }
@@ -230,7 +230,7 @@ public class PlayerController : MonoBehaviour {
             }
             // Adds the nominal step rather than the time actually elapsed, so the loop always runs
             // 150 waits however long each one lasts.
-            timer += 0.01f;
+            timer += timePerStep;
             yield return w;
         }
         for (var i = 0; i < _playerMat.Length; i++) {
@@ -317,10 +317,10 @@ public class PlayerController : MonoBehaviour {
         if(MonoService<GameData>.Instance.PlayerInfo.UseItem(ItemType.Bomb)) {
             ShowBombEffect();
             Service<CameraService>.Instance.ShakeCamera();
-            var _pool = Singleton<EnemyPool>.Instance.Pool.GetContainer();
-            foreach (var item in _pool) {
-                var _spawned = item.Value.GetSpawnedEnumerable();
-                foreach (var enemyObj in _spawned) {
+            var containers = Singleton<EnemyPool>.Instance.Pool.GetContainer();
+            foreach (var item in containers) {
+                var spawned = item.Value.GetSpawnedEnumerable();
+                foreach (var enemyObj in spawned) {
                     // Objects tagged "G" carry GiftBox rather than EnemyBase.
                     if (!enemyObj.CompareTag("G")) {
                         enemyObj.GetComponent<EnemyBase>().TakeDamage(100, true);

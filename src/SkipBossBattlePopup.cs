@@ -47,11 +47,11 @@ public class SkipBossBattlePopup : MonoBehaviour
     public void SetActionSkipBossBattle(UnityAction actionBossAttack, UnityAction actionBossDie)
     {
         gameObject.SetActive(true);
-        var BossInformaion = BossBattleLoader.GetCurrentBossInfomation();
-        _tGemNeed.text = BossInformaion.GemSkipPrice.ToString();
+        var bossInfo = BossBattleLoader.GetCurrentBossInfomation();
+        _tGemNeed.text = bossInfo.GemSkipPrice.ToString();
         // The price only needs to be covered at the moment the popup opens; the gem total is not
         // checked again at the click.
-        var canSkipBoss = MonoService<GameData>.Instance.PlayerInfo.Gem >= BossInformaion.GemSkipPrice;
+        var canSkipBoss = MonoService<GameData>.Instance.PlayerInfo.Gem >= bossInfo.GemSkipPrice;
         _btaCancelSkipBoss.onClick.RemoveAllListeners();
         _btaCancelSkipBoss.onClick.AddListener(() =>
         {
@@ -65,7 +65,7 @@ public class SkipBossBattlePopup : MonoBehaviour
             _btaSkipBoss.interactable = true;
             _btaSkipBoss.onClick.AddListener(() =>
             {
-                OnSkipBoss(BossInformaion.GemSkipPrice, actionBossDie);
+                OnSkipBoss(bossInfo.GemSkipPrice, actionBossDie);
             });
         }
         else

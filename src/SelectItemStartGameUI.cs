@@ -146,7 +146,7 @@ public class SelectItemStartGameUI : MonoBehaviour
     /// </summary>
     void LoadDataMap()
     {
-        var currentLevel = (int)Service<GamePlayState>.Instance.CurrentLevelSelect;
+        var currentLevel = Service<GamePlayState>.Instance.CurrentLevelSelect;
         if (currentLevel < 0)
             return;
         var levelData = Service<LevelService>.Instance.GetById(currentLevel);

@@ -115,19 +115,19 @@ namespace Sydelio
                     }
                     break;
                 case IdleType.Random:
-                    Vector3 desRan;
+                    Vector3 target;
                     for (int i = 0; i < len; i++)
                     {
-                        desRan = InGameEnemies[i].transform.position;
+                        target = InGameEnemies[i].transform.position;
                         // Each target is up to 1 unit off on each axis, then clamped inside the
                         // view.
-                        desRan.x += UnityEngine.Random.Range(-1f, 1f);
-                        desRan.y += UnityEngine.Random.Range(-1f, 1f);
-                        desRan.x = Mathf.Clamp(desRan.x, -smallSceneSize.x, smallSceneSize.x);
-                        desRan.y = Mathf.Clamp(desRan.y, -smallSceneSize.y, smallSceneSize.y);
+                        target.x += UnityEngine.Random.Range(-1f, 1f);
+                        target.y += UnityEngine.Random.Range(-1f, 1f);
+                        target.x = Mathf.Clamp(target.x, -smallSceneSize.x, smallSceneSize.x);
+                        target.y = Mathf.Clamp(target.y, -smallSceneSize.y, smallSceneSize.y);
                         // Duration is picked between timeMove and twice that, so enemies drift out
                         // of step.
-                        InGameEnemies[i].transform.DOMove(desRan, UnityEngine.Random.Range(timeMove, timeMove * 2)).SetEase(easeT).SetLoops(-1, LoopType.Yoyo);
+                        InGameEnemies[i].transform.DOMove(target, UnityEngine.Random.Range(timeMove, timeMove * 2)).SetEase(easeT).SetLoops(-1, LoopType.Yoyo);
                     }
                     break;
                 case IdleType.Switch:

@@ -217,9 +217,9 @@ namespace Sydelio
             //spawn item per 5 wave
             if (waveIndex % _levelPerItem == 0)
             {
-                var health = Singleton<ItemPool>.Instance.SpawnItem();
-                health.transform.position = new Vector3(Random.Range(-2f, 2f), GameConfig.Instance.BulletMoveRangY - 1);
-                health.SetItem(1);
+                var item = Singleton<ItemPool>.Instance.SpawnItem();
+                item.transform.position = new Vector3(Random.Range(-2f, 2f), GameConfig.Instance.BulletMoveRangY - 1);
+                item.SetItem(1);
             }
 
             waveIndex++;

@@ -7,7 +7,7 @@ public class MoveTest : MonoBehaviour
     private Vector3[] path;
     [SerializeField]
     private Vector3[] path2;
-    Tweener t;
+    Tweener tween;
     int currentI = 0;
     public GameObject otherThing;
     DOTweenPath dp;
@@ -15,9 +15,9 @@ public class MoveTest : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Loops forever as a yoyo after a 2 second delay; SetNew keeps this tween in t to retarget
+        // Loops forever as a yoyo after a 2 second delay; kept in tween so SetNew can retarget
         // it.
-        t = transform.DOPathBody(path, 1, PathType.Linear, PathMode.Full3D, 10).SetDelay(2).SetLoops(-1, LoopType.Yoyo);
+        tween = transform.DOPathBody(path, 1, PathType.Linear, PathMode.Full3D, 10).SetDelay(2).SetLoops(-1, LoopType.Yoyo);
         // This second tween runs on the same transform at the same time and is not kept.
         transform.DOPath(path, 5, PathType.Linear, PathMode.Sidescroller2D, 10);
     }
@@ -38,21 +38,21 @@ public class MoveTest : MonoBehaviour
         path = path2;
         if (currentI == 0)
         {
-            t.ChangeStartValue(path2);
-            t.ChangeEndValue(path2);
+            tween.ChangeStartValue(path2);
+            tween.ChangeEndValue(path2);
             currentI = 1;
         }
         else
         {
-            t.ChangeStartValue(path);
-            t.ChangeEndValue(path);
+            tween.ChangeStartValue(path);
+            tween.ChangeEndValue(path);
             currentI = 0;
         }
         // Rewind then Restart replays the changed tween from its start.
-        t.Rewind();
-        t.Restart();
-        // Changing the target after a restart does not move the tween onto otherNing's transform.
-        t.SetTarget(otherThing);
+        tween.Rewind();
+        tween.Restart();
+        // Changing the target after a restart does not move the tween onto otherThing's transform.
+        tween.SetTarget(otherThing);
     }
 
 }

@@ -560,11 +560,11 @@ namespace Sydelio
             }
 
             var itemsDrop = new List<ItemType>();
-            foreach (var wl in wave.Items.List)
+            foreach (var drop in wave.Items.List)
             {
-                for (int j = 0; j < wl.Num; j++)
+                for (int j = 0; j < drop.Num; j++)
                 {
-                    itemsDrop.Add(wl.Type);
+                    itemsDrop.Add(drop.Type);
                 }
             }
 

@@ -365,7 +365,7 @@ public class ScrollLevelBossBattleController : MonoBehaviour
 
         //Jump stage transform
 
-        float timeRun = 0;
+        float progress = 0;
         float angle = 0;
         // Eases with sin over 0..90 degrees, so movement starts fast and slows into the target;
         // the time argument sets how long the angle takes to reach 90.
@@ -377,27 +377,27 @@ public class ScrollLevelBossBattleController : MonoBehaviour
                 yield break;
             }
 
-            timeRun = Mathf.Sin(angle * PI / 180);
+            progress = Mathf.Sin(angle * PI / 180);
             angle +=  Time.deltaTime / time* 90;
-            _myRectTransform.anchoredPosition = Vector3.Lerp(contentPosition,targetPosition,timeRun);
+            _myRectTransform.anchoredPosition = Vector3.Lerp(contentPosition,targetPosition,progress);
             if (!_isDefault)
             {
-                _focusTrans.position = Vector3.Lerp(iFocusPosition,targetiFocusPosition,timeRun);
+                _focusTrans.position = Vector3.Lerp(iFocusPosition,targetiFocusPosition,progress);
             }
             var iFocus =_focusTrans.GetComponent<Image>();
             var iFocusColor = _focusTrans.GetComponent<Image>().color;
             if (!_isDefault)
             {
-                if (timeRun < 0.5f)
+                if (progress < 0.5f)
                 {
                     // The highlight fades out during the first half of the move and back in during
                     // the second, so it is hidden around the middle of the slide.
-                    float alpha = Mathf.Abs(timeRun*2-1);
+                    float alpha = Mathf.Abs(progress*2-1);
                     iFocus.color = new Color(iFocusColor.r, iFocusColor.g, iFocusColor.b, alpha);
                 }
                 else
                 {
-                    iFocus.color = new Color(iFocusColor.r, iFocusColor.g, iFocusColor.b,(timeRun-0.5f)*2);
+                    iFocus.color = new Color(iFocusColor.r, iFocusColor.g, iFocusColor.b,(progress-0.5f)*2);
                 }
             }
 

@@ -27,6 +27,30 @@ namespace Game.Tests
             Host.Step(1f / 60f);
         }
 
+        // From the level map to the Easy stage's start page, as the player taps there.
+        private static void OpenEasyStage(string stage)
+        {
+            UIManager.Instance.SelectLevelPage.ShowPage();
+            Host.Run(1f);
+            PointerInput.Click(Host.FindPath("UIManager/SelectLevelPage/ModePlayUI/_btnBossBattle"));
+            Host.Run(1f);
+            PointerInput.Click(Host.FindPath("UIManager/BossBattlePage/_slide/_contentEasy/" + stage));
+            Host.Run(1f);
+        }
+
+        // Play on the start page, then the frames until the boss can attack.
+        private static Boss PlayUntilTheBossAttacks()
+        {
+            PointerInput.Click(Host.FindPath("UIManager/StartPage/ItemPage/_btnPlay"));
+            Boss boss = null;
+            for (int i = 0; i < 200 && (boss == null || !boss.CanAttack); i++)
+            {
+                Host.Run(0.05f);
+                boss = Object.FindObjectOfType<Boss>();
+            }
+            return boss;
+        }
+
         [Fact]
         public void TheTreasureOfADifficultyWonIsOfferedBackOnItsPageAndPaidOnce()
         {
@@ -36,19 +60,8 @@ namespace Game.Tests
             // Easy's last stage, the two before it cleared: its treasure is two bad boxes.
             BossBattleLoader.SetMode(BossBattleLoader.BossBattleMode.Easy);
             BossBattleLoader.UnlockLevel(2);
-            UIManager.Instance.SelectLevelPage.ShowPage();
-            Host.Run(1f);
-            PointerInput.Click(Host.FindPath("UIManager/SelectLevelPage/ModePlayUI/_btnBossBattle"));
-            Host.Run(1f);
-            PointerInput.Click(Host.FindPath("UIManager/BossBattlePage/_slide/_contentEasy/Stage 3"));
-            Host.Run(1f);
-            PointerInput.Click(Host.FindPath("UIManager/StartPage/ItemPage/_btnPlay"));
-            Boss boss = null;
-            for (int i = 0; i < 200 && (boss == null || !boss.CanAttack); i++)
-            {
-                Host.Run(0.05f);
-                boss = Object.FindObjectOfType<Boss>();
-            }
+            OpenEasyStage("Stage 3");
+            var boss = PlayUntilTheBossAttacks();
             boss.GetComponent<EnemyTriggerDam>().TakeDamage(boss.CurHp);
             Host.Run(4f);
             int boxes = treasures[(int)TreasureType.Bad].num;
@@ -76,25 +89,14 @@ namespace Game.Tests
             var player = MonoService<GameData>.Instance.PlayerInfo;
             player.CurrentLevel = 5;
             BossBattleLoader.SetMode(BossBattleLoader.BossBattleMode.Easy);
-            UIManager.Instance.SelectLevelPage.ShowPage();
-            Host.Run(1f);
-            PointerInput.Click(Host.FindPath("UIManager/SelectLevelPage/ModePlayUI/_btnBossBattle"));
-            Host.Run(1f);
-            PointerInput.Click(Host.FindPath("UIManager/BossBattlePage/_slide/_contentEasy/Stage 1"));
-            Host.Run(1f);
+            OpenEasyStage("Stage 1");
             const string items = "UIManager/StartPage/ItemPage/Items/Item 3/";
             PointerInput.Click(Host.FindPath(items + "BuyMore"));
             PointerInput.Click(Host.FindPath("UIManager/StartPage/PopupBuyItem/Pack 1/ButtonBuy"));
             int bought = player.NumberItem[(int)ItemType.QuadBullet];
             Assert.True(bought > 0);
             PointerInput.Click(Host.FindPath(items + "BaseButton"));
-            PointerInput.Click(Host.FindPath("UIManager/StartPage/ItemPage/_btnPlay"));
-            Boss boss = null;
-            for (int i = 0; i < 200 && (boss == null || !boss.CanAttack); i++)
-            {
-                Host.Run(0.05f);
-                boss = Object.FindObjectOfType<Boss>();
-            }
+            PlayUntilTheBossAttacks();
 
             Assert.Equal(10, PlayerController.Instance.PlayerBulletLevel);
             Assert.Equal(bought - 1, player.NumberItem[(int)ItemType.QuadBullet]);
